@@ -1,0 +1,6 @@
+using UnityEngine;
+
+/// <summary>
+/// Receives the current fuel value of the bonus as a float.
+/// </summary>
+public delegate void BonusFuelChanged(float currentFuel);

@@ -1,0 +1,6 @@
+using UnityEngine;
+
+/// <summary>
+/// Receives the button GameObject, not an AllButtons value.
+/// </summary>
+public delegate void ButtonDown(GameObject button);

@@ -1,0 +1,6 @@
+using UnityEngine;
+
+/// <summary>
+/// Receives the GameObject of the released button.
+/// </summary>
+public delegate void ButtonUp(GameObject button);

@@ -1,0 +1,4 @@
+/// <summary>
+/// Raised through ICar.TriggerCarIsDeadEvent; takes no arguments.
+/// </summary>
+public delegate void CarIsDead();

@@ -1,0 +1,8 @@
+using UnityEngine;
+
+/// <summary>
+/// Adds nothing of its own; all behaviour comes from GenericInterfaceController.
+/// </summary>
+public class GameOverController : GenericInterfaceController {  
+		
+}

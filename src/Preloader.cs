@@ -1,0 +1,31 @@
+using UnityEngine;
+
+/// <summary>
+/// Shows a full-screen ad and moves to the title screen when the ad closes.
+/// </summary>
+public class Preloader : GenericInterfaceController
+{
+    private AdvertisementManager ads;
+
+    public override void Start()
+    {
+        base.Start();
+        
+        ads = GameObject.Find("AdvertisementManager").GetComponent<AdvertisementManager>();
+
+        ads.ShowFullScreenAd(AdsSettings.bannerPreloader, 10);
+        ads.onFullScreenAdClosed += GoToNextScene;
+    }
+
+    private void GoToNextScene()
+    {
+        if (ads)
+        {
+            // Unsubscribes before loading, so a later close event cannot load the title screen
+            // again.
+            ads.onFullScreenAdClosed -= GoToNextScene;
+        }
+
+        GameManager.Instance.GetAssetLoader().LoadNewScene(SceneNames.TitleScreen, true);
+    }
+}

@@ -1,0 +1,6 @@
+using UnityEngine;
+
+/// <summary>
+/// Receives the touch position as a Vector2.
+/// </summary>
+public delegate void ScreenTouch(Vector2 position);

@@ -1,0 +1,4 @@
+/// <summary>
+/// Receives a bool state.
+/// </summary>
+public delegate void SpecialComboHolder(bool state);

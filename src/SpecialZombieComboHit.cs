@@ -1,0 +1,4 @@
+/// <summary>
+/// Receives an int named zombieActive.
+/// </summary>
+public delegate void SpecialZombieComboHit(int zombieActive);
