@@ -102,8 +102,8 @@ public class AssetsLoaderManager : MonoBehaviour, ILoader
         loadingAnimation.onPositiveTransitionDone += BeginLoadingInterfaceProcess;
     }
 
-    public void LoadNewScene(SceneNames scene, bool autoTransition,
-        LoadingDirection direction, string graphicForLoad)
+    public void LoadNewScene(SceneNames scene, bool autoTransition = true,
+        LoadingDirection direction = LoadingDirection.Default, string graphicForLoad = "LoadingPrefab")
     {
         isLoading = true;
         GameManager.Instance.GetCanvas().GetComponent<CanvasGroup>().interactable = false;
@@ -165,7 +165,7 @@ public class AssetsLoaderManager : MonoBehaviour, ILoader
         loadingAnimation.onPositiveTransitionDone += BeginLoadingLevelProcess;
     }
     
-    public void LoadPopup(PopupNames popUp, GameObject lastInterface)
+    public void LoadPopup(PopupNames popUp, GameObject lastInterface = null)
     {
         if (lastInterface == null)
             lastInterface = currentInterface.gameObject;

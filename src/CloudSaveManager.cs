@@ -2,7 +2,7 @@ using UnityEngine;
 /// <summary>
 /// Plain class, not a component. It only raises the cloud-loading-done event.
 /// </summary>
-public class CloudSaveManager : ICloudSave<SavedProperties>
+public partial class CloudSaveManager : ICloudSave<SavedProperties>
 {
     /// <summary>
     /// Event Denifinive for onCloudLoadingDone. 

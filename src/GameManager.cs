@@ -1053,7 +1053,7 @@ public class GameManager : MonoBehaviour
 		cloudSaveManager.onCloudLoadingDone -= CloudLoadingIsDone;
 		DebugMessages.Write("cloud load event received-> " + error);
 
-		if (error == LoadMessages.SUCCES) 
+		if (error == LoadMessages.SUCCESS) 
 		{
 		} 
 		else
@@ -1066,7 +1066,7 @@ public class GameManager : MonoBehaviour
     {
 		saveManger.onLoadingDone -= LocalLoadingIsDone;
 
-		if (error == LoadMessages.SUCCES)
+		if (error == LoadMessages.SUCCESS)
 		{
 		
 		}

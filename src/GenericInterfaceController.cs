@@ -166,7 +166,7 @@ public abstract class GenericInterfaceController : Interactable
 		loader.LoadNewInterface(screen, interfaceToDestroy, autotransition, direction, graphicForLoad);
 	}
 	
-	public virtual void LoadNewScene(SceneNames scene, bool autotransition, LoadingDirection direction, string graphicForLoad)
+	public virtual void LoadNewScene(SceneNames scene, bool autotransition = true, LoadingDirection direction = LoadingDirection.Default, string graphicForLoad = "LoadingPrefab")
 	{
 		loader.LoadNewScene(scene, autotransition, direction, graphicForLoad);
 	}

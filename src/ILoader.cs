@@ -27,12 +27,12 @@ public interface ILoader
     /// autoTransition.
     /// </summary>
     void LoadNewInterface (ScreenNames screen, GameObject _interfaceToDestroy, bool autotransition, LoadingDirection direction, string graphicForLoad);
-    void LoadNewScene(SceneNames scene, bool autoTransition, LoadingDirection direction, string graphicForLoad);
+    void LoadNewScene(SceneNames scene, bool autoTransition = true, LoadingDirection direction = LoadingDirection.Default, string graphicForLoad = "LoadingPrefab");
     void LoadInterfaceInNewScene (SceneNames scene, ScreenNames screen, bool autotransition, LoadingDirection direction, string graphicForLoad);
     /// <summary>
     /// lastInterface passes the interface that was showing when the popup opened.
     /// </summary>
-    void LoadPopup(PopupNames popUp, GameObject lastInterface);
+    void LoadPopup(PopupNames popUp, GameObject lastInterface = null);
     /// <summary>
     /// The load flag is the only difference in signature from LoadPopup.
     /// </summary>

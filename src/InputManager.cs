@@ -4,20 +4,6 @@ using UnityEngine;
 
 #endregion
 
-#region interfaces;
-
-public interface IInput {
-
-	void TriggerButtonPressedEvent (GameObject button);
-	void TriggerButtonDownEvent (GameObject button);
-	void TriggerButtonUpEvent (GameObject button);
-	void TriggerButtonHoverEvent (GameObject button);
-	void TriggerScreenTouchEvent (Vector2 position);
-	void SetCamera (Camera currentCamera);
-	void SetCamera (Canvas currentCanvas);
-}
-
-#endregion
 
 /// <summary>
 /// Turns back key, touch and mouse input into button and screen events; handlers subscribe to the

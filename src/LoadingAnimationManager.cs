@@ -3,17 +3,6 @@ using UnityEngine;
 
 using UnityEngine.UI;
 
-public interface ILoadingAnimation {
-
-	void StartInterfaceTransition (string graphicForLoad, LoadingDirection direction);
-
-	void TriggerPositiveTransitionDoneEvent ();
-
-	void TriggerNegativeTransitionDoneEvent ();
-
-	void ContinueInterfaceTransition ();
-}
-
 /// <summary>
 /// Slides a loading graphic in from one edge to the canvas centre, waits for
 /// ContinueInterfaceTransition, then slides it out and destroys it.
@@ -69,8 +58,8 @@ public class LoadingAnimationManager : MonoBehaviour, ILoadingAnimation {
 	/// </summary>
 	public void LoadPrefab (string graphicForLoad, LoadingDirection direction)
 	{  
-		// None falls back to the game-wide default direction.
-		if (direction == LoadingDirection.None)
+		// Default falls back to the game-wide default direction.
+		if (direction == LoadingDirection.Default)
 			dir = GameManager.Instance.defaultDirection;
 		else
 			dir = direction; 

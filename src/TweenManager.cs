@@ -1,29 +1,6 @@
 using UnityEngine;
 using System.Collections;
 
-public enum ColorTween
-{
-    ColorTo,
-    ColorFrom,
-}
-
-public enum FadeTween
-{
-    FadeTo = 0,
-    FadeFrom = 1,
-}
-
-public enum MoveTween
-{
-    MoveTo = 0,
-    ScaleTo = 1,
-    MoveFrom = 2,
-    ScaleFrom = 3,
-    RotateTo = 4,
-    RotateFrom = 5,
-    RotateBy = 6,
-}
-
 /// <summary>
 /// Turns typed arguments into iTween hashtables; callbacks are looked up by method name on the
 /// oncomplete target.
