@@ -1,8 +1,9 @@
 using UnityEngine;
 /// <summary>
-/// Plain class, not a component. It only raises the cloud-loading-done event.
+/// Plain class, not a component. No cloud storage is reached from here, so a load always reports
+/// ERROR through the cloud-loading-done event and GameManager falls back to the local save.
 /// </summary>
-public partial class CloudSaveManager : ICloudSave<SavedProperties>
+public class CloudSaveManager : ICloudSave<SavedProperties>
 {
     /// <summary>
     /// Event Denifinive for onCloudLoadingDone. 
@@ -17,5 +18,23 @@ public partial class CloudSaveManager : ICloudSave<SavedProperties>
         // With no subscribers the result is dropped.
         if (onCloudLoadingDone != null)
             onCloudLoadingDone(errorMessage);
+    }
+
+    /// <summary>
+    /// Nothing is stored: there is no cloud storage, and no player is signed in to own it.
+    /// </summary>
+    public void CloudSave(SavedProperties dataToSave)
+    {
+        DebugMessages.Write("Cloud save skipped: " + (Social.localUser.authenticated ? "no cloud storage" : "no signed-in player"));
+    }
+
+    /// <summary>
+    /// Reports ERROR through onCloudLoadingDone and returns null.
+    /// </summary>
+    public SavedProperties CloudLoad()
+    {
+        DebugMessages.Write("Cloud load failed: " + (Social.localUser.authenticated ? "no cloud storage" : "no signed-in player"));
+        TriggerCloudLoadingDoneEvent(LoadMessages.ERROR);
+        return null;
     }
 }

@@ -169,6 +169,7 @@ public class EndLevelPopUp : GenericPopupWithoutCanvas
                 else
                 {
                     GameManager.Instance.GetEnergyManager().ResetCounterForKeyBonus();
+                    EnablePopup();
                     GameOps.ReportEvent("incentivized_video_ad_watched", new object[] { "place", "level_end", "present_type", "key", "type_amount", gameStatus.savedPropertiesSecond.keyRewardForWatchVideo.ToString(), "is_fully_watched", false, "coins_balance", gameStatus.savedProperties.coins.ToString(), "last_played_day", (gameStatus.savedProperties.numberOfDay - 1).ToString(), "total_coins_spent", gameStatus.savedPropertiesSecond.coinsSpent.ToString(), "max_vehicle", (gameStatus.savedProperties.carsUnlock + 1).ToString()});
                 }
             }

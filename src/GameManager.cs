@@ -892,6 +892,7 @@ public class GameManager : MonoBehaviour
 
         if (useAds)
         {
+            ShowFullScreenAd(AdsSettings.bannerPreloader, 10);
         }
         else
         {
@@ -977,7 +978,8 @@ public class GameManager : MonoBehaviour
     }
 
     void InstantiateGamePlugins()    {
-
+        GameOpsExtras.EventManager.getInstance();
+        GameOpsExtras.InAppPurchase.Init("YOUR_GOOGLE_PLAY_LICENSE_KEY");
     }
     
     void ShowFullScreenAd(string id, float time)//-------------------------------------------------------    
@@ -994,6 +996,7 @@ public class GameManager : MonoBehaviour
     void LoadCloudData()//-------------------------------------------------------    
     {
 		cloudSaveManager.onCloudLoadingDone += CloudLoadingIsDone;
+        cloudSaveManager.CloudLoad();
     }
 
     void LoadLocalData()//-------------------------------------------------------    

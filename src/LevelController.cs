@@ -262,6 +262,7 @@ public class LevelController : MonoBehaviour, ILevelController
 		
 		onActivateZombieAndCamera += ActivateZombieAndCamera;
 		onLevelCompleteReverse += ReverseLevelCompletAnim;
+		GenericCar.onNextTutorial += ShowTutorial;
 		
 		// Reads the car index straight from the saved properties. It is also the suffix of the car
 		// prefab path.
@@ -656,10 +657,10 @@ public class LevelController : MonoBehaviour, ILevelController
 						gameStatus.savedProperties.bonusDoubleCoins= 0;
 						
 						// When double coins expire, the distance and zombie coins so far are
-						// snapshotted. The payout adds them a second time. For example, 200 m at 1
-						// coin/m adds another 200.
+						// snapshotted. The payout adds them a second time, on top of the combo
+						// bonuses already earned. For example, 200 m at 1 coin/m adds another 200.
 						distanceBonus= distanceProgress;
-						bonusCoinsFromZombies= coinsFromZombies;
+						bonusCoinsFromZombies+= coinsFromZombies;
 						
 					}
 					
@@ -851,8 +852,11 @@ public class LevelController : MonoBehaviour, ILevelController
 		stopCar= false;
 	}
 	
-	void ShowTutorial(){
+	void ShowTutorial(PopupNames popup){
 		
+		// Opened and paused like the pause popup; the tutorial popup's close resumes the game.
+		inGameInterface.LoadPopup(popup);
+		PauseGame();
 	}
 	
 	public void ResumeGameWithCounter(){
@@ -1384,6 +1388,7 @@ public class LevelController : MonoBehaviour, ILevelController
 		
 		onLevelCompleteReverse -= ReverseLevelCompletAnim;
 		onActivateZombieAndCamera -= ActivateZombieAndCamera;
+		GenericCar.onNextTutorial -= ShowTutorial;
 		playerController.onFinishReached -= LevelComplete;
 		playerController.onCheckpointReached -= CheckpointReached;
 		playerController.onCarIsDead-= GameOver;

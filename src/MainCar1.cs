@@ -90,10 +90,10 @@ public class MainCar1 : WheelCar
 
         // Acceleration grows linearly from 10 with no engine upgrades to 40 at the car's max
         // engine level. With a max of 3 and level 3: 10 + (30 / 3) * 3 = 40.
-        float acceleration = 10 + ((30 / gameStatus.maxUpgradeForEngine[gameStatus.savedProperties.currentCar]) * gameStatus.currentEngine);
+        float acceleration = 10 + ((30f / gameStatus.maxUpgradeForEngine[gameStatus.savedProperties.currentCar]) * gameStatus.currentEngine);
         // Top speed starts at 20 and gains up to 9 from transmission and up to 4.5 from engine.
         // With both maxes 3 and both levels 3: 20 + 9 + 4.5 = 33.5.
-        float topSpeed = 20 + ((9 / gameStatus.maxUpgradeForTransmission[gameStatus.savedProperties.currentCar]) * gameStatus.currentTransmission) + (4.5f / gameStatus.maxUpgradeForEngine[gameStatus.savedProperties.currentCar]) * gameStatus.currentEngine;
+        float topSpeed = 20 + ((9f / gameStatus.maxUpgradeForTransmission[gameStatus.savedProperties.currentCar]) * gameStatus.currentTransmission) + (4.5f / gameStatus.maxUpgradeForEngine[gameStatus.savedProperties.currentCar]) * gameStatus.currentEngine;
         print("ACCELERATION: " + acceleration);
         print("TOP SPEED: " + topSpeed);
         engine = new WheelCarProperties(acceleration, 40, topSpeed, 200);
@@ -109,7 +109,7 @@ public class MainCar1 : WheelCar
             // shrinks from 15 toward 10. With a max of 5 and level 5, the cooldown is 3.5 and the
             // reload is 10.
             coolDownMax = 1 + ((2.5f / gameStatus.maxUpgradeForWeapon[gameStatus.savedProperties.currentCar]) * gameStatus.currentWeapon);
-            reloadTimeMax = 15 - ((5 / gameStatus.maxUpgradeForWeapon[gameStatus.savedProperties.currentCar]) * gameStatus.currentWeapon);
+            reloadTimeMax = 15 - ((5f / gameStatus.maxUpgradeForWeapon[gameStatus.savedProperties.currentCar]) * gameStatus.currentWeapon);
             print("COOLDOWN: " + coolDownMax);
             print("RELOAD: " + reloadTimeMax);
             // Start with a full magazine so the car can fire right away.

@@ -390,7 +390,7 @@ public class MainCar5 : WheelCar
 				GenericCar.TriggerCooldownChangedReloadEvent(coolDown);
 				yield return null;
 			}
-			if(coolDown > reloadTimeMax){
+			if(coolDown > coolDownMax){
 				coolDown = coolDownMax;
 			}
 		}
@@ -401,7 +401,7 @@ public class MainCar5 : WheelCar
 		//stop fire
 		
 		coolDown += (coolDownMax/reloadTimeMax) * Time.deltaTime;
-		if(coolDown > reloadTimeMax){
+		if(coolDown > coolDownMax){
 			coolDown = coolDownMax;
 			readyToShoot = true;
 		}

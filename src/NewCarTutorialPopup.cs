@@ -47,9 +47,7 @@ public class NewCarTutorialPopup : GenericPopup {
             ClosePopup();
         }
 
-        // A "ScriptsHolder" click also meets the No condition above, so it closes the popup and
-        // shows the new car.
-        if (button.name == AllButtons.Yes_BuyCarUpgrades_Popup.ToString() || button.name == "ScriptsHolder")
+        if (button.name == AllButtons.Yes_BuyCarUpgrades_Popup.ToString())
         {
             ClosePopup();
             garageController.ShowNewCar();

@@ -93,8 +93,8 @@ public class ReadFromServerConfigManager : MonoBehaviour {
     /// <summary>
     /// Decides which file wins at startup. A missing save file, or one without a "version" key,
     /// reads as version 0, so the bundled file is loaded and written out as the new save. Equal
-    /// versions leave the save untouched. Any other difference merges saved progress into the
-    /// bundled layout.
+    /// versions load the saved progress back without rewriting the file. Any other difference
+    /// merges saved progress into the bundled layout.
     /// </summary>
     IEnumerator LoadFile()
     {
@@ -132,11 +132,13 @@ public class ReadFromServerConfigManager : MonoBehaviour {
 
         jsonTextLocal = JSONObject.Parse(urlLocal);
 
-        // When the versions match, nothing is copied into gameStatus here and nothing is
-        // rewritten, so the save file stays exactly as it was.
+        // When the versions match, the saved values are loaded back and the file is not
+        // rewritten here.
         if (versionLocal == versionSave)
         {
             rewriteJSONBool = false;
+
+            UpdateGameConfig(jsonTextSave);
 
             DebugMessages.Write("AVEM ACELEASI VERSIUNI");
 

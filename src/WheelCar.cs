@@ -1094,7 +1094,6 @@ public abstract class WheelCar : GenericCar
         if (success)
         {
             GameManager.Instance.GetSoundManager().AddFxSound(GameManager.mainSoundHolder, "interfata/ComboSuccess", false);
-            LevelController.bonusCoinsFromZombies += gameStatus.specialComboShortCoins[gameStatus.savedProperties.currentLevel - 1];
             string textCombo = "SUPER COMBO %X%";
             textCombo = GeneralFunctions.ColoredText("SUPER COMBO %X%", new Color32(0, 222, 254, 255));
             string coinsForCombo;

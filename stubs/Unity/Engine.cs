@@ -16,7 +16,14 @@ namespace UnityEngine
         static readonly List<(Object obj, float time)> destroyQueue = new List<(Object, float)>();
         static readonly Dictionary<string, Action> scenes = new Dictionary<string, Action>();
         static readonly Dictionary<string, Object> assets = new Dictionary<string, Object>();
+        static readonly List<Action> later = new List<Action>();
         static string pendingLevel;
+
+        /// <summary>Stand-ins with state of their own listen here to be cleared with the scene.</summary>
+        internal static event Action Resetting;
+
+        /// <summary>Runs an action at the start of the next frame (a stand-in service answering later).</summary>
+        internal static void Later(Action action) { later.Add(action); }
         static float fixedAccumulator;
 
         internal class Invocation
@@ -32,7 +39,8 @@ namespace UnityEngine
         {
             foreach (GameObject g in Objects.ToList()) g.DestroyNow();
             Objects.Clear(); destroyQueue.Clear(); scenes.Clear(); assets.Clear();
-            pendingLevel = null; fixedAccumulator = 0f;
+            pendingLevel = null; fixedAccumulator = 0f; later.Clear();
+            Resetting?.Invoke();
             Time.Reset();
             Input.Reset();
             Application.Reset(persistentDataPath);
@@ -77,6 +85,7 @@ namespace UnityEngine
         public static void Step(float seconds = 1f / 30f)
         {
             Time.Advance(seconds);
+            foreach (Action a in later.ToList()) { later.Remove(a); a(); }
             fixedAccumulator += Time.deltaTime;
             while (fixedAccumulator >= Time.fixedDeltaTime && Time.deltaTime > 0f)
             {
@@ -440,8 +449,13 @@ namespace UnityEngine
         public static int systemMemorySize { get { return 2048; } }
     }
 
+    public enum FullScreenMovieControlMode { Full, Minimal, CancelOnInput, Hidden }
+
     public static class Handheld
     {
+        /// <summary>The movies played; playback is instant (nothing to show here).</summary>
+        public static readonly List<string> moviesPlayed = new List<string>();
+        public static bool PlayFullScreenMovie(string path, Color bgColor, FullScreenMovieControlMode mode) { moviesPlayed.Add(path); Debug.Log("Movie played: " + path); return true; }
         public static bool activityIndicatorShown { get; private set; }
         public static void StartActivityIndicator() { activityIndicatorShown = true; }
         public static void StopActivityIndicator() { activityIndicatorShown = false; }

@@ -1,0 +1,66 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using UnityEngine;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+/// <summary>Starts the game as the host does, each test in a save folder of its own.</summary>
+public static class Harness
+{
+    /// <summary>A fresh engine with an empty save folder of its own.</summary>
+    public static string NewWorld()
+    {
+        string dir = Path.Combine(Path.GetTempPath(), "game-tests", Guid.NewGuid().ToString("N"));
+        Engine.Reset(dir);
+        return dir;
+    }
+
+    /// <summary>Builds scene 0 through the host and runs the player loop for the given seconds.</summary>
+    public static GameManager Boot(float seconds = 3f, params string[] flags)
+    {
+        Program.BuildScene0(flags.ToList());
+        Engine.Run(seconds);
+        return GameManager.Instance;
+    }
+
+    /// <summary>A second start: the scene is cleared, the save folder kept.</summary>
+    public static GameManager Restart(string dir, float seconds = 3f, params string[] flags)
+    {
+        Engine.Reset(dir);
+        return Boot(seconds, flags);
+    }
+
+    /// <summary>Reads a private or protected field of a script.</summary>
+    public static T Get<T>(object target, string field)
+    {
+        for (Type t = target.GetType(); t != null; t = t.BaseType)
+        {
+            FieldInfo f = t.GetField(field, BindingFlags.Instance | BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly);
+            if (f != null) return (T)f.GetValue(target);
+        }
+        throw new MissingFieldException(target.GetType().Name, field);
+    }
+
+    /// <summary>Sets a private or protected field of a script (an inspector value in a prefab).</summary>
+    public static void Set(object target, string field, object value)
+    {
+        for (Type t = target.GetType(); t != null; t = t.BaseType)
+        {
+            FieldInfo f = t.GetField(field, BindingFlags.Instance | BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly);
+            if (f != null) { f.SetValue(target, value); return; }
+        }
+        throw new MissingFieldException(target.GetType().Name, field);
+    }
+
+    /// <summary>A child object under a parent, with the given components.</summary>
+    public static GameObject Child(GameObject parent, string name, params Type[] components)
+    {
+        var g = new GameObject(name, components);
+        if (parent != null) g.transform.SetParent(parent.transform, false);
+        return g;
+    }
+}
