@@ -16,7 +16,21 @@ public static class Harness
     {
         string dir = Path.Combine(Path.GetTempPath(), "game-tests", Guid.NewGuid().ToString("N"));
         Engine.Reset(dir);
+        ResetBillingPlugin();
         return dir;
+    }
+
+    /// <summary>The billing wrapper keeps its plugin and caches in statics, as on a device where each
+    /// start is a new process: a test's start begins without them.</summary>
+    static void ResetBillingPlugin()
+    {
+        Type iap = typeof(GameOpsExtras.InAppPurchase);
+        Set(iap, "_IabHelperInstance", null);
+        Set(iap, "_productsInfoCache", new Boomlagoon.JSON.JSONObject());
+        Set(iap, "_productsReciptsCache", new Boomlagoon.JSON.JSONObject());
+        Set(iap, "_productIds", new List<string>());
+        Set(iap, "_userCallMakePurchase", false);
+        BillingStandIn.Reset();
     }
 
     /// <summary>Builds scene 0 through the host and runs the player loop for the given seconds.</summary>
@@ -34,24 +48,25 @@ public static class Harness
         return Boot(seconds, flags);
     }
 
-    /// <summary>Reads a private or protected field of a script.</summary>
+    /// <summary>Reads a private or protected field of a script, or a static field when the target is a Type.</summary>
     public static T Get<T>(object target, string field)
     {
-        for (Type t = target.GetType(); t != null; t = t.BaseType)
+        for (Type t = target as Type ?? target.GetType(); t != null; t = t.BaseType)
         {
             FieldInfo f = t.GetField(field, BindingFlags.Instance | BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly);
-            if (f != null) return (T)f.GetValue(target);
+            if (f != null) return (T)f.GetValue(f.IsStatic ? null : target);
         }
         throw new MissingFieldException(target.GetType().Name, field);
     }
 
-    /// <summary>Sets a private or protected field of a script (an inspector value in a prefab).</summary>
+    /// <summary>Sets a private or protected field of a script (an inspector value in a prefab), or a
+    /// static field when the target is a Type.</summary>
     public static void Set(object target, string field, object value)
     {
-        for (Type t = target.GetType(); t != null; t = t.BaseType)
+        for (Type t = target as Type ?? target.GetType(); t != null; t = t.BaseType)
         {
             FieldInfo f = t.GetField(field, BindingFlags.Instance | BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly);
-            if (f != null) { f.SetValue(target, value); return; }
+            if (f != null) { f.SetValue(f.IsStatic ? null : target, value); return; }
         }
         throw new MissingFieldException(target.GetType().Name, field);
     }
