@@ -33,6 +33,13 @@ public static class Program
     /// <summary>Scene 0 as Unity would load it; tests boot the game through this too.</summary>
     public static void BuildScene0(System.Collections.Generic.List<string> flags)
     {
+        // The one prefab GameManager loads by a script of its own (with the ads flag).
+        var ads = new GameObject("AdvertisementManager");
+        ads.SetActive(false);
+        ads.AddComponent<AdvertisementManager>();
+        Engine.AddAsset("AdvertisementManager", ads);
+
+
         var canvas = new GameObject("Canvas", typeof(RectTransform));
         canvas.AddComponent<Canvas>();
         canvas.AddComponent<CanvasGroup>();

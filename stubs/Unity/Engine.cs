@@ -85,7 +85,11 @@ namespace UnityEngine
         public static void Step(float seconds = 1f / 30f)
         {
             Time.Advance(seconds);
-            foreach (Action a in later.ToList()) { later.Remove(a); a(); }
+            foreach (Action a in later.ToList())
+            {
+                later.Remove(a);
+                try { a(); } catch (Exception e) { Debug.LogException(e); }
+            }
             fixedAccumulator += Time.deltaTime;
             while (fixedAccumulator >= Time.fixedDeltaTime && Time.deltaTime > 0f)
             {
