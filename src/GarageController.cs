@@ -105,6 +105,9 @@ public class GarageController : GenericInterfaceController {
             // only once.
             if (savedProperties.coins >= gameStatus.savedProperties.carPrices[1])
             {
+                // Waits until the loading curtain has enabled the garage, so the popup's LoadPopup
+                // disables it and the back key reaches only the popup.
+                while (!viewIsEnabled) yield return null;
                 //Arata popup ca a cumparat masina 2 si poate accesa sa o cumpere
                 LoadPopup(PopupNames.NewCarTutorial_Popup);
                 tutorialBuyCarBool = gameStatus.savedProperties.isBuyCarTutorial = false;

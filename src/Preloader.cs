@@ -13,6 +13,14 @@ public class Preloader : GenericInterfaceController
         
         ads = GameObject.Find("AdvertisementManager").GetComponent<AdvertisementManager>();
 
+        // The ad waits for the curtain to open on this scene: a title load started while it is
+        // still sliding out would leave it on screen.
+        loader.onInterfaceWasLoaded += ShowAd;
+    }
+
+    private void ShowAd(ScreenNames screen)
+    {
+        loader.onInterfaceWasLoaded -= ShowAd;
         ads.ShowFullScreenAd(AdsSettings.bannerPreloader, 10);
         ads.onFullScreenAdClosed += GoToNextScene;
     }

@@ -38,6 +38,7 @@ public class SettingsPopup : GenericPopup
             {
                 savedProperties.qualityHigh = true;
             }
+            savedProperties.qualityOverwritten = true;
         }
 
         if (button.name == AllButtons.MusicButton_SettingsPopup.ToString())

@@ -21,7 +21,7 @@ public class TitleScreenController : GenericInterfaceController {
             if(!GameManager.mainSoundOnScene)
             {
                 GameManager.mainSoundOnScene = true;
-                GameManager.Instance.GetSoundManager().AddLoopSound(GameManager.mainSoundHolder, GameManager.Instance.GetMainSound().name, false, false);
+                GameManager.Instance.GetSoundManager().AddLoopSound(GameManager.mainSoundHolder, GameManager.Instance.GetMainSound().name, false, true);
                 GameManager.mainSoundHolder.GetComponent<AudioSource>().volume = 0;
             }
         }

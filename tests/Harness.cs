@@ -17,11 +17,12 @@ public static class Harness
         string dir = Path.Combine(Path.GetTempPath(), "game-tests", Guid.NewGuid().ToString("N"));
         Engine.Reset(dir);
         ResetBillingPlugin();
+        BillingStandIn.Reset();
         return dir;
     }
 
-    /// <summary>The billing wrapper keeps its plugin and caches in statics, as on a device where each
-    /// start is a new process: a test's start begins without them.</summary>
+    /// <summary>The billing wrapper keeps its plugin and caches in statics; on a device each start is
+    /// a new process, so a test's start begins without them (what the store owns stays).</summary>
     static void ResetBillingPlugin()
     {
         Type iap = typeof(GameOpsExtras.InAppPurchase);
@@ -30,7 +31,6 @@ public static class Harness
         Set(iap, "_productsReciptsCache", new Boomlagoon.JSON.JSONObject());
         Set(iap, "_productIds", new List<string>());
         Set(iap, "_userCallMakePurchase", false);
-        BillingStandIn.Reset();
     }
 
     /// <summary>Builds scene 0 through the host and runs the player loop for the given seconds.</summary>
@@ -45,6 +45,7 @@ public static class Harness
     public static GameManager Restart(string dir, float seconds = 3f, params string[] flags)
     {
         Engine.Reset(dir);
+        ResetBillingPlugin();
         return Boot(seconds, flags);
     }
 

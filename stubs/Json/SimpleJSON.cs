@@ -50,6 +50,7 @@ namespace SimpleJSON
         public JSONNode this[int index]
         {
             get => _kind == Kind.Array && index >= 0 && index < _items.Count ? _items[index]
+                : _kind == Kind.Object && index >= 0 && index < _fields.Count ? _fields.GetAt(index).Value // an object's fields by position
                 : new JSONNode(Kind.Missing) { _parent = this, _parentIndex = index };
             set
             {

@@ -40,6 +40,7 @@ namespace UnityEngine
             foreach (GameObject g in Objects.ToList()) g.DestroyNow();
             Objects.Clear(); destroyQueue.Clear(); scenes.Clear(); assets.Clear();
             pendingLevel = null; fixedAccumulator = 0f; later.Clear();
+            Handheld.moviesPlayed.Clear(); Social.reported.Clear(); GUI.pressed.Clear(); GUI.labels.Clear();
             Resetting?.Invoke();
             Time.Reset();
             Input.Reset();
@@ -91,11 +92,14 @@ namespace UnityEngine
                 try { a(); } catch (Exception e) { Debug.LogException(e); }
             }
             fixedAccumulator += Time.deltaTime;
-            while (fixedAccumulator >= Time.fixedDeltaTime && Time.deltaTime > 0f)
+            float frameDelta = Time.deltaTime;
+            while (fixedAccumulator >= Time.fixedDeltaTime && frameDelta > 0f)
             {
                 fixedAccumulator -= Time.fixedDeltaTime;
+                Time.deltaTime = Time.fixedDeltaTime;
                 ForEachLive(mb => { EnsureStarted(mb); if (Live(mb)) Messages.Call(mb, "FixedUpdate"); });
             }
+            Time.deltaTime = frameDelta;
             ForEachLive(EnsureStarted);
             ForEachLive(mb => { EnsureStarted(mb); if (Live(mb)) Messages.Call(mb, "Update"); });
             RunInvokes();
@@ -200,7 +204,8 @@ namespace UnityEngine
     public static class Time
     {
         public static float time { get; private set; }
-        public static float deltaTime { get; private set; }
+        /// <summary>The frame's time; inside FixedUpdate, the fixed step's.</summary>
+        public static float deltaTime { get; internal set; }
         public static float unscaledDeltaTime { get; private set; }
         public static float unscaledTime { get; private set; }
         public static float realtimeSinceStartup { get; private set; }
@@ -275,13 +280,12 @@ namespace UnityEngine
         {
             Object asset = Engine.Asset(path);
             if (asset != null && type.IsInstanceOfType(asset)) return asset;
-            if (type == typeof(Object) || type == typeof(TextAsset))
-            {
-                string file = FindFile(path);
-                if (file != null) return new TextAsset(File.ReadAllBytes(file)) { name = Path.GetFileNameWithoutExtension(file) };
-                if (type == typeof(TextAsset)) return null;
-            }
-            return Placeholder(path, type == typeof(Object) ? typeof(GameObject) : type);
+            string file = FindFile(path);
+            Type kind = file == null ? typeof(GameObject) : KindOfFile(file);
+            if (kind == typeof(TextAsset) && type.IsAssignableFrom(kind))
+                return new TextAsset(File.ReadAllBytes(file)) { name = Path.GetFileNameWithoutExtension(file) };
+            if (type == typeof(TextAsset)) return null;
+            return Placeholder(path, type == typeof(Object) ? kind : type);
         }
 
         static string FindFile(string path)
@@ -290,6 +294,20 @@ namespace UnityEngine
             if (!Directory.Exists(dir)) return null;
             string name = Path.GetFileName(path);
             return Directory.GetFiles(dir).FirstOrDefault(f => Path.GetFileNameWithoutExtension(f) == name || Path.GetFileName(f) == name);
+        }
+
+        /// <summary>As in Unity, a file's kind comes from its extension; an art file here is a blank
+        /// placeholder, loaded as a blank asset of its kind.</summary>
+        static Type KindOfFile(string file)
+        {
+            switch (Path.GetExtension(file).ToLowerInvariant())
+            {
+                case ".ogg": case ".wav": case ".mp3": return typeof(AudioClip);
+                case ".mat": return typeof(Material);
+                case ".png": case ".jpg": return typeof(Texture2D);
+                case ".prefab": return typeof(GameObject);
+                default: return typeof(TextAsset);
+            }
         }
 
         /// <summary>Missing art: a blank object of the asked kind, named after its path.</summary>
