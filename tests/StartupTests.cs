@@ -184,8 +184,8 @@ public class StartupTests
     {
         Harness.NewWorld();
         CursorManager cursor = new GameObject("Cursor").AddComponent<CursorManager>();
-        cursor.defaultCursor = new Texture2D(32, 32);
-        cursor.hoverCursor = new Texture2D(32, 32);
+        cursor.defaultCursor = new Texture2D();
+        cursor.hoverCursor = new Texture2D();
 
         Engine.Step();
         Assert.Same(cursor.defaultCursor, Cursor.current);

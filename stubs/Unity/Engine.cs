@@ -207,7 +207,6 @@ namespace UnityEngine
         /// <summary>The frame's time; inside FixedUpdate, the fixed step's.</summary>
         public static float deltaTime { get; internal set; }
         public static float unscaledDeltaTime { get; private set; }
-        public static float unscaledTime { get; private set; }
         public static float realtimeSinceStartup { get; private set; }
         public static float timeSinceLevelLoad { get; internal set; }
         public static float fixedDeltaTime { get; set; } = 0.02f;
@@ -216,7 +215,7 @@ namespace UnityEngine
 
         internal static void Reset()
         {
-            time = deltaTime = unscaledDeltaTime = unscaledTime = realtimeSinceStartup = timeSinceLevelLoad = 0f;
+            time = deltaTime = unscaledDeltaTime = realtimeSinceStartup = timeSinceLevelLoad = 0f;
             fixedDeltaTime = 0.02f; timeScale = 1f; frameCount = 0;
         }
 
@@ -224,7 +223,6 @@ namespace UnityEngine
         {
             frameCount++;
             unscaledDeltaTime = seconds;
-            unscaledTime += seconds;
             realtimeSinceStartup += seconds;
             deltaTime = seconds * timeScale;
             time += deltaTime;
@@ -237,13 +235,9 @@ namespace UnityEngine
     public static class Application
     {
         public static string persistentDataPath { get; private set; } = Path.Combine(AppContext.BaseDirectory, "PersistentData");
-        public static string dataPath { get { return AppContext.BaseDirectory; } }
         public static RuntimePlatform platform { get { return RuntimePlatform.LinuxPlayer; } }
         public static string loadedLevelName { get; internal set; } = "";
         public static int loadedLevel { get; internal set; }
-        public static bool isEditor { get { return false; } }
-        public static bool isPlaying { get { return true; } }
-        public static string systemLanguageName { get; set; }
         public static SystemLanguage systemLanguage { get; set; } = SystemLanguage.English;
 
         /// <summary>Every URL the game opened, in order.</summary>
@@ -357,25 +351,15 @@ namespace UnityEngine
         public static void SetString(string key, string value) { Set(key, "s" + value); }
         public static string GetString(string key) { return GetString(key, ""); }
         public static string GetString(string key, string defaultValue) { string v = Get(key); return v != null && v[0] == 's' ? v.Substring(1) : defaultValue; }
-        public static void SetInt(string key, int value) { Set(key, "i" + value); }
-        public static int GetInt(string key) { return GetInt(key, 0); }
-        public static int GetInt(string key, int defaultValue) { string v = Get(key); return v != null && v[0] == 'i' ? int.Parse(v.Substring(1)) : defaultValue; }
-        public static void SetFloat(string key, float value) { Set(key, "f" + value.ToString("R", System.Globalization.CultureInfo.InvariantCulture)); }
-        public static float GetFloat(string key) { return GetFloat(key, 0f); }
-        public static float GetFloat(string key, float defaultValue) { string v = Get(key); return v != null && v[0] == 'f' ? float.Parse(v.Substring(1), System.Globalization.CultureInfo.InvariantCulture) : defaultValue; }
         public static bool HasKey(string key) { return values.ContainsKey(key); }
-        public static void DeleteKey(string key) { values.Remove(key); Save(); }
         public static void DeleteAll() { values.Clear(); Save(); }
     }
 
     public static class Debug
     {
         public static void Log(object message) { Console.WriteLine(message); }
-        public static void Log(object message, Object context) { Log(message); }
         public static void LogWarning(object message) { Console.WriteLine("Warning: " + message); }
-        public static void LogWarning(object message, Object context) { LogWarning(message); }
         public static void LogError(object message) { Console.WriteLine("Error: " + message); }
-        public static void LogError(object message, Object context) { LogError(message); }
         public static void LogException(Exception exception) { Console.WriteLine("Exception: " + exception); }
         public static void DrawLine(Vector3 start, Vector3 end) { }
         public static void DrawLine(Vector3 start, Vector3 end, Color color) { }
@@ -389,7 +373,6 @@ namespace UnityEngine
 
     public struct Touch
     {
-        public int fingerId { get; set; }
         public Vector2 position { get; set; }
         public Vector2 deltaPosition { get; set; }
         public TouchPhase phase { get; set; }
@@ -398,7 +381,7 @@ namespace UnityEngine
     /// <summary>Input: state that a host or a test sets; key and button presses last one frame.</summary>
     public static class Input
     {
-        static readonly HashSet<KeyCode> keysDown = new HashSet<KeyCode>(), keysHeld = new HashSet<KeyCode>(), keysUp = new HashSet<KeyCode>();
+        static readonly HashSet<KeyCode> keysDown = new HashSet<KeyCode>();
         static readonly HashSet<string> buttonsDown = new HashSet<string>(), buttonsHeld = new HashSet<string>(), buttonsUp = new HashSet<string>();
         static readonly HashSet<int> mouseHeld = new HashSet<int>();
         static Touch[] touchList = new Touch[0];
@@ -409,8 +392,8 @@ namespace UnityEngine
         public static Touch[] touches { get { return touchList; } }
         public static Touch GetTouch(int index) { return touchList[index]; }
 
-        /// <summary>Presses a key for the next frame (down, then up the frame after).</summary>
-        public static void PressKey(KeyCode key) { keysDown.Add(key); keysHeld.Add(key); }
+        /// <summary>Presses a key for the next frame.</summary>
+        public static void PressKey(KeyCode key) { keysDown.Add(key); }
         public static void SetButton(string name, bool held)
         {
             if (held && buttonsHeld.Add(name)) buttonsDown.Add(name);
@@ -420,8 +403,6 @@ namespace UnityEngine
         public static void SetTouches(params Touch[] t) { touchList = t; }
 
         public static bool GetKeyDown(KeyCode key) { return keysDown.Contains(key); }
-        public static bool GetKey(KeyCode key) { return keysHeld.Contains(key); }
-        public static bool GetKeyUp(KeyCode key) { return keysUp.Contains(key); }
         public static bool GetButton(string name) { return buttonsHeld.Contains(name); }
         public static bool GetButtonDown(string name) { return buttonsDown.Contains(name); }
         public static bool GetButtonUp(string name) { return buttonsUp.Contains(name); }
@@ -429,14 +410,12 @@ namespace UnityEngine
 
         internal static void EndFrame()
         {
-            keysUp.Clear();
-            foreach (KeyCode k in keysDown) { keysHeld.Remove(k); keysUp.Add(k); }
             keysDown.Clear(); buttonsDown.Clear(); buttonsUp.Clear();
         }
 
         internal static void Reset()
         {
-            keysDown.Clear(); keysHeld.Clear(); keysUp.Clear(); buttonsDown.Clear(); buttonsHeld.Clear(); buttonsUp.Clear();
+            keysDown.Clear(); buttonsDown.Clear(); buttonsHeld.Clear(); buttonsUp.Clear();
             mouseHeld.Clear(); touchList = new Touch[0];
             acceleration = Vector3.zero; mousePosition = Vector3.zero;
         }
@@ -491,25 +470,20 @@ namespace UnityEngine
     }
 
     /// <summary>A download; file:// URLs are read at once, anything else fails (no network here).</summary>
-    public class WWW : IDisposable
+    public class WWW
     {
-        public string url { get; }
         public string text { get; }
-        public byte[] bytes { get; }
         public string error { get; }
         public bool isDone { get { return true; } }
 
         public WWW(string url)
         {
-            this.url = url;
             try
             {
                 if (!url.StartsWith("file://")) throw new IOException("no network");
-                bytes = File.ReadAllBytes(new Uri(url).LocalPath);
-                text = System.Text.Encoding.UTF8.GetString(bytes);
+                text = File.ReadAllText(new Uri(url).LocalPath);
             }
-            catch (Exception e) { error = e.Message; text = ""; bytes = new byte[0]; }
+            catch (Exception e) { error = e.Message; text = ""; }
         }
-        public void Dispose() { }
     }
 }

@@ -5,10 +5,8 @@ using System.Collections.Generic;
 
 namespace UnityEngine.SceneManagement
 {
-    public static class SceneManager
-    {
-        public static void LoadScene(string sceneName) { Application.LoadLevel(sceneName); }
-    }
+    /// <summary>The scripts import this namespace but call nothing in it.</summary>
+    public static class SceneManager { }
 }
 
 namespace UnityEngine.SocialPlatforms

@@ -10,7 +10,6 @@ namespace UnityEngine.UI
     {
         public Color color { get; set; } = Color.white;
         public Material material { get; set; }
-        public bool raycastTarget { get; set; } = true;
         public CanvasRenderer canvasRenderer { get { return GetComponent<CanvasRenderer>() ?? gameObject.AddComponent<CanvasRenderer>(); } }
         /// <summary>Fades the renderer's alpha; with no renderer the end value is set at once.</summary>
         public void CrossFadeAlpha(float alpha, float duration, bool ignoreTimeScale) { canvasRenderer.SetAlpha(alpha); }
@@ -20,9 +19,7 @@ namespace UnityEngine.UI
     public class Text : MaskableGraphic
     {
         public string text { get; set; } = "";
-        public Font font { get; set; }
         public int fontSize { get; set; } = 14;
-        public TextAnchor alignment { get; set; }
     }
 
     public class Image : MaskableGraphic
@@ -47,7 +44,6 @@ namespace UnityEngine.UI
         {
             readonly List<System.Action> calls = new List<System.Action>();
             public void AddListener(System.Action call) { calls.Add(call); }
-            public void RemoveAllListeners() { calls.Clear(); }
             public void Invoke() { foreach (System.Action c in calls.ToList()) c(); }
         }
         public ButtonClickedEvent onClick { get; } = new ButtonClickedEvent();

@@ -9,7 +9,7 @@ using UnityEngine.UI;
 
 public class iTween : MonoBehaviour
 {
-    public enum EaseType { linear, easeInCubic, easeOutCubic, easeInOutCubic, easeOutBack, easeInBack, spring, punch }
+    public enum EaseType { linear, easeInCubic, easeOutCubic }
 
     enum Kind { Move, Scale, Rotate, Fade, Color, Value }
 
@@ -105,7 +105,6 @@ public class iTween : MonoBehaviour
         {
             case EaseType.linear: return t;
             case EaseType.easeInCubic: return t * t * t;
-            case EaseType.easeInOutCubic: return t < 0.5f ? 4f * t * t * t : 1f - (float)Math.Pow(-2f * t + 2f, 3) / 2f;
             default: float u = t - 1f; return u * u * u + 1f;
         }
     }
