@@ -179,6 +179,7 @@ public class EnergyManager : MonoBehaviour
 			energy = maxEnergy;
 		GameStatus.savedProperties.energyPointsOwned = energy;
 		GameStatus.SaveGameStatus();
+		DebugMessages.Write("Energy: " + energy);
 		
 		TriggerEnergyUpdatedEvent(energy);
 	}
