@@ -1,5 +1,5 @@
-// Stand-in for the Java side of the billing plugin (com.telnotix.GameOpsNE.inapppurchase: IabHelper,
-// Purchase, activities.BillingActivity) and the Android classes the scripts reach it through
+// Stand-in for the Java side of the billing plugin (its IabHelper, Purchase and BillingActivity
+// classes, by the names the scripts pass) and the Android classes the scripts reach it through
 // (com.unity3d.player.UnityPlayer.currentActivity, android.content.Intent). Like the plugin, it
 // answers by sending a message with a JSON string to the GameObject "EventManager" (the one
 // GameOpsExtras.EventManager.getInstance() creates), one frame after the call:
