@@ -258,6 +258,10 @@ namespace UnityEngine
             {
                 Debug.LogException(ex.InnerException);
             }
+            catch (ArgumentException ex)
+            {
+                Debug.LogError(c.GetType().Name + "." + name + " can't take " + arg + ": " + ex.Message);
+            }
             return true;
         }
     }
