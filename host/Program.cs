@@ -39,7 +39,6 @@ public static class Program
         ads.AddComponent<AdvertisementManager>();
         Engine.AddAsset("AdvertisementManager", ads);
 
-
         var canvas = new GameObject("Canvas", typeof(RectTransform));
         canvas.AddComponent<Canvas>();
         canvas.AddComponent<CanvasGroup>();

@@ -25,7 +25,7 @@ public class CloudSaveManager : ICloudSave<SavedProperties>
     /// </summary>
     public void CloudSave(SavedProperties dataToSave)
     {
-        DebugMessages.Write("Cloud save skipped: " + (Social.localUser.authenticated ? "no cloud storage" : "no signed-in player"));
+        DebugMessages.Write("Cloud save skipped: " + NoCloudReason());
     }
 
     /// <summary>
@@ -33,8 +33,13 @@ public class CloudSaveManager : ICloudSave<SavedProperties>
     /// </summary>
     public SavedProperties CloudLoad()
     {
-        DebugMessages.Write("Cloud load failed: " + (Social.localUser.authenticated ? "no cloud storage" : "no signed-in player"));
+        DebugMessages.Write("Cloud load failed: " + NoCloudReason());
         TriggerCloudLoadingDoneEvent(LoadMessages.ERROR);
         return null;
+    }
+
+    private string NoCloudReason()
+    {
+        return Social.localUser.authenticated ? "no cloud storage" : "no signed-in player";
     }
 }

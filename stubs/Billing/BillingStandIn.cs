@@ -23,8 +23,8 @@
 //                                           in "purchases" until it is consumed (a paid purchase
 //                                           is owned the same way).
 //   BillingStandIn.IsOwned("id")            whether "id" is owned (not yet consumed).
-//   BillingStandIn.Reset();                 nothing paid, nothing owned, no answer pending. Call it
-//                                           with Engine.Reset, which does not know about it.
+//   BillingStandIn.Reset();                 nothing paid, nothing owned (Engine.Reset drops the
+//                                           answers still pending, but not this).
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -49,8 +49,6 @@ namespace UnityEngine
         const string MakePurchase = "MAKE_PURCHASE";
 
         static readonly List<string> owned = new List<string>();
-        static readonly List<(string method, string message)> pending = new List<(string, string)>();
-        static Pump pump;
 
         /// <summary>Set by a test: the next purchase is paid. Cleared by that purchase.</summary>
         public static bool PayNextPurchase { get; set; }
@@ -67,7 +65,6 @@ namespace UnityEngine
         {
             PayNextPurchase = false;
             owned.Clear();
-            pending.Clear();
         }
 
         internal static object GetStatic(string className, string field)
@@ -173,29 +170,13 @@ namespace UnityEngine
         /// <summary>Answers arrive a frame later, on the player loop, as the plugin's messages do.</summary>
         static void Send(string method, string message)
         {
-            if (pump == null)
+            Engine.Later(() =>
             {
-                var holder = new GameObject("BillingStandIn");
-                Object.DontDestroyOnLoad(holder);
-                pump = holder.AddComponent<Pump>();
-            }
-            pending.Add((method, message));
-        }
-
-        class Pump : MonoBehaviour
-        {
-            void Update()
-            {
-                var answers = pending.ToList();
-                pending.Clear();
-                foreach (var (method, message) in answers)
-                {
-                    Debug.Log("Billing plugin -> " + ReceiverName + "." + method + " " + message);
-                    GameObject receiver = GameObject.Find(ReceiverName);
-                    if (receiver == null) Debug.LogError("SendMessage: object " + ReceiverName + " not found!");
-                    else receiver.SendMessage(method, message);
-                }
-            }
+                Debug.Log("Billing plugin -> " + ReceiverName + "." + method + " " + message);
+                GameObject receiver = GameObject.Find(ReceiverName);
+                if (receiver == null) Debug.LogError("SendMessage: object " + ReceiverName + " not found!");
+                else receiver.SendMessage(method, message);
+            });
         }
     }
 }

@@ -11,6 +11,16 @@ namespace Heyzap
         public delegate void NetworkCallbackListener(string network, string callback);
         static NetworkCallbackListener networkListener;
         public static void SetNetworkCallbackListener(NetworkCallbackListener listener) { networkListener = listener; }
+
+        /// <summary>A shown ad: "show" on the next frame, the closing states on the frame after.</summary>
+        internal static void Display(System.Action<string> say, params string[] closing)
+        {
+            Engine.Later(() =>
+            {
+                say("show");
+                Engine.Later(() => { foreach (string state in closing) say(state); });
+            });
+        }
     }
 
     public static class HZInterstitialAd
@@ -29,11 +39,7 @@ namespace Heyzap
         {
             if (!available) { Engine.Later(() => listener?.Invoke("failed", "default")); return; }
             available = false;
-            Engine.Later(() =>
-            {
-                listener?.Invoke("show", "default");
-                Engine.Later(() => listener?.Invoke("hide", "default"));
-            });
+            HeyzapAds.Display(state => listener?.Invoke(state, "default"), "hide");
         }
     }
 
@@ -53,12 +59,8 @@ namespace Heyzap
         {
             if (!available) { Engine.Later(() => listener?.Invoke("failed", "default")); return; }
             available = false;
-            string result = watchedToEnd ? "incentivized_result_complete" : "incentivized_result_incomplete";
-            Engine.Later(() =>
-            {
-                listener?.Invoke("show", "default");
-                Engine.Later(() => { listener?.Invoke(result, "default"); listener?.Invoke("hide", "default"); });
-            });
+            HeyzapAds.Display(state => listener?.Invoke(state, "default"),
+                watchedToEnd ? "incentivized_result_complete" : "incentivized_result_incomplete", "hide");
         }
     }
 }

@@ -28,7 +28,6 @@ namespace UnityEngine
 
         internal class Invocation
         {
-            public MonoBehaviour target;
             public string method;
             public float time, repeat;
         }
@@ -119,7 +118,7 @@ namespace UnityEngine
 
         static void Broadcast(string message, object arg)
         {
-            foreach (MonoBehaviour mb in Behaviours()) if (Live(mb)) Messages.Call(mb, message, arg, true);
+            ForEachLive(mb => Messages.Call(mb, message, arg, true));
         }
 
         static bool Live(MonoBehaviour mb) { return !mb.destroyed && mb.enabled && mb.owner.activeInHierarchy; }
@@ -143,7 +142,7 @@ namespace UnityEngine
 
         internal static void AddInvoke(MonoBehaviour target, string method, float time, float repeat)
         {
-            target.invokes.Add(new Invocation { target = target, method = method, time = Time.time + time, repeat = repeat });
+            target.invokes.Add(new Invocation { method = method, time = Time.time + time, repeat = repeat });
         }
 
         static void RunInvokes()

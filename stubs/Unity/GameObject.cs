@@ -43,7 +43,7 @@ namespace UnityEngine
             if (inScene) Engine.Objects.Add(this);
         }
 
-        void Attach(Component c)
+        internal void Attach(Component c)
         {
             c.owner = this;
             components.Add(c);
@@ -76,13 +76,15 @@ namespace UnityEngine
         {
             if (!activeInHierarchy) return;
             foreach (MonoBehaviour mb in components.OfType<MonoBehaviour>().ToList())
-            {
-                if (mb.destroyed || !activeInHierarchy) continue;
-                mb.CallAwake();
-                if (mb.enabled && !mb.destroyed && activeInHierarchy) mb.CallEnable();
-            }
+                if (!mb.destroyed && activeInHierarchy) Wake(mb);
             foreach (Transform child in transform.children.ToList())
                 if (child.gameObject.activeSelf) child.gameObject.Activate();
+        }
+
+        void Wake(MonoBehaviour mb)
+        {
+            mb.CallAwake();
+            if (mb.enabled && !mb.destroyed && activeInHierarchy) mb.CallEnable();
         }
 
         internal void Deactivate()
@@ -100,17 +102,7 @@ namespace UnityEngine
         {
             if (destroyed) return;
             foreach (Transform child in transform.children.ToList()) child.gameObject.DestroyNow();
-            bool wasActive = activeInHierarchy;
-            foreach (Component c in components.ToList())
-            {
-                if (c is MonoBehaviour mb)
-                {
-                    if (wasActive && mb.enabled) mb.CallDisable();
-                    mb.StopAllCoroutines();
-                    mb.CancelInvoke();
-                    if (mb.awoken) Messages.Call(mb, "OnDestroy");
-                }
-            }
+            foreach (Behaviour b in components.OfType<Behaviour>().ToList()) b.Shutdown();
             foreach (Component c in components) c.destroyed = true;
             destroyed = true;
             if (transform.parent != null) transform.parent.children.Remove(transform);
@@ -123,11 +115,7 @@ namespace UnityEngine
         {
             var c = (Component)Activator.CreateInstance(type, true);
             Attach(c);
-            if (c is MonoBehaviour mb && activeInHierarchy)
-            {
-                mb.CallAwake();
-                if (mb.enabled && !mb.destroyed && activeInHierarchy) mb.CallEnable();
-            }
+            if (c is MonoBehaviour mb && activeInHierarchy) Wake(mb);
             return c;
         }
 
@@ -306,16 +294,11 @@ namespace UnityEngine
         public void Translate(Vector3 t) { Translate(t, Space.Self); }
         public void Translate(Vector3 t, Space relativeTo) { position += relativeTo == Space.Self ? TransformDirection(t) : t; }
         public void Rotate(Vector3 euler) { Rotate(euler, Space.Self); }
-        public void Rotate(Vector3 euler, Space relativeTo)
-        {
-            Quaternion q = Quaternion.Euler(euler);
-            if (relativeTo == Space.Self) localRotation = localRotation * q;
-            else rotation = q * rotation;
-        }
+        public void Rotate(Vector3 euler, Space relativeTo) { Rotate(Quaternion.Euler(euler), relativeTo); }
         public void Rotate(Vector3 axis, float angle) { Rotate(axis, angle, Space.Self); }
-        public void Rotate(Vector3 axis, float angle, Space relativeTo)
+        public void Rotate(Vector3 axis, float angle, Space relativeTo) { Rotate(Quaternion.AngleAxis(angle, axis), relativeTo); }
+        void Rotate(Quaternion q, Space relativeTo)
         {
-            Quaternion q = Quaternion.AngleAxis(angle, axis);
             if (relativeTo == Space.Self) localRotation = localRotation * q;
             else rotation = q * rotation;
         }
@@ -356,7 +339,7 @@ namespace UnityEngine
     {
         const BindingFlags Flags = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic;
 
-        public static GameObject Clone(GameObject original, Transform parent)
+        public static GameObject Clone(GameObject original)
         {
             var map = new Dictionary<Object, Object>();
             GameObject copy = CopyTree(original, map);
@@ -365,7 +348,6 @@ namespace UnityEngine
                 if (pair.Key is Component from && !(from is Transform)) CopyFields(from, (Component)pair.Value, map);
             Transform t = copy.transform;
             t.localPosition = original.transform.position; t.localRotation = original.transform.rotation; t.localScale = original.transform.localScale;
-            if (parent != null) t.SetParent(parent, false);
             copy.Activate();
             return copy;
         }
@@ -374,7 +356,7 @@ namespace UnityEngine
         {
             var copy = new GameObject(g.name, g.transform is RectTransform, true);
             copy.tag = g.tag; copy.layer = g.layer; copy.placeholder = g.placeholder;
-            if (!g.activeSelf) { copy.asset = true; copy.SetActive(false); copy.asset = false; }
+            copy.SetActive(g.activeSelf);
             map[g] = copy; map[g.transform] = copy.transform;
             Transform ct = copy.transform, ot = g.transform;
             ct.localPosition = ot.localPosition; ct.localRotation = ot.localRotation; ct.localScale = ot.localScale;
@@ -383,9 +365,8 @@ namespace UnityEngine
             {
                 if (c is Transform || c.destroyed) continue;
                 var cc = (Component)Activator.CreateInstance(c.GetType(), true);
-                cc.owner = copy;
-                copy.components.Add(cc);
-                if (c is Behaviour b) SetEnabledSilently((Behaviour)cc, b.enabled);
+                copy.Attach(cc);
+                if (c is Behaviour b) ((Behaviour)cc).enabled = b.enabled;
                 map[c] = cc;
             }
             foreach (Transform child in ot.children)
@@ -394,11 +375,6 @@ namespace UnityEngine
                 cc.transform.SetParentSilently(ct);
             }
             return copy;
-        }
-
-        static void SetEnabledSilently(Behaviour b, bool value)
-        {
-            if (!value) { b.enabled = false; }
         }
 
         static void CopyFields(Component from, Component to, Dictionary<Object, Object> map)

@@ -50,8 +50,8 @@ namespace UnityEngine
 
         public static Object Instantiate(Object original)
         {
-            if (original is GameObject g) return Cloner.Clone(g, null);
-            if (original is Component c) return Cloner.Clone(c.gameObject, null).GetComponent(c.GetType());
+            if (original is GameObject g) return Cloner.Clone(g);
+            if (original is Component c) return Cloner.Clone(c.gameObject).GetComponent(c.GetType());
             return original;
         }
         public static Object Instantiate(Object original, Vector3 position, Quaternion rotation)
@@ -239,8 +239,6 @@ namespace UnityEngine
                 m = Find(type, name, 1) is MethodInfo one && one.GetParameters().Length == 1 && one.GetParameters()[0].IsOptional ? one : null;
             return cache[key] = m;
         }
-
-        public static bool Has(Component c, string name) { return Find(c.GetType(), name, 0) != null; }
 
         /// <summary>Calls the method if the component has it; true when a receiver was found.</summary>
         public static bool Call(Component c, string name, object arg = null, bool withArg = false)
