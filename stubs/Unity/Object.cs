@@ -319,6 +319,7 @@ namespace UnityEngine
                 }
                 object y = top.Current;
                 if (y is IEnumerator nested) { stack.Push(nested); continue; }
+                if (y is Coroutine finished && finished.done) continue;
                 waitingFor = y;
                 if (y is WaitForSeconds ws) resumeTime = Time.time + ws.seconds;
                 if (y is WaitForSecondsRealtime wr) resumeTime = Time.realtimeSinceStartup + wr.seconds;
