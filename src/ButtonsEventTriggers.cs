@@ -1,16 +1,19 @@
 using UnityEngine;
 using UnityEngine.EventSystems;
+using UnityEngine.UI;
 
 /// <summary>
 /// Sits on an on-screen (UI) button and hands its presses to the input manager with this
 /// GameObject, as a touch on a "Buttons" collider would: pointer down raises onButtonDown, which
 /// screens and popups act on, and pointer up raises onButtonUp, which ends a held in-game button.
-/// The event system skips disabled components, so a disabled trigger passes nothing.
+/// The event system skips disabled components, so a disabled trigger passes nothing, and a press
+/// on a button made non-interactable is not handed on.
 /// </summary>
 public class ButtonsEventTriggers : MonoBehaviour, IPointerDownHandler, IPointerUpHandler
 {
 	public void OnPointerDown(PointerEventData eventData)
 	{
+		if (GetComponent<Selectable>() != null && !GetComponent<Selectable>().interactable) return;
 		GameManager.Instance.GetInputManager().TriggerButtonDownEvent(gameObject);
 	}
 

@@ -888,8 +888,7 @@ public class EndLevelPopUp : GenericPopupWithoutCanvas
 
     /// <summary>
     /// With keys left, the used set slides out and a new one is built. Otherwise the popup either
-    /// offers the key video or moves on to the interstitial, based on the counter. Integer division
-    /// makes "/ 2 != 0" true for counts of 2 and up.
+    /// offers the key video or moves on to the interstitial, based on the counter.
     /// </summary>
     private void InstantiateNewBoxes()
     {
@@ -918,7 +917,7 @@ public class EndLevelPopUp : GenericPopupWithoutCanvas
             DebugMessages.Write("KEY NUMBER VIDEO REWARD:   " + savedProperties.showVideoAdsForNewKeyNumber);
             // The key video is skipped for two visits in a row. Each visit without a video reward
             // adds 1, and showing the offer resets the count to 0.
-            if (savedProperties.showVideoAdsForNewKeyNumber / 2 != 0)
+            if (savedProperties.showVideoAdsForNewKeyNumber < 2)
             {
                 if (!newKeyFromVideoWasGiven)
                 {

@@ -1347,7 +1347,7 @@ public class LevelController : MonoBehaviour, ILevelController
 		
 		playerController.TriggerReleaseCameraEvent();
 		
-		
+		ActivateLevelFinishInterface();
 	}
 	
 	public void ActivateLevelFinishInterface(){

@@ -54,9 +54,7 @@ public class EndLevelTests
         SavedProperties saved = game.GetGameStatus().savedProperties;
         Level.DriveTo(150);
         Level.Touch(GameObject.Find("Cliff"));
-        Engine.Run(2f);
-        Level.BannerEnds();
-        Engine.Run(3f);
+        Engine.Run(5f);
         Assert.Equal(150 + 15, saved.coins);
         Assert.True(GameObject.Find("DoubleCoinsVideo").GetComponent<Animator>().GetBool("watchVideoIn"));
         Assert.Equal("40%", GameObject.Find("VideoPercents").GetComponentInChildren<TextMesh>().text);
@@ -75,8 +73,9 @@ public class EndLevelTests
     /// <summary>Opens the only box, then waits for the extra-key video offer.</summary>
     static SavedProperties OfferTheKeyVideo(bool watchToEnd)
     {
-        // An even visit count leaves the double-coins video out, so the key video can be offered.
-        GameManager game = FinishWithAKey(gs => gs.savedProperties.showVideoAdsForDoubleCoinNumber = 1);
+        // An even visit count leaves the double-coins video out, so the key video can be offered;
+        // two visits have gone without the offer, so it returns.
+        GameManager game = FinishWithAKey(gs => { gs.savedProperties.showVideoAdsForDoubleCoinNumber = 1; gs.savedProperties.showVideoAdsForNewKeyNumber = 2; });
         Heyzap.HZIncentivizedAd.MakeAvailableForTest(watchToEnd);
         Level.Hit(GameObject.Find("LevelSelect_EndLevelPopup"));
         Level.Hit(Box(1));
@@ -97,6 +96,18 @@ public class EndLevelTests
         Engine.Run(1f);
         Assert.Equal(0, LevelController.numberOfKey);
         Assert.Equal(coins + Harness.Get<float[]>(Popup, "prizesForBox")[1], saved.coins);
+    }
+
+    [Fact]
+    public void TheKeyVideoIsNotOfferedOnTheSecondVisitAfterAnOffer()
+    {
+        GameManager game = FinishWithAKey(gs => { gs.savedProperties.showVideoAdsForDoubleCoinNumber = 1; gs.savedProperties.showVideoAdsForNewKeyNumber = 1; });
+        Heyzap.HZIncentivizedAd.MakeAvailableForTest(true);
+        Level.Hit(GameObject.Find("LevelSelect_EndLevelPopup"));
+        Level.Hit(Box(1));
+        Engine.Run(4f);
+        Assert.Equal(2, game.GetGameStatus().savedProperties.showVideoAdsForNewKeyNumber);
+        Assert.Equal("Map", Application.loadedLevelName);
     }
 
     [Fact]

@@ -70,13 +70,6 @@ internal static class Level
         Car.SendMessage("OnCollisionEnter", new Collision { collider = zombie.GetComponent<Collider>() });
     }
 
-    /// <summary>The out-of-fuel banner's animation has ended: its end event opens the end popup
-    /// (animations are assets, not written here).</summary>
-    public static void BannerEnds()
-    {
-        LevelController.Instance.ActivateLevelFinishInterface();
-    }
-
     public static void DriveTo(float z)
     {
         Car.transform.position = new Vector3(0, 0, z);
@@ -425,10 +418,15 @@ public class LevelTests
     [Fact]
     public void TheGunFiresBulletsThatKillZombiesForCoinsAndBreakProps()
     {
-        Level.Play(gs => gs.savedProperties.currentWeapon[0] = 1);
+        var log = new System.IO.StringWriter();
+        System.IO.TextWriter console = Console.Out;
+        Console.SetOut(log);
+        try { Level.Play(gs => gs.savedProperties.currentWeapon[0] = 1); } finally { Console.SetOut(console); }
+        Assert.DoesNotContain("Exception", log.ToString());
         GameObject zombie = GameObject.Find("Slim0"), barrel = GameObject.Find("Barrel");
 
         Level.Tap("FireButton_InGameInterface", 0.2f);
+        Assert.True(GameObject.Find("ShootIndicator").GetComponent<Image>().fillAmount < 1f);
         Bullet[] flying = UnityEngine.Object.FindObjectsOfType<Bullet>();
         Assert.True(flying.Length >= 2, "bullets " + flying.Length);
         flying[0].SendMessage("OnTriggerEnter", zombie.GetComponent<Collider>());
@@ -489,10 +487,10 @@ public class LevelTests
         Assert.Equal(day + 1, saved.numberOfDay);
         Assert.Equal(1, saved.currentLevel);
         Assert.Equal(end == "blocked" ? "YOU DIED" : "", GameObject.Find("OutOfFuelText").GetComponent<Text>().text);
-        Level.BannerEnds();
-        Engine.Run(2f);
+        Engine.Run(4f);
         Assert.Null(GameObject.Find("InGameInterface"));
         Assert.True(UnityEngine.Object.FindObjectOfType<EndLevelPopUp>() != null);
+        Assert.Equal(GeneralFunctions.ConvertMoney(LevelController.moneyPerLevel), GameObject.Find("MoneyMade").GetComponent<TextMesh>().text);
     }
 
     [Fact]
@@ -580,6 +578,24 @@ public class LevelTests
         Assert.Equal(day + 1, saved.numberOfDay);
         Assert.Equal(0, saved.showAdsNumber);
         Assert.False(Heyzap.HZInterstitialAd.IsAvailable());
+    }
+
+    [Fact]
+    public void RestartWithNoRepairsLeftDoesNothing()
+    {
+        GameManager game = Level.Play();
+        SavedProperties saved = game.GetGameStatus().savedProperties;
+        game.GetEnergyManager().UpdateEnergy(-saved.energyPointsOwned);
+        LevelController level = LevelController.Instance;
+        Level.Tap("PauseButton_InGameInterface");
+        Engine.Run(0.5f);
+
+        Level.Tap("Restart_PausePopUp");
+        Engine.Run(3f);
+
+        Assert.True(level != null);
+        Assert.True(GameObject.Find("Pause_Popup") != null);
+        Assert.Equal(0, saved.energyPointsOwned);
     }
 
     [Theory]
