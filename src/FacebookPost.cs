@@ -1,5 +1,6 @@
 using UnityEngine;
 using UnityEngine.UI;
+using Facebook.Unity;
 
 public class FacebookPost : MonoBehaviour {
     private static bool fbInit = false;
@@ -9,6 +10,7 @@ public class FacebookPost : MonoBehaviour {
     void Start()
     {
         waitingTime = transform.FindChild("Waiting Time").GetComponent<Text>();
+        FB.Init(OnInitComplete, OnHideUnity);
     }
 
     public static void PostIt()
@@ -35,10 +37,23 @@ public class FacebookPost : MonoBehaviour {
     static void Post()
     {
         Handheld.StopActivityIndicator();
+        FB.ShareLink(new System.Uri(GameManager.aplicationMarketURL), callback: OnShared);
+    }
+
+    /// <summary>
+    /// A completed share starts the 12 hour wait and pays the reward.
+    /// </summary>
+    private static void OnShared(IShareResult result)
+    {
+        if (result.Cancelled || !string.IsNullOrEmpty(result.Error))
+            return;
+        PlayerPrefs.SetString("facebookShareGunRider", System.DateTime.Now.ToBinary().ToString());
+        ShopController.UserHasShared();
     }
 
     private static void OnInitComplete()
     {
+        fbInit = true;
     }
 
     private static void OnHideUnity(bool isGameShown)

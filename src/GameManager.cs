@@ -212,7 +212,7 @@ public class GameManager : MonoBehaviour
                     if (tempProdId == "drivedierepeat.infiniterepairs") 
                     {
                         gameStatus.savedProperties.hasBoughtRepairsInfinite = true;
-                        gameStatus.savedProperties.energyPointsOwned = 10;
+                        energyManager.UpdateEnergy(10);
                     }
 
                     if (tempProdId.Contains("money"))

@@ -711,6 +711,11 @@ public class GarageController : GenericInterfaceController {
             LoadNewScene(SceneNames.Map, true, LoadingDirection.BottomToTop, LoadingGraphics.LoadingPrefab.ToString());
         }
 
+        if (button.name == AllButtons.ShopBtn_Banner.ToString())
+        {
+            LoadNewScene(SceneNames.Shop);
+        }
+
         if (button.name == AllButtons.BuyCar_Garage.ToString())
         {
             BuyCar(actualCar);

@@ -81,7 +81,7 @@ public class ShopController : GenericInterfaceController {
     public override void PerformClickActions(GameObject button) {
         if (button.name == AllButtons.Back_Banner.ToString()|| button.name == "ScriptsHolder")
         {
-            LoadNewScene(SceneNames.Junkyard, true, LoadingDirection.BottomToTop);
+            LoadNewScene(lastScreen, true, LoadingDirection.BottomToTop);
         }
     }
 

@@ -56,6 +56,10 @@ public class TitleScreenController : GenericInterfaceController {
             LoadPopup(PopupNames.ExitConfirmation_Popup);
         }
 
+        if (button.name == AllButtons.AchievementsButton_TitleScreen.ToString()){
+            GameManager.Instance.GetAchievementManager().CheckAchievement();
+        }
+
         if (button.name == AllButtons.SettingsButton_TitleScreen.ToString()){
             LoadPopup(PopupNames.Settings_Popup);
         }

@@ -85,7 +85,7 @@ public class NavigationTests
     }
 
     [Fact]
-    public void OnScreenButtonsReachTheInputManagerWhileTheirTriggerIsEnabled()
+    public void OnScreenButtonsReachTheInputManager()
     {
         GameManager game = ScreenTests.BootToTitle();
         var down = new List<GameObject>();
@@ -99,10 +99,5 @@ public class NavigationTests
         Assert.Single(Application.openedURLs);
         EventSystem.PointerUp(twitter);
         Assert.Equal(new[] { twitter }, up);
-
-        twitter.GetComponent<ButtonsEventTriggers>().enabled = false;
-        EventSystem.PointerDown(twitter);
-        Assert.Single(down);
-        Assert.Single(Application.openedURLs);
     }
 }

@@ -122,10 +122,6 @@ public class ScreenTests
     public void PreloaderShowsTheFullScreenAdThenOpensTheTitle()
     {
         Harness.NewWorld();
-        var manager = new GameObject("AdvertisementManager");
-        manager.SetActive(false);
-        manager.AddComponent<AdvertisementManager>();
-        Engine.AddAsset("AdvertisementManager", manager);
         Engine.AddScene("Preloader", () => SceneWith(typeof(Preloader)));
         GameManager game = Harness.Boot(0f, "ads");
         game.showTitleScreen = false;
@@ -164,6 +160,18 @@ public class ScreenTests
         Assert.Null(GameObject.Find("Cheats_Popup"));
         Press("ActivateCheats_TitleScreen");
         Assert.NotNull(GameObject.Find("Cheats_Popup"));
+    }
+
+    [Fact]
+    public void TheAchievementsButtonAsksTheServiceForTheAchievements()
+    {
+        BootToTitle();
+        Social.requests.Clear();
+
+        Press("AchievementsButton_TitleScreen");
+
+        // No player is signed in here, so the manager asks for a sign-in first.
+        Assert.Equal(new[] { "Authenticate" }, Social.requests);
     }
 
     [Fact]

@@ -74,10 +74,6 @@ public class StartupTests
     {
         Harness.NewWorld();
         Handheld.moviesPlayed.Clear();
-        var ads = new GameObject("AdvertisementManager");
-        ads.SetActive(false);
-        ads.AddComponent<AdvertisementManager>();
-        Engine.AddAsset("AdvertisementManager", ads);
         if (adAvailable) Heyzap.HZInterstitialAd.MakeAvailableForTest();
         GameManager game = Harness.Boot(0f, "ads", "showLogo", "showVideo");
         var logo = (LogoManager)game.GetLogoManager();
@@ -121,20 +117,6 @@ public class StartupTests
 
         Engine.SendApplicationFocus(true);
         Assert.Empty(AndroidNotifications.scheduled);
-    }
-
-    [Fact]
-    public void AchievementsAreReportedThroughTheGameManager()
-    {
-        Harness.NewWorld();
-        GameManager game = Harness.Boot(0.1f);
-        Social.reported.Clear();
-
-        game.GetAchievementManager().SumbitAchievement(AchievementName.FirstDayCompleted);
-
-        var report = Assert.Single(Social.reported);
-        Assert.Equal("FirstDayCompleted", report.Key);
-        Assert.Equal(100.0, report.Value);
     }
 
     [Theory]

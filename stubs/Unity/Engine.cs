@@ -39,7 +39,7 @@ namespace UnityEngine
             foreach (GameObject g in Objects.ToList()) g.DestroyNow();
             Objects.Clear(); destroyQueue.Clear(); scenes.Clear(); assets.Clear();
             pendingLevel = null; fixedAccumulator = 0f; later.Clear();
-            Handheld.moviesPlayed.Clear(); Social.reported.Clear(); GUI.pressed.Clear(); GUI.labels.Clear();
+            Handheld.moviesPlayed.Clear(); Social.requests.Clear(); GUI.pressed.Clear(); GUI.labels.Clear();
             Resetting?.Invoke();
             Time.Reset();
             Input.Reset();

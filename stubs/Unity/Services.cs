@@ -1,5 +1,5 @@
 // Stand-in for Unity's scene manager and its Social API (the sign-in and achievements service):
-// no player is signed in here; what the game reports is recorded so a test can read it.
+// no player is signed in here; what the game asks of the service is recorded so a test can read it.
 using System;
 using System.Collections.Generic;
 
@@ -27,18 +27,18 @@ namespace UnityEngine
         class NoUser : ILocalUser
         {
             public bool authenticated { get { return false; } }
-            public void Authenticate(Action<bool> callback) { callback?.Invoke(false); }
+            public void Authenticate(Action<bool> callback) { requests.Add("Authenticate"); callback?.Invoke(false); }
         }
 
-        /// <summary>Achievement ids and progress the game reported, in order.</summary>
-        public static readonly List<KeyValuePair<string, double>> reported = new List<KeyValuePair<string, double>>();
+        /// <summary>What the game asked of the service (sign-ins, reports, the achievements list), in order.</summary>
+        public static readonly List<string> requests = new List<string>();
         public static ILocalUser localUser { get; } = new NoUser();
 
         public static void ReportProgress(string achievementID, double progress, Action<bool> callback)
         {
-            reported.Add(new KeyValuePair<string, double>(achievementID, progress));
+            requests.Add("ReportProgress " + achievementID + " " + progress);
             callback?.Invoke(false);
         }
-        public static void ShowAchievementsUI() { Debug.Log("Social.ShowAchievementsUI: no player signed in"); }
+        public static void ShowAchievementsUI() { requests.Add("ShowAchievementsUI"); }
     }
 }
