@@ -18,20 +18,17 @@ namespace Boomlagoon.JSON
         public double Number { get; private set; }
         public JSONObject Obj { get; private set; }
         public JSONArray Array { get; private set; }
-        public bool Boolean { get; private set; }
+        private readonly bool _boolean;
 
         internal JSONValue(JSONValueType type) { Type = type; }
         internal JSONValue(string str) { if (str == null) Type = JSONValueType.Null; else { Type = JSONValueType.String; Str = str; } }
         internal JSONValue(double number) { Type = JSONValueType.Number; Number = number; }
-        internal JSONValue(bool boolean) { Type = JSONValueType.Boolean; Boolean = boolean; }
+        internal JSONValue(bool boolean) { Type = JSONValueType.Boolean; _boolean = boolean; }
         internal JSONValue(JSONObject obj) { if (obj == null) Type = JSONValueType.Null; else { Type = JSONValueType.Object; Obj = obj; } }
         internal JSONValue(JSONArray array) { if (array == null) Type = JSONValueType.Null; else { Type = JSONValueType.Array; Array = array; } }
 
         public static implicit operator JSONValue(string str) => new JSONValue(str);
-        public static implicit operator JSONValue(double number) => new JSONValue(number);
-        public static implicit operator JSONValue(bool boolean) => new JSONValue(boolean);
         public static implicit operator JSONValue(JSONObject obj) => new JSONValue(obj);
-        public static implicit operator JSONValue(JSONArray array) => new JSONValue(array);
 
         internal static JSONValue From(JsonElement e)
         {
@@ -58,7 +55,7 @@ namespace Boomlagoon.JSON
                 case JSONValueType.Number: w.WriteNumberValue(Number); break;
                 case JSONValueType.Object: Obj.Write(w); break;
                 case JSONValueType.Array: Array.Write(w); break;
-                case JSONValueType.Boolean: w.WriteBooleanValue(Boolean); break;
+                case JSONValueType.Boolean: w.WriteBooleanValue(_boolean); break;
                 default: w.WriteNullValue(); break;
             }
         }

@@ -68,7 +68,7 @@ namespace SimpleJSON
             set => SetScalar(Kind.String, value ?? "");
         }
 
-        public double AsDouble => double.TryParse(_value, NumberStyles.Float, CultureInfo.InvariantCulture, out var d) ? d : 0;
+        private double AsDouble => double.TryParse(_value, NumberStyles.Float, CultureInfo.InvariantCulture, out var d) ? d : 0;
         public float AsFloat => (float)AsDouble;
 
         public int AsInt

@@ -9,8 +9,7 @@ namespace Heyzap
     public static class HeyzapAds
     {
         public delegate void NetworkCallbackListener(string network, string callback);
-        static NetworkCallbackListener networkListener;
-        public static void SetNetworkCallbackListener(NetworkCallbackListener listener) { networkListener = listener; }
+        public static void SetNetworkCallbackListener(NetworkCallbackListener listener) { }
 
         /// <summary>A shown ad: "show" on the next frame, the closing states on the frame after.</summary>
         internal static void Display(System.Action<string> say, params string[] closing)

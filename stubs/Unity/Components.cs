@@ -16,15 +16,9 @@ namespace UnityEngine
     {
         public byte[] bytes { get; }
         public string text { get { return System.Text.Encoding.UTF8.GetString(bytes); } }
-        public TextAsset() { bytes = new byte[0]; }
-        public TextAsset(string text) { bytes = System.Text.Encoding.UTF8.GetBytes(text); }
         internal TextAsset(byte[] data) { bytes = data; }
     }
-    public class Texture : Object
-    {
-        public int width { get; set; }
-        public int height { get; set; }
-    }
+    public class Texture : Object { }
     public class Texture2D : Texture
     {
         public Texture2D() { }
@@ -33,10 +27,7 @@ namespace UnityEngine
     public class Sprite : Object
     {
     }
-    public class Shader : Object
-    {
-        public static Shader Find(string name) { return new Shader { name = name }; }
-    }
+    public class Shader : Object { }
     public class Material : Object
     {
         readonly Dictionary<string, Color> colors = new Dictionary<string, Color>();
@@ -49,7 +40,6 @@ namespace UnityEngine
         public void SetFloat(string property, float value) { }
         public void SetTextureOffset(string property, Vector2 offset) { }
     }
-    public class Font : Object { }
     public class AudioClip : Object
     {
         public float length { get; set; }
@@ -62,7 +52,6 @@ namespace UnityEngine
         public bool enabled { get; set; } = true;
         public Material material { get { return mat ?? (mat = new Material()); } set { mat = value; } }
         public Material[] materials { get { return new[] { material }; } set { if (value != null && value.Length > 0) mat = value[0]; } }
-        public Bounds bounds { get { return new Bounds(transform.position, transform.lossyScale); } }
     }
     public class MeshRenderer : Renderer { }
     public class SkinnedMeshRenderer : Renderer { }
@@ -77,7 +66,6 @@ namespace UnityEngine
         public static Camera current { get { return FindObjectOfType<Camera>(); } }
         public static Camera[] allCameras { get { return FindObjectsOfType<Camera>(); } }
         public int cullingMask { get; set; } = -1;
-        public Rect pixelRect { get { return new Rect(0, 0, Screen.width, Screen.height); } }
         public Ray ScreenPointToRay(Vector3 p) { return new Ray(transform.position, transform.forward); }
         public Vector3 WorldToScreenPoint(Vector3 p) { return p; }
         public Vector3 ScreenToWorldPoint(Vector3 p) { return p; }
@@ -90,7 +78,6 @@ namespace UnityEngine
     }
     public sealed class CanvasGroup : Component
     {
-        public float alpha { get; set; } = 1f;
         public bool interactable { get; set; } = true;
     }
     public sealed class CanvasRenderer : Component
@@ -124,7 +111,6 @@ namespace UnityEngine
         }
         public void AddTorque(Vector3 torque) { AddTorque(torque, ForceMode.Force); }
         public void AddTorque(Vector3 torque, ForceMode mode) { if (!isKinematic) angularVelocity += mode == ForceMode.VelocityChange ? torque : torque * Time.fixedDeltaTime / mass; }
-        public void AddExplosionForce(float force, Vector3 position, float radius) { AddExplosionForce(force, position, radius, 0f); }
         public void AddExplosionForce(float force, Vector3 position, float radius, float upwards)
         {
             Vector3 d = transform.position - position;
@@ -132,7 +118,6 @@ namespace UnityEngine
             AddForce(d.normalized * force + Vector3.up * upwards, ForceMode.Impulse);
         }
         public bool detectCollisions { get; set; } = true;
-        public void AddForceAtPosition(Vector3 force, Vector3 position) { AddForce(force); }
         public void AddForceAtPosition(Vector3 force, Vector3 position, ForceMode mode) { AddForce(force, mode); }
     }
 
@@ -141,22 +126,8 @@ namespace UnityEngine
         public bool enabled { get; set; } = true;
         public Bounds bounds { get { return new Bounds(transform.position, transform.lossyScale); } }
     }
-    public class BoxCollider : Collider
-    {
-        public Vector3 center { get; set; }
-        public Vector3 size { get; set; } = Vector3.one;
-    }
-    public class SphereCollider : Collider
-    {
-        public Vector3 center { get; set; }
-        public float radius { get; set; } = 0.5f;
-    }
-    public class CapsuleCollider : Collider
-    {
-        public Vector3 center { get; set; }
-        public float radius { get; set; } = 0.5f;
-        public float height { get; set; } = 2f;
-    }
+    public class BoxCollider : Collider { }
+    public class CapsuleCollider : Collider { }
     public class WheelCollider : Collider
     {
         public Vector3 center { get; set; }
@@ -164,20 +135,17 @@ namespace UnityEngine
         public float suspensionDistance { get; set; } = 0.3f;
         public float motorTorque { get; set; }
         public float brakeTorque { get; set; }
-        public float steerAngle { get; set; }
         public float rpm { get; set; }
     }
     public struct ContactPoint
     {
         public Vector3 point { get; set; }
-        public Vector3 normal { get; set; }
     }
     /// <summary>What a collision message receives; built by whoever reports the collision.</summary>
     public class Collision
     {
         public Collider collider { get; set; }
         public GameObject gameObject { get { return collider == null ? null : collider.gameObject; } }
-        public Transform transform { get { return collider == null ? null : collider.transform; } }
         public ContactPoint[] contacts { get; set; } = new ContactPoint[0];
     }
 
@@ -188,7 +156,6 @@ namespace UnityEngine
         public float volume { get; set; } = 1f;
         public float pitch { get; set; } = 1f;
         public bool loop { get; set; }
-        public bool mute { get; set; }
         public bool playOnAwake { get; set; } = true;
         public float time { get; set; }
         public bool isPlaying { get; private set; }
@@ -197,7 +164,6 @@ namespace UnityEngine
         public void Play() { isPlaying = clip != null; time = 0f; }
         public void Stop() { isPlaying = false; }
         public void Pause() { isPlaying = false; }
-        public void PlayOneShot(AudioClip c) { oneShots.Add(c); }
         public void PlayOneShot(AudioClip c, float volumeScale) { oneShots.Add(c); }
     }
 
@@ -218,12 +184,10 @@ namespace UnityEngine
         public float speed { get; set; } = 1f;
         public static int StringToHash(string name) { unchecked { int h = 17; foreach (char c in name) h = h * 31 + c; return h; } }
         public void Play(string stateName) { Play(stateName, -1, 0f); }
-        public void Play(string stateName, int layer) { Play(stateName, layer, 0f); }
         public void Play(string stateName, int layer, float normalizedTime) { state = stateName; }
         public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layer) { return new AnimatorStateInfo(state); }
         public void SetBool(string name, bool value) { parameters[name] = value; }
         public bool GetBool(string name) { return parameters.TryGetValue(name, out object v) && (bool)v; }
-        public void SetFloat(string name, float value) { parameters[name] = value; }
     }
     public class AnimationState
     {
@@ -231,20 +195,16 @@ namespace UnityEngine
         public float speed { get; set; } = 1f;
         public float time { get; set; }
         public float length { get; set; } = 1f;
-        public bool enabled { get; set; }
     }
     public class Animation : Behaviour
     {
         readonly Dictionary<string, AnimationState> states = new Dictionary<string, AnimationState>();
         public bool isPlaying { get; private set; }
-        public string playing { get; private set; }
         public AnimationState this[string name]
         {
             get { if (!states.TryGetValue(name, out AnimationState s)) states[name] = s = new AnimationState { name = name }; return s; }
         }
         public bool Play() { isPlaying = true; return true; }
-        public bool Play(string name) { playing = name; isPlaying = true; return true; }
-        public void Stop() { isPlaying = false; }
     }
 
     // Particles
@@ -252,11 +212,6 @@ namespace UnityEngine
     {
         public float emissionRate { get; set; }
         public int maxParticles { get; set; } = 1000;
-        public bool loop { get; set; }
-        public bool isPlaying { get; private set; }
-        public void Play() { isPlaying = true; }
-        public void Stop() { isPlaying = false; }
-        public void Clear() { }
     }
 
     // Text in the world

@@ -112,8 +112,7 @@ namespace UnityEngine
             Input.EndFrame();
         }
 
-        /// <summary>OnApplicationPause / OnApplicationFocus on every live script, as a device would.</summary>
-        public static void SendApplicationPause(bool paused) { Broadcast("OnApplicationPause", paused); }
+        /// <summary>OnApplicationFocus on every live script, as a device would.</summary>
         public static void SendApplicationFocus(bool focused) { Broadcast("OnApplicationFocus", focused); }
 
         static void Broadcast(string message, object arg)
@@ -193,7 +192,6 @@ namespace UnityEngine
             destroyQueue.RemoveAll(d => d.obj.destroyed);
             Application.loadedLevelName = name;
             Application.loadedLevel = scenes.Keys.ToList().IndexOf(name);
-            Time.timeSinceLevelLoad = 0f;
             if (scenes.TryGetValue(name, out Action build)) build();
             Debug.Log("Loaded level " + name);
             Broadcast("OnLevelWasLoaded", Application.loadedLevel);
@@ -207,25 +205,21 @@ namespace UnityEngine
         public static float deltaTime { get; internal set; }
         public static float unscaledDeltaTime { get; private set; }
         public static float realtimeSinceStartup { get; private set; }
-        public static float timeSinceLevelLoad { get; internal set; }
         public static float fixedDeltaTime { get; set; } = 0.02f;
         public static float timeScale { get; set; } = 1f;
-        public static int frameCount { get; private set; }
 
         internal static void Reset()
         {
-            time = deltaTime = unscaledDeltaTime = realtimeSinceStartup = timeSinceLevelLoad = 0f;
-            fixedDeltaTime = 0.02f; timeScale = 1f; frameCount = 0;
+            time = deltaTime = unscaledDeltaTime = realtimeSinceStartup = 0f;
+            fixedDeltaTime = 0.02f; timeScale = 1f;
         }
 
         internal static void Advance(float seconds)
         {
-            frameCount++;
             unscaledDeltaTime = seconds;
             realtimeSinceStartup += seconds;
             deltaTime = seconds * timeScale;
             time += deltaTime;
-            timeSinceLevelLoad += deltaTime;
         }
     }
 
@@ -260,7 +254,7 @@ namespace UnityEngine
         public static void Quit() { quitRequested = true; Debug.Log("Application.Quit"); }
     }
 
-    public enum SystemLanguage { Arabic = 1, Chinese = 6, English = 10, French = 14, German = 15, Italian = 21, Japanese = 22, Korean = 23, Portuguese = 28, Romanian = 29, Russian = 30, Spanish = 34, Turkish = 37, Unknown = 42 }
+    public enum SystemLanguage { Arabic = 1, Chinese = 6, English = 10, French = 14, German = 15, Italian = 21, Russian = 30, Spanish = 34 }
 
     public static class Resources
     {
@@ -360,15 +354,13 @@ namespace UnityEngine
         public static void LogWarning(object message) { Console.WriteLine("Warning: " + message); }
         public static void LogError(object message) { Console.WriteLine("Error: " + message); }
         public static void LogException(Exception exception) { Console.WriteLine("Exception: " + exception); }
-        public static void DrawLine(Vector3 start, Vector3 end) { }
         public static void DrawLine(Vector3 start, Vector3 end, Color color) { }
-        public static void DrawRay(Vector3 start, Vector3 dir) { }
         public static void DrawRay(Vector3 start, Vector3 dir, Color color) { }
         public static void Break() { }
     }
 
-    public enum KeyCode { None = 0, Backspace = 8, Return = 13, Escape = 27, Space = 32, Menu = 319 }
-    public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
+    public enum KeyCode { Escape = 27 }
+    public enum TouchPhase { Began, Moved, Ended }
 
     public struct Touch
     {
@@ -388,18 +380,10 @@ namespace UnityEngine
         public static Vector3 acceleration { get; set; }
         public static Vector3 mousePosition { get; set; }
         public static int touchCount { get { return touchList.Length; } }
-        public static Touch[] touches { get { return touchList; } }
         public static Touch GetTouch(int index) { return touchList[index]; }
 
         /// <summary>Presses a key for the next frame.</summary>
         public static void PressKey(KeyCode key) { keysDown.Add(key); }
-        public static void SetButton(string name, bool held)
-        {
-            if (held && buttonsHeld.Add(name)) buttonsDown.Add(name);
-            if (!held && buttonsHeld.Remove(name)) buttonsUp.Add(name);
-        }
-        public static void SetMouseButton(int button, bool held) { if (held) mouseHeld.Add(button); else mouseHeld.Remove(button); }
-        public static void SetTouches(params Touch[] t) { touchList = t; }
 
         public static bool GetKeyDown(KeyCode key) { return keysDown.Contains(key); }
         public static bool GetButton(string name) { return buttonsHeld.Contains(name); }
@@ -430,7 +414,7 @@ namespace UnityEngine
         public static void SetResolution(int w, int h, bool fullscreen) { width = w; height = h; }
     }
 
-    public enum DeviceType { Unknown, Handheld, Console, Desktop }
+    public enum DeviceType { Handheld, Console, Desktop }
     public enum NPOTSupport { None, Restricted, Full }
 
     /// <summary>A plain mid-range handheld.</summary>
@@ -449,19 +433,18 @@ namespace UnityEngine
         public static int systemMemorySize { get { return 2048; } }
     }
 
-    public enum FullScreenMovieControlMode { Full, Minimal, CancelOnInput, Hidden }
+    public enum FullScreenMovieControlMode { CancelOnInput }
 
     public static class Handheld
     {
         /// <summary>The movies played; playback is instant (nothing to show here).</summary>
         public static readonly List<string> moviesPlayed = new List<string>();
         public static bool PlayFullScreenMovie(string path, Color bgColor, FullScreenMovieControlMode mode) { moviesPlayed.Add(path); Debug.Log("Movie played: " + path); return true; }
-        public static bool activityIndicatorShown { get; private set; }
-        public static void StartActivityIndicator() { activityIndicatorShown = true; }
-        public static void StopActivityIndicator() { activityIndicatorShown = false; }
+        public static void StartActivityIndicator() { }
+        public static void StopActivityIndicator() { }
     }
 
-    public enum CursorMode { Auto, ForceSoftware }
+    public enum CursorMode { Auto }
     public static class Cursor
     {
         public static Texture2D current { get; private set; }

@@ -54,13 +54,6 @@ namespace UnityEngine
             if (original is Component c) return Cloner.Clone(c.gameObject).GetComponent(c.GetType());
             return original;
         }
-        public static Object Instantiate(Object original, Vector3 position, Quaternion rotation)
-        {
-            Object o = Instantiate(original);
-            Transform t = o is GameObject g ? g.transform : (o as Component)?.transform;
-            if (t != null) { t.position = position; t.rotation = rotation; }
-            return o;
-        }
         public static T Instantiate<T>(T original) where T : Object { return (T)Instantiate((Object)original); }
 
         public static Object FindObjectOfType(Type type) { return FindObjectsOfType(type).FirstOrDefault(); }
@@ -92,30 +85,14 @@ namespace UnityEngine
         public string tag { get { return owner.tag; } set { owner.tag = value; } }
         public override string name { get { return owner.name; } set { owner.name = value; } }
 
-        public Component GetComponent(Type type) { return owner.GetComponent(type); }
         public T GetComponent<T>() { return owner.GetComponent<T>(); }
-        public Component GetComponent(string type) { return owner.GetComponent(type); }
-        public T GetComponentInChildren<T>() { return owner.GetComponentInChildren<T>(); }
-        public T GetComponentInChildren<T>(bool includeInactive) { return owner.GetComponentInChildren<T>(includeInactive); }
-        public T[] GetComponentsInChildren<T>() { return owner.GetComponentsInChildren<T>(); }
         public T[] GetComponentsInChildren<T>(bool includeInactive) { return owner.GetComponentsInChildren<T>(includeInactive); }
-        public T GetComponentInParent<T>() { return owner.GetComponentInParent<T>(); }
-        public T[] GetComponents<T>() { return owner.GetComponents<T>(); }
-        public bool CompareTag(string t) { return owner.CompareTag(t); }
-        public void SendMessage(string method) { owner.SendMessage(method); }
         public void SendMessage(string method, object value) { owner.SendMessage(method, value); }
-        public void SendMessage(string method, object value, SendMessageOptions options) { owner.SendMessage(method, value, options); }
-        public void SendMessage(string method, SendMessageOptions options) { owner.SendMessage(method, options); }
-        public void BroadcastMessage(string method) { owner.BroadcastMessage(method); }
 
         // Unity 4 shortcuts
         public Rigidbody rigidbody { get { return owner.rigidbody; } }
         public Renderer renderer { get { return owner.renderer; } }
         public Camera camera { get { return owner.camera; } }
-        public Collider collider { get { return owner.collider; } }
-        public AudioSource audio { get { return owner.audio; } }
-        public Animation animation { get { return owner.animation; } }
-        public ParticleSystem particleSystem { get { return owner.particleSystem; } }
 
         internal override void DestroyNow()
         {
@@ -186,9 +163,6 @@ namespace UnityEngine
         public void Invoke(string methodName, float time) { Engine.AddInvoke(this, methodName, time, -1f); }
         public void InvokeRepeating(string methodName, float time, float repeatRate) { Engine.AddInvoke(this, methodName, time, repeatRate); }
         public void CancelInvoke() { invokes.Clear(); }
-        public void CancelInvoke(string methodName) { invokes.RemoveAll(i => i.method == methodName); }
-        public bool IsInvoking(string methodName) { return invokes.Any(i => i.method == methodName); }
-        public bool IsInvoking() { return invokes.Count > 0; }
 
         // Coroutines
         public Coroutine StartCoroutine(IEnumerator routine)
@@ -211,11 +185,6 @@ namespace UnityEngine
         {
             foreach (var c in coroutines.ToArray()) if (c.methodName == methodName) c.Stop();
         }
-        public void StopCoroutine(IEnumerator routine)
-        {
-            foreach (var c in coroutines.ToArray()) if (c.Root == routine) c.Stop();
-        }
-        public void StopCoroutine(Coroutine routine) { routine?.Stop(); }
         public void StopAllCoroutines()
         {
             foreach (var c in coroutines.ToArray()) c.Stop();
@@ -269,7 +238,6 @@ namespace UnityEngine
         internal string methodName;
         readonly MonoBehaviour owner;
         readonly Stack<IEnumerator> stack = new Stack<IEnumerator>();
-        internal IEnumerator Root;
         internal object waitingFor;
         internal float resumeTime;
         internal bool done;
@@ -277,7 +245,6 @@ namespace UnityEngine
         internal Coroutine(MonoBehaviour owner, IEnumerator routine)
         {
             this.owner = owner;
-            Root = routine;
             stack.Push(routine);
         }
 
@@ -295,7 +262,6 @@ namespace UnityEngine
                 case null: return !endOfFrame;
                 case WaitForEndOfFrame _: return endOfFrame;
                 case WaitForSeconds _: return !endOfFrame && Time.time >= resumeTime;
-                case WaitForSecondsRealtime _: return !endOfFrame && Time.realtimeSinceStartup >= resumeTime;
                 case Coroutine c: return !endOfFrame && c.done;
                 case WWW w: return !endOfFrame && w.isDone;
                 default: return !endOfFrame;
@@ -322,7 +288,6 @@ namespace UnityEngine
                 if (y is Coroutine finished && finished.done) continue;
                 waitingFor = y;
                 if (y is WaitForSeconds ws) resumeTime = Time.time + ws.seconds;
-                if (y is WaitForSecondsRealtime wr) resumeTime = Time.realtimeSinceStartup + wr.seconds;
                 return;
             }
         }
@@ -334,11 +299,5 @@ namespace UnityEngine
         internal readonly float seconds;
         public WaitForSeconds(float seconds) { this.seconds = seconds; }
     }
-    public sealed class WaitForSecondsRealtime : YieldInstruction
-    {
-        internal readonly float seconds;
-        public WaitForSecondsRealtime(float seconds) { this.seconds = seconds; }
-    }
     public sealed class WaitForEndOfFrame : YieldInstruction { }
-    public sealed class WaitForFixedUpdate : YieldInstruction { }
 }

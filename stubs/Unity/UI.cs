@@ -9,7 +9,6 @@ namespace UnityEngine.UI
     public class Graphic : Behaviour
     {
         public Color color { get; set; } = Color.white;
-        public Material material { get; set; }
         public CanvasRenderer canvasRenderer { get { return GetComponent<CanvasRenderer>() ?? gameObject.AddComponent<CanvasRenderer>(); } }
         /// <summary>Fades the renderer's alpha; with no renderer the end value is set at once.</summary>
         public void CrossFadeAlpha(float alpha, float duration, bool ignoreTimeScale) { canvasRenderer.SetAlpha(alpha); }
@@ -19,14 +18,11 @@ namespace UnityEngine.UI
     public class Text : MaskableGraphic
     {
         public string text { get; set; } = "";
-        public int fontSize { get; set; } = 14;
     }
 
     public class Image : MaskableGraphic
     {
-        public enum Type { Simple, Sliced, Tiled, Filled }
         public Sprite sprite { get; set; }
-        public Type type { get; set; }
         float fill = 1f;
         public float fillAmount { get { return fill; } set { fill = Mathf.Clamp01(value); } }
     }
@@ -57,20 +53,15 @@ namespace UnityEngine.EventSystems
     public class PointerEventData : BaseEventData
     {
         public GameObject pointerPress { get; set; }
-        public Vector2 position { get; set; }
     }
     public interface IEventSystemHandler { }
     public interface IPointerDownHandler : IEventSystemHandler { void OnPointerDown(PointerEventData eventData); }
     public interface IPointerUpHandler : IEventSystemHandler { void OnPointerUp(PointerEventData eventData); }
     public interface IPointerClickHandler : IEventSystemHandler { void OnPointerClick(PointerEventData eventData); }
-    public interface IPointerEnterHandler : IEventSystemHandler { void OnPointerEnter(PointerEventData eventData); }
-    public interface IPointerExitHandler : IEventSystemHandler { void OnPointerExit(PointerEventData eventData); }
 
     /// <summary>Delivers a press on an object to its enabled handlers, as a touch on the screen would.</summary>
     public class EventSystem : Behaviour
     {
-        public static EventSystem current { get { return FindObjectOfType<EventSystem>(); } }
-
         /// <summary>Pointer down, up and click on the object (when it is active).</summary>
         public static void Press(GameObject target)
         {
