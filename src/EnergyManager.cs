@@ -179,7 +179,6 @@ public class EnergyManager : MonoBehaviour
 			energy = maxEnergy;
 		GameStatus.savedProperties.energyPointsOwned = energy;
 		GameStatus.SaveGameStatus();
-		DebugMessages.Write("Energy: " + energy);
 		
 		TriggerEnergyUpdatedEvent(energy);
 	}

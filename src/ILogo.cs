@@ -6,8 +6,8 @@ using UnityEngine;
 /// </summary>
 public interface ILogo {
 
-    event LogoAnimationComplete onLogoAnimationComplete;
-    void TriggerLogoAnimationCompleteEvent();
+	event LogoAnimationComplete onLogoAnimationComplete;
+	void TriggerLogoAnimationCompleteEvent();
 
 	void ShowLogo ();
 	void DestroyLogo ();

@@ -4,7 +4,6 @@ using UnityEngine;
 
 #endregion
 
-
 /// <summary>
 /// Turns back key, touch and mouse input into button and screen events; handlers subscribe to the
 /// public events.

@@ -74,9 +74,9 @@ public class TextManager : IMultilanguage
 
 			foreach (XmlNode languageNode in textNode.ChildNodes)
 			{
-				SuportedLanguages language;
-				if (languageNode.NodeType != XmlNodeType.Element || !System.Enum.TryParse(languageNode.Name, out language))
+				if (languageNode.NodeType != XmlNodeType.Element || !System.Enum.IsDefined(typeof(SuportedLanguages), languageNode.Name))
 					continue;
+				SuportedLanguages language = (SuportedLanguages)System.Enum.Parse(typeof(SuportedLanguages), languageNode.Name);
 
 				if (!texts.ContainsKey(language))
 				{

@@ -290,7 +290,7 @@ public class GarageTests
         garage.tutorialUpgrade = Harness.Child(upgrades, "TutorialUpgrade");
         garage.tutorialNewCar = Harness.Child(upgrades, "TutorialNewCar");
         foreach (AllButtons b in new[] { AllButtons.NavigateGarageLeft, AllButtons.NavigateGarageRight, AllButtons.Play_Garage,
-                                         AllButtons.Back_Banner, AllButtons.ShopMoneyButton, AllButtons.ShopEnergyButton })
+                                         AllButtons.Back_Banner, AllButtons.ShopBtn_Banner, AllButtons.ShopMoneyButton, AllButtons.ShopEnergyButton })
             Button(upgrades, b.ToString());
     }
 

@@ -45,8 +45,10 @@ public class NavigationTests
         Engine.AddScene("Map", ScreenTests.BuildMap);
         Engine.AddScene("Shop", () =>
         {
-            GameObject banner = ScreenTests.SceneWith(typeof(BannerController));
+            ShopTests.BuildShop();
+            GameObject banner = ScreenTests.Build(typeof(BannerController), GameObject.Find("Canvas"));
             banner.GetComponent<BannerController>().shopButton = Harness.Child(banner, "ShopBtn_Banner");
+            banner.SetActive(true);
         });
         ScreenTests.Press("PlayButton_TitleScreen");
         Engine.Run(1.5f);
@@ -60,6 +62,10 @@ public class NavigationTests
         Assert.Null(GameObject.Find("ShopBtn_Banner"));
         Assert.Equal("1234", GameObject.Find("moneyLabel").GetComponent<Text>().text);
         Assert.Equal("Shop", GameObject.Find("screenTitle").GetComponent<Text>().text);
+
+        ScreenTests.Press("Back_Banner");
+        Engine.Run(1.5f);
+        Assert.Equal("Map", Application.loadedLevelName);
     }
 
     [Fact]

@@ -109,9 +109,12 @@ public class ShopTests
     public void PurchasesOwnedAtTheStoreAreRestoredAtStart_PacksOnlyOnce()
     {
         string dir = Harness.NewWorld();
-        GameStatus status = Harness.Boot(3f).GetGameStatus();
+        GameManager game = Harness.Boot(3f);
+        GameStatus status = game.GetGameStatus();
         status.savedProperties.coins = 1000f;
-        status.SaveGameStatus();
+        // A recharge is due at the next start: the restored repairs must stay at 10 all the same.
+        SetEnergy(game, 4);
+        PlayerPrefs.SetString(EnergyManager.energyFileName, DateTime.Now.AddHours(-1).ToBinary().ToString());
 
         BillingStandIn.AddOwned(X2);
         BillingStandIn.AddOwned(Repairs);
@@ -123,6 +126,7 @@ public class ShopTests
         Assert.Equal(1, status.permanentCoins[0]);
         Assert.True(status.savedProperties.hasBoughtDoubleCoinsInfinite);
         Assert.True(status.savedProperties.hasBoughtRepairsInfinite);
+        Assert.Equal(10, status.savedProperties.energyPointsOwned);
         Assert.False(BillingStandIn.IsOwned(Pack1));
         Assert.False(BillingStandIn.IsOwned(Pack2));
         Assert.True(BillingStandIn.IsOwned(X2));
@@ -130,6 +134,21 @@ public class ShopTests
         status = Harness.Restart(dir).GetGameStatus();
         Assert.Equal(126000f, status.savedProperties.coins);
         Assert.Equal(1, status.permanentCoins[0]);
+    }
+
+    [Fact]
+    public void TheGarageBannerOpensTheShopSceneAndItsBackReturnsToTheGarage()
+    {
+        OpenGarage(1000f);
+        Engine.AddScene("Shop", BuildShop);
+
+        Press(AllButtons.ShopBtn_Banner.ToString());
+        Engine.Run(1.5f);
+        Assert.Equal("Shop", Application.loadedLevelName);
+
+        Press(AllButtons.Back_Banner.ToString());
+        Engine.Run(1.5f);
+        Assert.Equal("Junkyard", Application.loadedLevelName);
     }
 
     [Fact]
@@ -163,16 +182,22 @@ public class ShopTests
         Assert.Null(GameObject.Find("BuyConfirmationPopup"));
     }
 
-    [Fact]
-    public void ShopSceneFacebookShareWaitsTwelveHoursFromTheLastOne()
+    [Theory]
+    [InlineData(true)]
+    [InlineData(false)]
+    public void ShopSceneFacebookSharePaysOnceThenWaitsTwelveHours(bool shared)
     {
-        OpenShopScene();
-        PlayerPrefs.SetString("facebookShareGunRider", DateTime.Now.AddHours(-5).AddMinutes(-1).ToBinary().ToString());
+        SavedProperties sp = OpenShopScene().GetGameStatus().savedProperties;
+        sp.coins = 1000f;
+        if (shared) Facebook.Unity.FB.PlayerSharesForTest();
 
         PressFree(ShopController.FreeStuff.fbShare);
+        Assert.Equal(shared ? 1300f : 1000f, sp.coins);
+        if (shared) Confirm();
 
-        Text waiting = GameObject.Find("Facebook/Waiting Time").GetComponent<Text>();
-        Assert.Equal("You can share again in 7 hours.", waiting.text);
+        PressFree(ShopController.FreeStuff.fbShare);
+        Assert.Equal(shared ? 1300f : 1000f, sp.coins);
+        Assert.Equal(shared ? "You can share again in 12 hours." : "", FacebookPost.waitingTime.text);
     }
 
     #region set-up
@@ -203,8 +228,8 @@ public class ShopTests
     }
 
     /// <summary>Boots, then loads the Shop scene through the loader: the screen with ShopController,
-    /// InApps, OtherFreeStuff and one Free button per FreeStuff value whose onClick calls its action
-    /// (as the scene's buttons do), and the Facebook button with its waiting label.</summary>
+    /// InApps, OtherFreeStuff, its back button and one Free button per FreeStuff value whose onClick
+    /// calls its action (as the scene's buttons do), and the Facebook button with its waiting label.</summary>
     static GameManager OpenShopScene()
     {
         Harness.NewWorld();
@@ -220,10 +245,11 @@ public class ShopTests
         return game;
     }
 
-    static void BuildShop()
+    internal static void BuildShop()
     {
         Canvas();
         var screen = new GameObject("Shop", typeof(RectTransform), typeof(CanvasGroup), typeof(InApps));
+        GarageTests.Button(screen, AllButtons.Back_Banner.ToString());
         OtherFreeStuff other = screen.AddComponent<OtherFreeStuff>();
         ShopController shop = screen.AddComponent<ShopController>();
         shop.restore = Label(screen.transform, "Restore");
