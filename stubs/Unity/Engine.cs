@@ -112,7 +112,8 @@ namespace UnityEngine
             Input.EndFrame();
         }
 
-        /// <summary>OnApplicationFocus on every live script, as a device would.</summary>
+        /// <summary>OnApplicationPause / OnApplicationFocus on every live script, as a device would.</summary>
+        public static void SendApplicationPause(bool paused) { Broadcast("OnApplicationPause", paused); }
         public static void SendApplicationFocus(bool focused) { Broadcast("OnApplicationFocus", focused); }
 
         static void Broadcast(string message, object arg)
