@@ -70,15 +70,22 @@ public class EndLevelTests
         Assert.Equal(150, saved.distanceLastDay);
     }
 
-    /// <summary>Opens the only box, then waits for the extra-key video offer.</summary>
-    static SavedProperties OfferTheKeyVideo(bool watchToEnd)
+    /// <summary>Finishes with a key after the given visits without the key offer, and opens the only box.</summary>
+    static GameManager OpenTheOnlyBox(int visitsWithoutKeyOffer, bool watchToEnd)
     {
-        // An even visit count leaves the double-coins video out, so the key video can be offered;
-        // two visits have gone without the offer, so it returns.
-        GameManager game = FinishWithAKey(gs => { gs.savedProperties.showVideoAdsForDoubleCoinNumber = 1; gs.savedProperties.showVideoAdsForNewKeyNumber = 2; });
+        // An even visit count leaves the double-coins video out, so the key video can be offered.
+        GameManager game = FinishWithAKey(gs => { gs.savedProperties.showVideoAdsForDoubleCoinNumber = 1; gs.savedProperties.showVideoAdsForNewKeyNumber = visitsWithoutKeyOffer; });
         Heyzap.HZIncentivizedAd.MakeAvailableForTest(watchToEnd);
         Level.Hit(GameObject.Find("LevelSelect_EndLevelPopup"));
         Level.Hit(Box(1));
+        return game;
+    }
+
+    /// <summary>Opens the only box after two visits without the offer, so it returns, then takes
+    /// the extra-key video.</summary>
+    static SavedProperties OfferTheKeyVideo(bool watchToEnd)
+    {
+        GameManager game = OpenTheOnlyBox(2, watchToEnd);
         Engine.Run(2.5f);
         Level.Hit(GameObject.Find("WatchVideoButtonForKey"));
         Engine.Run(0.5f);
@@ -101,10 +108,7 @@ public class EndLevelTests
     [Fact]
     public void TheKeyVideoIsNotOfferedOnTheSecondVisitAfterAnOffer()
     {
-        GameManager game = FinishWithAKey(gs => { gs.savedProperties.showVideoAdsForDoubleCoinNumber = 1; gs.savedProperties.showVideoAdsForNewKeyNumber = 1; });
-        Heyzap.HZIncentivizedAd.MakeAvailableForTest(true);
-        Level.Hit(GameObject.Find("LevelSelect_EndLevelPopup"));
-        Level.Hit(Box(1));
+        GameManager game = OpenTheOnlyBox(1, true);
         Engine.Run(4f);
         Assert.Equal(2, game.GetGameStatus().savedProperties.showVideoAdsForNewKeyNumber);
         Assert.Equal("Map", Application.loadedLevelName);
