@@ -13,7 +13,8 @@ public class ButtonsEventTriggers : MonoBehaviour, IPointerDownHandler, IPointer
 {
 	public void OnPointerDown(PointerEventData eventData)
 	{
-		if (GetComponent<Selectable>() != null && !GetComponent<Selectable>().interactable) return;
+		Selectable selectable = GetComponent<Selectable>();
+		if (selectable != null && !selectable.interactable) return;
 		GameManager.Instance.GetInputManager().TriggerButtonDownEvent(gameObject);
 	}
 
