@@ -266,10 +266,9 @@ public class AssetsLoaderManager : MonoBehaviour, ILoader
         if (loadInterface)
         {
             loadInterface = false;
-            // Opens the pending screen in the new scene, then finishes through
-            // LoadingLevelComplete.
+            // Opens the pending screen in the new scene, which finishes through
+            // LoadingInterfaceComplete.
             BeginLoadingInterfaceProcess();
-            loadingAnimation.onNegativeTransitionDone += LoadingLevelComplete;
         }
         else
         {

@@ -47,12 +47,10 @@ public class CameraManager : MonoBehaviour {
             }
             foreach (Camera camera in Camera.allCameras)
             {
-                Debug.Log(camera != loadingCanvas);
-                // Pauses the editor on each camera checked.
-                Debug.Break();
-                if (camera != loadingCanvas)
+                Debug.Log(camera.gameObject != guiCamera);
+                if (camera.gameObject != guiCamera)
                 {
-                    // The first camera that passes the check is cached.
+                    // The first camera that is not the GUI camera is cached.
                     sceneCamera = camera;
                     break;
                 }

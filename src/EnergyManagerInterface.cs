@@ -3,7 +3,7 @@ using UnityEngine.UI;
 
 /// <summary>
 /// Shows repair energy as a row of slot images plus a refill countdown. Ten points count as full,
-/// and from then on the clock is hidden.
+/// and while full the clock is hidden.
 /// </summary>
 public class EnergyManagerInterface : MonoBehaviour {
     public Text timeWaitLabel;
@@ -35,8 +35,8 @@ public class EnergyManagerInterface : MonoBehaviour {
 
     void Awake () {
 
-        // At ten or more points there is nothing to refill, so the clock handler is never
-        // subscribed.
+        // At ten or more points there is nothing to refill, so the clock handler is subscribed
+        // only once a point is spent.
         if (GameStatus.savedProperties.energyPointsOwned >= 10)
         {
             timeWaitLabel.gameObject.SetActive(false);
@@ -93,6 +93,13 @@ public class EnergyManagerInterface : MonoBehaviour {
             timeWaitLabel.gameObject.SetActive(false);
 
             EnergyManager.onClockUpdated -= UpdateClock;
+        }
+        else
+        {
+            timeWaitLabel.gameObject.SetActive(true);
+            // Removed first, so the handler stays subscribed once.
+            EnergyManager.onClockUpdated -= UpdateClock;
+            EnergyManager.onClockUpdated += UpdateClock;
         }
     }
 

@@ -228,7 +228,7 @@ public class GarageController : GenericInterfaceController {
                 {
                     img = upgradeButtons[f].transform.FindChild("ImageBG").GetComponent<Image>();
 
-                    if (savedProperties.currentTransmission[car] - 1 < 0) img.sprite = imagesForTransmission[car];
+                    if (savedProperties.currentTransmission[car] - 1 < 0) img.sprite = imagesForTransmission[0];
                     else if (savedProperties.currentTransmission[car] - 1 <= 3)
                         img.sprite = imagesForTransmission[savedProperties.currentTransmission[car] - 1];
                     else

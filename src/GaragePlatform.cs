@@ -15,7 +15,7 @@ public class GaragePlatform : MonoBehaviour {
         if (freeze)
             return;
 
-		if(Input.GetMouseButton(0))
+		if(Input.GetMouseButton(0) && Input.touchCount > 0)
 		{
 			if(Input.GetTouch(0).phase == TouchPhase.Moved)
 			{

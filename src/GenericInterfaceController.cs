@@ -36,7 +36,7 @@ public abstract class GenericInterfaceController : Interactable
     inputManager = GameManager.Instance.GetInputManager();
     loader = GameManager.Instance.GetAssetLoader();
 		gameStatus = GameManager.Instance.GetGameStatus();
-    savedProperties = gameStatus.savedProperties;
+    savedProperties = gameStatus != null ? gameStatus.savedProperties : null;
 		textManager = GameManager.Instance.GetTextmanager();
 
     // Each manager is polled once per frame until available; nothing is subscribed before all are

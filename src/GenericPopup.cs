@@ -49,7 +49,7 @@ public abstract class GenericPopup : Interactable
 	{
 		tween = GameManager.Instance.GetTweenAnimationManager();
 		gameStatus = GameManager.Instance.GetGameStatus();
-    savedProperties = gameStatus.savedProperties;
+    savedProperties = gameStatus != null ? gameStatus.savedProperties : null;
 		textManager = GameManager.Instance.GetTextmanager();
 
 		isAnimationOnClose = false;
@@ -167,7 +167,9 @@ public abstract class GenericPopup : Interactable
 
 	public virtual void OnDestroy()
 	{
-		DisablePopup();
+		// A popup destroyed before Initialize reached the input manager has nothing to unsubscribe.
+		if (inputManager != null)
+			DisablePopup();
 	}
 
 	public virtual void PerformClickActions(UnityEngine.GameObject button)
@@ -199,7 +201,7 @@ public abstract class GenericPopup : Interactable
 				GetComponent<Image>().CrossFadeAlpha(0f, timeForTween, false);
 				GameObject innerPannel = transform.GetChild(1).gameObject;
 				// The slide ends at postionOfMove, and the tween then calls DestroyPopup.
-				tween.MakeTween(MoveTween.MoveTo, innerPannel, 1f, postionOfMove, 0f, timeForTween, iTween.EaseType.easeInCubic, true, "DestroyPopup", gameObject, 0f, string.Empty, true);
+				tween.MakeTween(MoveTween.MoveTo, innerPannel, 0f, postionOfMove, 0f, timeForTween, iTween.EaseType.easeInCubic, true, "DestroyPopup", gameObject, 0f, string.Empty, true);
 			}
 			else
 			{

@@ -199,8 +199,6 @@ public class LoadingAnimationManager : MonoBehaviour, ILoadingAnimation {
 	/// </summary>
 	void MakeNegativeTransition () {
 
-		GameManager.Instance.GetSoundManager ().AddFxSound (GameManager.mainSoundHolder, "interfata/LoadingOutro", false);
-
 		TriggerNegativeTransitionDoneEvent ();
 
 		Destroy (loadingPrefab); 

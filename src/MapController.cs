@@ -60,8 +60,9 @@ public class MapController : GenericInterfaceController {
                 startNewMission = true;
 
                 StartCoroutine(MissionDone(missionHolder.GetChild(i)));
-                // Reads child i+1, so the finished level must not be the last child.
-                StartCoroutine(StartNewMission(missionHolder.GetChild(i+1), 3f));
+                // After the last child there is no next mission to start.
+                if ((i+1) < missionHolder.childCount)
+                    StartCoroutine(StartNewMission(missionHolder.GetChild(i+1), 3f));
             }
         }
     }

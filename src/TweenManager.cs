@@ -28,9 +28,8 @@ public class TweenManager : ITweenAnimation
         hashtable.Add("ignoretimescale", ignoreTimeScale);
         hashtable.Add("easetype", easeType);
         hashtable.Add("oncomplete", OnCompleteMethod);
-        // The target is this plain C# object, not a GameObject, so iTween may not find the named
-        // completion method.
-        hashtable.Add("oncompletetarget", this);
+        // The tweened object receives the completion method.
+        hashtable.Add("oncompletetarget", objToTween);
         hashtable.Add("name", name);
 
             switch (tweenType)
@@ -61,9 +60,9 @@ public class TweenManager : ITweenAnimation
         hashtable.Add("name", customTweenName);
         hashtable.Add("easetype", easeType);
         hashtable.Add("oncomplete", OnCompleteMethod);
-        // Null when no target is given; unlike the move overloads, this one has no fallback to
-        // this.
-        hashtable.Add("oncompletetarget", onCompleteTarget); 
+        // With no target given, the tweened object receives the completion method, as in the move
+        // overloads.
+        hashtable.Add("oncompletetarget", onCompleteTarget != null ? onCompleteTarget : objToTween); 
 
         switch (tweenType)
         {
@@ -102,7 +101,7 @@ public class TweenManager : ITweenAnimation
         if (onCompleteTarget == null)
         {
 
-            hashtable.Add("oncompletetarget", this);
+            hashtable.Add("oncompletetarget", objToTween);
         }
         else
         {
@@ -159,7 +158,7 @@ public class TweenManager : ITweenAnimation
         if (onCompleteTarget == null)
         {
 
-            hashtable.Add("oncompletetarget", this);
+            hashtable.Add("oncompletetarget", objToTween);
         }
         else
         {

@@ -24,4 +24,14 @@ public class BootTests
         Assert.Equal(4, energy[0]);
         Assert.False(game.GetGameStatus().savedProperties.runGameFirstTime);
     }
+
+    [Fact]
+    public void TheSceneCameraIsTheFirstCameraThatIsNotTheGuiCamera()
+    {
+        Harness.NewWorld();
+        Harness.Boot(0f);
+        Camera sceneCamera = new GameObject("Main Camera", typeof(Camera)).GetComponent<Camera>();
+
+        Assert.Same(sceneCamera, CameraManager.GetSceneCamera());
+    }
 }

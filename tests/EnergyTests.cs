@@ -71,6 +71,12 @@ public class EnergyTests
         Assert.Equal(10, FullSlots(ui, full));
         Assert.False(label.gameObject.activeSelf);
 
+        energy.UpdateEnergy(-1);
+        label.text = "";
+        Engine.Run(1f);
+        Assert.True(label.gameObject.activeSelf);
+        Assert.InRange(Seconds(label.text), 0, 15 * 60);
+
         game.GetGameStatus().savedProperties.hasBoughtRepairsInfinite = true;
         EnergyManagerInterface.TriggerUpdateImageEvent();
         Assert.True(infinite.gameObject.activeSelf);

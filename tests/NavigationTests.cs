@@ -38,6 +38,21 @@ public class NavigationTests
     }
 
     [Fact]
+    public void ScreenOpenedInANewSceneIsReportedLoadedOnce()
+    {
+        GameManager game = ScreenTests.BootToTitle();
+        Engine.AddScene("Map", ScreenTests.BuildMap);
+        var loaded = new List<ScreenNames>();
+        game.GetAssetLoader().onInterfaceWasLoaded += s => loaded.Add(s);
+
+        game.GetAssetLoader().LoadInterfaceInNewScene(SceneNames.Map, ScreenNames.Banner, true, LoadingDirection.Default, "LoadingPrefab");
+        Engine.Run(1.5f);
+
+        Assert.Equal("Map", Application.loadedLevelName);
+        Assert.Equal(new[] { ScreenNames.Banner }, loaded);
+    }
+
+    [Fact]
     public void ShopSceneRemembersTheSceneItWasOpenedFrom()
     {
         ShopController.lastScreen = SceneNames.TitleScreen;

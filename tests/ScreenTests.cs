@@ -10,6 +10,9 @@ using Xunit;
 /// <summary>The Cheats_Popup prefab's own script is not among the sources: any popup stands in.</summary>
 class TestCheatsPopup : GenericPopup { }
 
+/// <summary>An object that counts the tween ends sent to it.</summary>
+class TweenEnds : MonoBehaviour { public int count; void OnCompleteTween() { count++; } }
+
 /// <summary>Splash, preloader, title, settings, map and story screens (jobs 9, 10, 12-15). The
 /// scene and prefab builders here are shared with NavigationTests and SoundTests.</summary>
 public class ScreenTests
@@ -345,6 +348,35 @@ public class ScreenTests
 
         Assert.True(Mission(3).GetBool("startNewMission"));
         Assert.False(LevelController.levelComplete || LevelController.levelCompleteNew);
+    }
+
+    [Fact]
+    public void MapPlaysTheLastMissionDoneWithNoNextMissionToStart()
+    {
+        LevelController.levelComplete = LevelController.levelCompleteNew = true;
+        var log = new System.IO.StringWriter();
+        System.IO.TextWriter console = Console.Out;
+        Console.SetOut(log);
+        try { BootToMap(s => { s.levelsDone = 4; s.currentLevel = 4; }); } finally { Console.SetOut(console); }
+
+        Assert.DoesNotContain("Exception", log.ToString());
+        Assert.True(Mission(4).GetBool("missionActive"));
+        Assert.True(Mission(3).GetBool("missionDone"));
+    }
+
+    [Fact]
+    public void ATweenGivenNoCompletionTargetCallsBackTheTweenedObject()
+    {
+        Harness.NewWorld();
+        ITweenAnimation tween = Harness.Boot(0f).GetTweenAnimationManager();
+        TweenEnds moved = new GameObject("Moved", typeof(TweenEnds)).GetComponent<TweenEnds>();
+
+        tween.MakeTween(MoveTween.MoveTo, moved.gameObject, 1f, 2f, 3f, 0.2f);
+        Engine.Run(0.5f);
+        Assert.Equal(1, moved.count);
+        tween.MakeTweenWithSpeed(MoveTween.MoveTo, moved.gameObject, 0f, 0f, 0f, 100f);
+        Engine.Run(0.5f);
+        Assert.Equal(2, moved.count);
     }
 
     [Fact]

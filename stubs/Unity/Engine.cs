@@ -357,7 +357,6 @@ namespace UnityEngine
         public static void LogException(Exception exception) { Console.WriteLine("Exception: " + exception); }
         public static void DrawLine(Vector3 start, Vector3 end, Color color) { }
         public static void DrawRay(Vector3 start, Vector3 dir, Color color) { }
-        public static void Break() { }
     }
 
     public enum KeyCode { Escape = 27 }
