@@ -37,6 +37,11 @@ public class BoxWithPrize : MonoBehaviour {
         }
     }
 
+    private void OnDestroy()
+    {
+        Destroy(boxMaterialClose);
+    }
+
     public void PutBoxInRotationZero()
     {
         // Stops Update's spin before tweening, so the two never fight over the rotation.

@@ -629,7 +629,7 @@ public class EndLevelPopUp : GenericPopupWithoutCanvas
 		{
 		case BigPrize.Money:
 			prizeText.text = GeneralFunctions.ConvertMoney(bonusMoney) + " $";
-			if(!findBigPrize)
+			if(setOfBoxesInstantiate != setOfBoxesWithBigPrize || parentObj.name != "Box" + bigPrizeNumber)
 			{
 				prizeSprite.sprite = prizeSpriteArray[0];
 			}
@@ -673,16 +673,6 @@ public class EndLevelPopUp : GenericPopupWithoutCanvas
             {
                 gameStatus.savedProperties.distanceLastDay = 0;
             }
-            // The video was offered but not watched, so the step raised when the offer was shown
-            // is given back, clamped at 0.
-            if (videoRewardForDoubleCoinEnabled && !doubleMoneyVideoPress)
-            {
-                gameStatus.numberOfVideoRewardPressed -= 1;
-                if (gameStatus.numberOfVideoRewardPressed < 0)
-                {
-                    gameStatus.numberOfVideoRewardPressed = 0;
-                }
-            }
             GameManager.Instance.GetSoundManager().AddFxSound(GameManager.mainSoundHolder, "interfata/ButtonSoundForward", false);
 		
 
@@ -715,14 +705,6 @@ public class EndLevelPopUp : GenericPopupWithoutCanvas
                 gameStatus.savedProperties.distanceLastDay = 0;
             }
 
-            if (videoRewardForDoubleCoinEnabled && !doubleMoneyVideoPress)
-            {
-                gameStatus.numberOfVideoRewardPressed -= 1;
-                if (gameStatus.numberOfVideoRewardPressed < 0)
-                {
-                    gameStatus.numberOfVideoRewardPressed = 0;
-                }
-            }
             GameManager.Instance.GetSoundManager().AddFxSound(GameManager.mainSoundHolder, "interfata/ButtonSoundForward", false);
 			
 
@@ -1040,9 +1022,9 @@ public class EndLevelPopUp : GenericPopupWithoutCanvas
 					InstantiatePrizePrefab(BigPrize.Money, boxHolder.GetChild(i).transform, prizesForBox[i], numberTween,true);
                     
 				}
-				SubmitBoxEvent();
 			}
 		}		
+		SubmitBoxEvent();
 		// Waits 1.5 s so the opened prizes can be seen before the next set or the exit.
 		Invoke("InstantiateNewBoxes",1.5f);
 	}

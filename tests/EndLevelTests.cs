@@ -46,17 +46,24 @@ public class EndLevelTests
         Assert.False(Heyzap.HZInterstitialAd.IsAvailable());
     }
 
-    [Fact]
-    public void TheDoubleCoinsVideoAfterAFailedRunPaysItsShareThenTheJunkyardKeepsTheDistance()
+    /// <summary>Falls off the cliff at 150 with the double-coins video available, and waits for its offer.</summary>
+    static GameManager FailWithTheDoubleCoinsOffer(System.Action<GameStatus> tune = null)
     {
-        GameManager game = Level.Play();
+        GameManager game = Level.Play(tune);
         Heyzap.HZIncentivizedAd.MakeAvailableForTest(true);
-        SavedProperties saved = game.GetGameStatus().savedProperties;
         Level.DriveTo(150);
         Level.Touch(GameObject.Find("Cliff"));
         Engine.Run(5f);
-        Assert.Equal(150 + 15, saved.coins);
         Assert.True(GameObject.Find("DoubleCoinsVideo").GetComponent<Animator>().GetBool("watchVideoIn"));
+        return game;
+    }
+
+    [Fact]
+    public void TheDoubleCoinsVideoAfterAFailedRunPaysItsShareThenTheJunkyardKeepsTheDistance()
+    {
+        GameManager game = FailWithTheDoubleCoinsOffer();
+        SavedProperties saved = game.GetGameStatus().savedProperties;
+        Assert.Equal(150 + 15, saved.coins);
         Assert.Equal("40%", GameObject.Find("VideoPercents").GetComponentInChildren<TextMesh>().text);
 
         Level.Hit(GameObject.Find("WatchVideoButtonForDoubleCoins"));
@@ -68,6 +75,17 @@ public class EndLevelTests
         Engine.Run(3f);
         Assert.Equal("Junkyard", Application.loadedLevelName);
         Assert.Equal(150, saved.distanceLastDay);
+    }
+
+    [Fact]
+    public void ADoubleCoinsOfferLeftUnwatchedKeepsTheStepEarlierVideosReached()
+    {
+        GameManager game = FailWithTheDoubleCoinsOffer(gs => gs.numberOfVideoRewardPressed = 1);
+
+        Level.Hit(GameObject.Find("JunkyardButton_EndLevelPopup"));
+        Engine.Run(3f);
+        Assert.Equal("Junkyard", Application.loadedLevelName);
+        Assert.Equal(1, game.GetGameStatus().numberOfVideoRewardPressed);
     }
 
     /// <summary>Finishes with a key after the given visits without the key offer, and opens the only box.</summary>
