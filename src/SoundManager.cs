@@ -261,12 +261,9 @@ public class SoundManager : MonoBehaviour, ISound
             specialSounds.Add(sound);
         }
 
-        // Starts silent unless muted, then gets the FX volume on the next idle Update that sees
-        // volumeChanged set.
-        if (!stopAllSounds)
-        {
-            sound.audioSource.volume = 0;
-        }
+        // Starts silent, muted or not; the car scripts raise it when the sound is wanted, and an
+        // idle Update that sees volumeChanged set gives it the FX volume.
+        sound.audioSource.volume = 0;
 
         sound.audioSource.clip = (AudioClip)soundName;
         sound.audioSource.loop = true;
@@ -284,7 +281,7 @@ public class SoundManager : MonoBehaviour, ISound
             {
                 loopAudioSource = _cameraRef.AddComponent<AudioSource>() as AudioSource;
             }
-            if (!stopAllSounds)
+            if (!stopAllSounds && !_fadeIn)
             {
                 loopAudioSource.volume = 0;
             }
@@ -311,7 +308,7 @@ public class SoundManager : MonoBehaviour, ISound
         }
         catch
         {
-            Debug.Log("something is wrong with " + soundName.name);
+            Debug.Log("something is wrong with " + sound);
 
         }
     }
@@ -357,7 +354,7 @@ public class SoundManager : MonoBehaviour, ISound
         }
         catch
         {
-            Debug.Log("something is wrong with " + audioClip.name);
+            Debug.Log("something is wrong with " + _sound);
         }
 
     }
@@ -408,11 +405,14 @@ public class SoundManager : MonoBehaviour, ISound
     {
         try
         {
-            loopAudioSource.volume = 0;
-            if (loopAudioSource.isPlaying)
+            if (loopAudioSource)
             {
-                loopAudioSource.Stop();
-                loopAudioSource.clip = null;
+                loopAudioSource.volume = 0;
+                if (loopAudioSource.isPlaying)
+                {
+                    loopAudioSource.Stop();
+                    loopAudioSource.clip = null;
+                }
             }
             fxAudioSource.volume = 0;
             if (fxAudioSource.isPlaying)
@@ -460,6 +460,10 @@ public class SoundManager : MonoBehaviour, ISound
         if (stopAllSounds)
         {
             stopAllSounds = false;
+            if (gameStatus.savedProperties.musicOn)
+            {
+                loopAudioSource.volume = musicVolume;
+            }
             loopAudioSource.Play();
             fxAudioSource.volume = fxVolume;
             fxAudioSource.Play();
@@ -538,7 +542,7 @@ public class SoundManager : MonoBehaviour, ISound
 
     /// <summary>
     /// The loop runs inside one frame, so deltaTime stays fixed and the volume reaches 1 before the
-    /// method returns.
+    /// method returns; while paused (deltaTime 0) it steps by 0.02 as FadeOutSound does.
     /// </summary>
     public void FadeInSoundEffect(AudioSource targetAudioSource, float fadeTime)
     {
@@ -548,7 +552,7 @@ public class SoundManager : MonoBehaviour, ISound
 
         while (targetAudioSource.volume < targetVolume)
         {
-            targetAudioSource.volume += Time.deltaTime / fadeTime;
+            targetAudioSource.volume += (Time.deltaTime == 0 ? 0.02f : Time.deltaTime) / fadeTime;
         }
     }
 
@@ -612,7 +616,7 @@ public class SoundManager : MonoBehaviour, ISound
         float t = fadeTime;
         float targetVolume = 0.4f;
 
-        while (t > 0)
+        while (t > 0 && targetAudioSource != null)
         {
             t -= Time.deltaTime;
             targetVolume = Mathf.MoveTowards(targetVolume, 0f, Time.deltaTime);

@@ -1,4 +1,5 @@
 using System.Linq;
+using System.Threading.Tasks;
 using UnityEngine;
 using Xunit;
 
@@ -67,7 +68,7 @@ public class SoundTests
         AudioSource music = Sound(game).loopAudioSource;
 
         game.GetSoundManager().AddLoopSound(GameManager.mainSoundHolder, "Music_InGame");
-        Engine.Step();
+        Engine.Run(0.1f);
         Assert.Equal("Music_InGame", music.clip.name);
         Assert.True(music.volume < 0.1f);
         Engine.Run(0.5f);
@@ -75,5 +76,36 @@ public class SoundTests
         Assert.True(music.loop && music.isPlaying);
         Assert.InRange(music.volume, 0.2f, 0.24f);
         Assert.Same(music, Sound(game).loopAudioSource);
+    }
+
+    [Theory]
+    [InlineData(true)]
+    [InlineData(false)]
+    public void MutedSoundsStaySilentAndResumeAtTheMusicSetting(bool musicOn)
+    {
+        GameManager game = ScreenTests.BootToTitle(s => s.musicOn = musicOn);
+        SoundManager sound = Sound(game);
+        sound.MuteAllSounds();
+        var engine = new SpecialSounds("EngineSound");
+        sound.AddSpecialSound(GameManager.mainSoundHolder, engine);
+        Engine.Run(0.5f);
+        Assert.Equal(0f, engine.audioSource.volume);
+
+        sound.ResumeAllSounds();
+        Engine.Run(0.5f);
+        Assert.True(sound.loopAudioSource.isPlaying);
+        Assert.Equal(musicOn, sound.loopAudioSource.volume > 0.1f);
+    }
+
+    [Fact]
+    public void AnEffectFadedInWhileTheGameIsPausedReachesFullVolume()
+    {
+        GameManager game = ScreenTests.BootToTitle();
+        AudioSource effect = new GameObject("Effect", typeof(AudioSource)).GetComponent<AudioSource>();
+        Time.timeScale = 0;
+        Engine.Step();
+
+        Assert.True(Task.Run(() => game.GetSoundManager().FadeInSoundEffect(effect, 0.5f)).Wait(5000));
+        Assert.True(effect.volume >= 1f);
     }
 }
