@@ -130,7 +130,6 @@ public class DeviceChecking : MonoBehaviour
                 HighEnd = false;
             }
         }
-        HighEnd = true;
         return HighEnd;
     }
 

@@ -621,6 +621,11 @@ public class LevelController : MonoBehaviour, ILevelController
 
 	void FixedUpdate () {
 		
+		// The init coroutine may still be waiting for the scene; nothing to check before the timer exists.
+		if(timeManager == null){
+			return;
+		}
+		
 		//checks the time status
 		if(timeManager.GetFloatTime() < 0 && !paused){ // if the time is out if gasoline the game is stopped
 			

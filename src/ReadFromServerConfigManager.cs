@@ -208,7 +208,7 @@ public class ReadFromServerConfigManager : MonoBehaviour {
             gameStatus.pushNotificationId = saveJSON["pushNotificationId"];
         }
 
-        if (saveJSON["highDistance"].Count < 0)
+        if (saveJSON["highDistance"].Count == 0)
         {
             for (int i = 0; i < localJSON["highDistance"].Count; i++)
             {
@@ -227,7 +227,7 @@ public class ReadFromServerConfigManager : MonoBehaviour {
             }
         }
 
-        if (saveJSON["permanentCoins"].Count < 0)
+        if (saveJSON["permanentCoins"].Count == 0)
         {
             for (int i = 0; i < localJSON["permanentCoins"].Count; i++)
             {

@@ -20,7 +20,7 @@ public class RotateGameObject : MonoBehaviour
         if (local)
         {
             // Local mode uses only rot_speed_x, about the object's own up axis.
-            transform.RotateAroundLocal(transform.up, Time.fixedDeltaTime * rot_speed_x);
+            transform.RotateAroundLocal(Vector3.up, Time.fixedDeltaTime * rot_speed_x);
         }
         else
         {

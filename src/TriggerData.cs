@@ -9,6 +9,7 @@ public class TriggerData : MonoBehaviour
 {
     private float timeDelay;
     private int indexList;
+    private bool running;
     public List<TriggerStruct> listOfSettings = new List<TriggerStruct>();
     private List<GameObject> objectForWork = new List<GameObject>();
     private static Dictionary<string,int> kh;
@@ -65,7 +66,10 @@ public class TriggerData : MonoBehaviour
 		
     public void ExecuteDynamicObject()
     {
-        StartCoroutine(StartDynamicObject());
+        // Another trigger of the same parent while the list runs joins that run: a second
+        // coroutine would add to timeDelay too and shorten every delay.
+        if (!running)
+            StartCoroutine(StartDynamicObject());
     }
 
     //Start dynamic objects
@@ -73,6 +77,7 @@ public class TriggerData : MonoBehaviour
     {
         // indexList and timeDelay are fields and are never reset. Once the list has run to the
         // end, later calls find nothing left to run.
+        running = true;
         while (indexList < listOfSettings.Count)
         {
             // Each delay counts from the previous step, not from the start. With delays 1 and 2,
@@ -117,6 +122,7 @@ public class TriggerData : MonoBehaviour
             // Waits one frame between steps even when the next delay is zero.
             yield return null;
         } //End while
+        running = false;
     } //End enumerator
 
     //System particle
@@ -129,15 +135,14 @@ public class TriggerData : MonoBehaviour
 
         // A destroyTime of zero or less leaves the spawned particle in place.
         if(destroyTime>0)
-            StartCoroutine(DestroySystemParticle(container, destroyTime));
+            StartCoroutine(DestroySystemParticle(saveObject, destroyTime));
     }
 
-    IEnumerator DestroySystemParticle(GameObject container, float destroyTime)
+    IEnumerator DestroySystemParticle(GameObject systemParticle, float destroyTime)
     {
         yield return new WaitForSeconds(destroyTime);
-        // Destroys whatever child is at index 0 of the container when the delay ends, looked up at
-        // that moment.
-        Destroy(container.transform.GetChild(0).gameObject);
+        // Destroys the particle this step spawned, not the container's other children.
+        Destroy(systemParticle);
     }
 
     //Explosion

@@ -23,8 +23,10 @@ public class Txt
                 else
                     result = result.Insert(1, array[i].ToString() + " ,");
             }
-            // Strips the last " ," before "]". For example, "[1 ,2 ,]" becomes "[1 ,2]".
-            result = result.Remove(result.Length - 3, 2);
+            // Strips the last " ," before "]". For example, "[1 ,2 ,]" becomes "[1 ,2]". An empty
+            // collection stays "[]".
+            if (result.Length != 2)
+                result = result.Remove(result.Length - 3, 2);
         }
         if (thing is byte[])
         {
@@ -34,7 +36,8 @@ public class Txt
             {
                 result = result.Insert(1, array[i].ToString() + " ,");
             }
-            result = result.Remove(result.Length - 3, 2);
+            if (result.Length != 2)
+                result = result.Remove(result.Length - 3, 2);
         }
         if (thing is float[])
         {
@@ -44,7 +47,8 @@ public class Txt
             {
                 result = result.Insert(1, array[i].ToString() + " ,");
             }
-            result = result.Remove(result.Length - 3, 2);
+            if (result.Length != 2)
+                result = result.Remove(result.Length - 3, 2);
         }
         if (thing is int[])
         {
@@ -54,7 +58,8 @@ public class Txt
             {
                 result = result.Insert(1, array[i].ToString() + " ,");
             }
-            result = result.Remove(result.Length - 3, 2);
+            if (result.Length != 2)
+                result = result.Remove(result.Length - 3, 2);
         }
         if (thing is string[])
         {
@@ -64,7 +69,8 @@ public class Txt
             {
                 result = result.Insert(1, array[i].ToString() + " ,");
             }
-            result = result.Remove(result.Length - 3, 2);
+            if (result.Length != 2)
+                result = result.Remove(result.Length - 3, 2);
         }
         if (thing is List<string>)
         {
@@ -74,8 +80,8 @@ public class Txt
             {
                 result = result.Insert(1, array[i].ToString() + " ,");
             }
-            // A length of 2 means nothing was inserted. Only this branch checks for an empty
-            // collection.
+            // A length of 2 means nothing was inserted. Only this branch shows an empty
+            // collection as "[empty]".
             if (result.Length != 2)
                 result = result.Remove(result.Length - 3, 2);
             else

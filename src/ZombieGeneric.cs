@@ -164,24 +164,22 @@ public abstract class ZombieGeneric : MonoBehaviour
 			blood = PoolingScript.current.GetBloodRhinoBossObject();
 		}
 		
-		// Without a pooled blood object, the whole death sequence stops here: no reward, no event
-		// and no destroy.
-		if(blood == null)
+		// Without a pooled blood object, only the blood effect is skipped: the reward, the event
+		// and the destroy still follow.
+		if(blood != null)
 		{
-			return;
-		}
-		
-		if(!bloodRhinoBoss)
-		{
-			blood.transform.position = new Vector3(transform.position.x, transform.position.y + 2.0f, transform.position.z);
-		}
-		else
-		{
-			blood.transform.position = new Vector3(transform.position.x, transform.position.y + 3.0f, transform.position.z);
-		}
+			if(!bloodRhinoBoss)
+			{
+				blood.transform.position = new Vector3(transform.position.x, transform.position.y + 2.0f, transform.position.z);
+			}
+			else
+			{
+				blood.transform.position = new Vector3(transform.position.x, transform.position.y + 3.0f, transform.position.z);
+			}
 
-		blood.transform.eulerAngles = Vector3.zero;
-		blood.SetActive(true);
+			blood.transform.eulerAngles = Vector3.zero;
+			blood.SetActive(true);
+		}
 		
 		if(!LevelController.stopCar)
 		{
@@ -215,8 +213,8 @@ public abstract class ZombieGeneric : MonoBehaviour
 
 	public virtual void ShootZombie(float value)
 	{
-		// A zombie already below zero ignores further damage. A life of exactly 0 is not excluded.
-		if (zombie.life < 0)
+		// A zombie already at or below zero is dead and ignores further damage.
+		if (zombie.life <= 0)
 		{
 			return;
 		}
@@ -238,7 +236,7 @@ public abstract class ZombieGeneric : MonoBehaviour
 		// Skid marks are turned on by any hit, even on a zombie that is already dead.
 		WheelCar.skidmarksOn = true;
 		
-		if (zombie.life < 0)
+		if (zombie.life <= 0)
 		{
 			return;
 		}

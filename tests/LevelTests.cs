@@ -629,6 +629,31 @@ public class LevelTests
         Assert.True(fuel.GetFloatTime() < left);
     }
 
+    [Fact]
+    public void APropRunsItsEffectsOnTimeWhenTwoOfItsTriggersFireAndClearsItsOwnParticle()
+    {
+        Level.Play();
+        GameObject wreck = new GameObject("Wreck");
+        wreck.SetActive(false);
+        GameObject fire = Harness.Child(null, "Fire");
+        GameObject embers = Harness.Child(fire, "Embers");
+        wreck.AddComponent<TriggerData>().listOfSettings.Add(new TriggerStruct { Type = TriggerStruct.TriggerType.SystemParticle,
+            ParticleSystem = new GameObject("Smoke"), Container = fire, DelayTime = 1f, DestroyTime = 0.5f });
+        GameObject[] triggers = { Harness.Child(wreck, "Left", typeof(BoxCollider), typeof(TriggerEvent)), Harness.Child(wreck, "Right", typeof(BoxCollider), typeof(TriggerEvent)) };
+        wreck.SetActive(true);
+        Engine.Step();
+
+        foreach (GameObject trigger in triggers) trigger.SendMessage("OnTriggerEnter", Level.Car.GetComponent<Collider>());
+        Engine.Run(0.7f);
+        Assert.Null(fire.transform.Find("Smoke(Clone)"));
+        Engine.Run(0.5f);
+        Assert.NotNull(fire.transform.Find("Smoke(Clone)"));
+
+        Engine.Run(1f);
+        Assert.Null(fire.transform.Find("Smoke(Clone)"));
+        Assert.True(embers != null);
+    }
+
     [Theory]
     [InlineData("TutorialFire", "TutorialFire_Popup", "CloseTutorialFire_Popup")]
     [InlineData("TutorialTilt", "TutorialTilt_Popup", "CloseTutorialTilt_Popup")]

@@ -179,7 +179,7 @@ public class StartupTests
 
     [Theory]
     [InlineData(1f / 60f, false, true)]  // 60 frames well under 2 s: high
-    [InlineData(0.036f, false, true)]    // between 2 and 2.3 s: the device grade and GPU decide
+    [InlineData(0.036f, false, false)]   // between 2 and 2.3 s: the device grade and GPU decide (the stand-in's GPU vendor is no known high-end one)
     [InlineData(0.05f, false, false)]    // slower: low
     [InlineData(0.05f, true, true)]      // a quality the player chose stays
     public void DeviceCheckingSavesTheQualityFromTheMeasuredFrames(float frame, bool chosen, bool expected)
