@@ -230,7 +230,7 @@ public class MainCar1 : WheelCar
 
         firedBullet.transform.position = muzzleFlashMiniGun1.transform.position;
         // Adds a small random spread of up to 1 degree on x and 2 degrees on y to the turret aim.
-        firedBullet.transform.eulerAngles = new Vector3(mainBulletMiniGun.transform.eulerAngles.x + UnityEngine.Random.Range(-1, 0), mainBulletMiniGun.transform.eulerAngles.y + UnityEngine.Random.Range(-2, 0), mainBulletMiniGun.transform.eulerAngles.z);
+        firedBullet.transform.eulerAngles = new Vector3(mainBulletMiniGun.transform.eulerAngles.x + UnityEngine.Random.Range(-1f, 0f), mainBulletMiniGun.transform.eulerAngles.y + UnityEngine.Random.Range(-2f, 0f), mainBulletMiniGun.transform.eulerAngles.z);
         firedBullet.GetComponent<Bullet>().ShootBullet();
         firedBullet.SetActive(true);
         muzzleFlashMiniGun1.SetActive(true);
@@ -245,7 +245,7 @@ public class MainCar1 : WheelCar
         if (firedBullet1 == null) return;
 
         firedBullet1.transform.position = muzzleFlashMiniGun2.transform.position;
-        firedBullet1.transform.eulerAngles = new Vector3(mainBulletMiniGun.transform.eulerAngles.x + UnityEngine.Random.Range(-1, 0), mainBulletMiniGun.transform.eulerAngles.y + UnityEngine.Random.Range(-2, 0), mainBulletMiniGun.transform.eulerAngles.z);
+        firedBullet1.transform.eulerAngles = new Vector3(mainBulletMiniGun.transform.eulerAngles.x + UnityEngine.Random.Range(-1f, 0f), mainBulletMiniGun.transform.eulerAngles.y + UnityEngine.Random.Range(-2f, 0f), mainBulletMiniGun.transform.eulerAngles.z);
         firedBullet1.GetComponent<Bullet>().ShootBullet();
         firedBullet1.SetActive(true);
         muzzleFlashMiniGun2.SetActive(true);
@@ -478,17 +478,18 @@ public class MainCar1 : WheelCar
             {
                 newAngleY = Mathf.LerpAngle(newAngleY, turretUpDownMinAngle, Time.deltaTime * lerpTurretSpeed);
             }
-            // Targets outside the -10 to 60 degree range send the turret back toward home. The
-            // base still yaws toward the target afterward.
-            if (newAngleUpDown >= turretUpDownMinAngle && newAngleUpDown <= turretUpDownMaxAngle)
+            // Targets above the -10 to 60 degree range send the arm back toward home. The base
+            // still yaws toward the target afterward, relative to the car's heading.
+            else if (newAngleUpDown >= turretUpDownMinAngle && newAngleUpDown <= turretUpDownMaxAngle)
             {
                 newAngleY = Mathf.LerpAngle(newAngleY, newAngleUpDown, Time.deltaTime * lerpTurretSpeed);
             }
             else
             {
                 HomeTurretPosition();
+                newAngleY = turretArmX.transform.localEulerAngles.y;
             }
-            newAngleZ = Mathf.LerpAngle(newAngleZ, -90 + rotation, Time.deltaTime * lerpTurretSpeed);
+            newAngleZ = Mathf.LerpAngle(newAngleZ, -90 + rotation - transform.eulerAngles.y, Time.deltaTime * lerpTurretSpeed);
 
             turretBaseZ.transform.localEulerAngles = new Vector3(turretBaseZ.transform.localEulerAngles.x, turretBaseZ.transform.localEulerAngles.y, newAngleZ);
             // Only the arm's y angle changes. Its x and z stay at their starting values.

@@ -171,7 +171,7 @@ public class MainCar2 : WheelCar
 			if(cartridge1 == null){
 				return;
 			}
-			cartridge1.transform.position = spawnRight.position;
+			cartridge1.transform.position = spawnLeft.position;
 			
 			cartridge1.transform.rotation = UnityEngine.Random.rotation;
 			cartridge1.SetActive(true);
@@ -183,7 +183,7 @@ public class MainCar2 : WheelCar
 			if(cartridge3 == null){
 				return;
 			}
-			cartridge3.transform.position = spawnRight.position;
+			cartridge3.transform.position = spawnCenter.position;
 			cartridge3.transform.rotation = UnityEngine.Random.rotation;
 			cartridge3.SetActive(true);
 			if (cartridge3.rigidbody)
@@ -202,9 +202,8 @@ public class MainCar2 : WheelCar
 			return;
 		}
 		firedBullet.transform.position = muzzleFlashRight.transform.position;
-		// Random.Range with int arguments excludes the upper bound, so x gets -1 and y gets -1 or
-		// -2 added, which is a fixed downward and sideways offset.
-		firedBullet.transform.eulerAngles = new Vector3(mainBulletMiniGun.transform.eulerAngles.x+UnityEngine.Random.Range(-1,0),mainBulletMiniGun.transform.eulerAngles.y+UnityEngine.Random.Range(-2,0),mainBulletMiniGun.transform.eulerAngles.z);
+		// Random.Range with float arguments adds up to 1 degree on x and 2 on y, a slight spread.
+		firedBullet.transform.eulerAngles = new Vector3(mainBulletMiniGun.transform.eulerAngles.x+UnityEngine.Random.Range(-1f,0f),mainBulletMiniGun.transform.eulerAngles.y+UnityEngine.Random.Range(-2f,0f),mainBulletMiniGun.transform.eulerAngles.z);
 		firedBullet.GetComponent<Bullet>().ShootBullet();
 		firedBullet.SetActive(true);
 		muzzleFlashRight.SetActive(true);
@@ -220,7 +219,7 @@ public class MainCar2 : WheelCar
 			return;
 		}
 		firedBullet1.transform.position = muzzleFlashCenter.transform.position;
-		firedBullet1.transform.eulerAngles = new Vector3(mainBulletMiniGun.transform.eulerAngles.x+UnityEngine.Random.Range(-1,0),mainBulletMiniGun.transform.eulerAngles.y+UnityEngine.Random.Range(-2,0),mainBulletMiniGun.transform.eulerAngles.z);
+		firedBullet1.transform.eulerAngles = new Vector3(mainBulletMiniGun.transform.eulerAngles.x+UnityEngine.Random.Range(-1f,0f),mainBulletMiniGun.transform.eulerAngles.y+UnityEngine.Random.Range(-2f,0f),mainBulletMiniGun.transform.eulerAngles.z);
 		firedBullet1.GetComponent<Bullet>().ShootBullet();
 		firedBullet1.SetActive(true);
 		muzzleFlashCenter.SetActive(true);
@@ -234,7 +233,7 @@ public class MainCar2 : WheelCar
 			return;
 		}
 		firedBullet2.transform.position = muzzleFlashLeft.transform.position;
-		firedBullet2.transform.eulerAngles = new Vector3(mainBulletMiniGun.transform.eulerAngles.x+UnityEngine.Random.Range(-1,0),mainBulletMiniGun.transform.eulerAngles.y+UnityEngine.Random.Range(-2,0),mainBulletMiniGun.transform.eulerAngles.z);
+		firedBullet2.transform.eulerAngles = new Vector3(mainBulletMiniGun.transform.eulerAngles.x+UnityEngine.Random.Range(-1f,0f),mainBulletMiniGun.transform.eulerAngles.y+UnityEngine.Random.Range(-2f,0f),mainBulletMiniGun.transform.eulerAngles.z);
 		firedBullet2.GetComponent<Bullet>().ShootBullet();
 		muzzleFlashLeft.SetActive(true);
 		firedBullet2.SetActive(true);
@@ -404,7 +403,7 @@ public class MainCar2 : WheelCar
 		{
 
 			// The yaw angle, in degrees, is taken in the XZ plane from the target to the turret
-			// base, and 90 is added to it when it is applied below.
+			// base, and 90 and the car's heading are added to it when it is applied below.
 			float angle = Mathf.Atan2 (turretBaseZ.transform.position.z - objectForHit.position.z, turretBaseZ.transform.position.x - objectForHit.position.x) * 180f/ Mathf.PI;
 			float radius = (Mathf.Atan2(objectForHit.position.z - turretArmX.transform.position.z,objectForHit.position.y - turretArmX.transform.position.y)) * 180 / Mathf.PI;
 			float angleforXarmRotation=turretArmX.transform.localEulerAngles.y;
@@ -421,19 +420,18 @@ public class MainCar2 : WheelCar
 			{
 				newAngle-=360;
 			}
-			// Angles between 20 and 180 are held at the lower limit, and angles between 180 and
-			// 360 but below -25 are clamped to the upper limit. Negative values fall through to
-			// the unclamped lerp.
+			// Angles between 20 and 180 are held at the lower limit, and angles below -25 (or
+			// between 180 and 335) are clamped to the upper limit.
 			if(newAngle > turretUpDownMinAngle && newAngle <180)
 			{
 				angleforXarmRotation=Mathf.LerpAngle(angleforXarmRotation,turretUpDownMinAngle, Time.deltaTime*lerpTurretSpeed);
 			}
-			else if(newAngle < (turretUpDownMaxAngle) && newAngle > 180){
+			else if(newAngle < (turretUpDownMaxAngle) || (newAngle > 180 && newAngle < 360 + turretUpDownMaxAngle)){
 				angleforXarmRotation=Mathf.LerpAngle(angleforXarmRotation,turretUpDownMaxAngle, Time.deltaTime*lerpTurretSpeed);
 			}
 			else
 				angleforXarmRotation=Mathf.LerpAngle(angleforXarmRotation,newAngle, Time.deltaTime*lerpTurretSpeed);
-			angleForZbaseRotation=Mathf.LerpAngle(angleForZbaseRotation, 90 + angle, Time.deltaTime * lerpTurretSpeed);
+			angleForZbaseRotation=Mathf.LerpAngle(angleForZbaseRotation, 90 + angle + transform.eulerAngles.y, Time.deltaTime * lerpTurretSpeed);
 			turretBaseZ.transform.localEulerAngles = new Vector3(angleForZbaseRotation, 0,0);
 			turretArmX.transform.localEulerAngles = new Vector3(initialPositionTurretArmX.x,angleforXarmRotation,initialPositionTurretArmX.z);
 		}

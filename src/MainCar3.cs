@@ -211,7 +211,7 @@ public class MainCar3 : WheelCar
         firedBullet.transform.position = muzzleFlashMiniGunRight.transform.position;
 
         // Up to one degree of downward spread in pitch on the aim of the hidden anchor.
-        firedBullet.transform.eulerAngles = new Vector3(mainBulletMiniGun.transform.eulerAngles.x + Random.Range(-1, 0), mainBulletMiniGun.transform.eulerAngles.y, mainBulletMiniGun.transform.eulerAngles.z);
+        firedBullet.transform.eulerAngles = new Vector3(mainBulletMiniGun.transform.eulerAngles.x + Random.Range(-1f, 0f), mainBulletMiniGun.transform.eulerAngles.y, mainBulletMiniGun.transform.eulerAngles.z);
         firedBullet.GetComponent<Bullet>().ShootBullet();        
 
         firedBullet.SetActive(true); 
@@ -233,7 +233,7 @@ public class MainCar3 : WheelCar
             return;
         firedBullet1.transform.position = muzzleFlashMiniGunLeft.transform.position;
 
-        firedBullet1.transform.eulerAngles = new Vector3(mainBulletMiniGun.transform.eulerAngles.x + Random.Range(-1, 0), mainBulletMiniGun.transform.eulerAngles.y, mainBulletMiniGun.transform.eulerAngles.z);
+        firedBullet1.transform.eulerAngles = new Vector3(mainBulletMiniGun.transform.eulerAngles.x + Random.Range(-1f, 0f), mainBulletMiniGun.transform.eulerAngles.y, mainBulletMiniGun.transform.eulerAngles.z);
         firedBullet1.GetComponent<Bullet>().ShootBullet();
 
         firedBullet1.SetActive(true);
@@ -354,10 +354,12 @@ public class MainCar3 : WheelCar
     {
         if (objectFound && objectForHit != null)
         {
-            float targetAngleY = Mathf.Atan2(objectForHit.position.x - turretBaseZ.transform.position.x, objectForHit.position.z - turretBaseZ.transform.position.z) * 180 / Mathf.PI;
-            // The result is limited below to the range between turretUpDownMaxAngle and
-            // turretUpDownMinAngle; when it falls outside, the turret homes instead.
-            float targetAngleX = Mathf.Atan2(turretArmX.transform.position.z - objectForHit.position.x, objectForHit.position.z - turretArmX.transform.position.x) * 180 / Mathf.PI;                                                              
+            // Yaw relative to the car: the base turns with the car, so its heading is taken off.
+            float targetAngleY = Mathf.Atan2(objectForHit.position.x - turretBaseZ.transform.position.x, objectForHit.position.z - turretBaseZ.transform.position.z) * 180 / Mathf.PI - transform.eulerAngles.y;
+            // The result is followed within the range between turretUpDownMaxAngle and
+            // turretUpDownMinAngle; past turretUpDownMinAngle it is held there, and past
+            // turretUpDownMaxAngle the turret homes instead.
+            float targetAngleX = Mathf.Atan2(objectForHit.position.z - turretArmX.transform.position.z, objectForHit.position.y - turretArmX.transform.position.y) * 180 / Mathf.PI;                                                              
 
             float currentAngleTurretArmX = turretArmX.transform.localEulerAngles.x;
             float currentAngleTurretBaseZ = turretBaseZ.transform.localEulerAngles.y;
@@ -379,13 +381,14 @@ public class MainCar3 : WheelCar
             {
                 currentAngleTurretArmX = Mathf.LerpAngle(currentAngleTurretArmX, turretUpDownMinAngle, Time.deltaTime * lerpTurretSpeed);
             }
-            else if (tempTargetAngle < turretUpDownMaxAngle && tempTargetAngle > 180) 
+            else if (tempTargetAngle >= turretUpDownMaxAngle && tempTargetAngle <= turretUpDownMinAngle || tempTargetAngle >= 360 + turretUpDownMaxAngle) 
             {
                 currentAngleTurretArmX = Mathf.LerpAngle(currentAngleTurretArmX, tempTargetAngle, Time.deltaTime * lerpTurretSpeed);
             }
             else 
             {
                 HomeTurretPosition();
+                currentAngleTurretArmX = turretArmX.transform.localEulerAngles.x;
             }
 
 

@@ -173,7 +173,7 @@ public class MainCar4 : WheelCar
 
 			GameObject shellInstantiate1 = PoolingScript.current.GetShellObject();
 			if (shellInstantiate1 == null) { return; }
-			shellInstantiate1.transform.position = shellDirectionRight.position;
+			shellInstantiate1.transform.position = shellDirectionLeft.position;
 			shellInstantiate1.transform.rotation = Random.rotation;
 			shellInstantiate1.SetActive(true);
 			if(shellInstantiate1.rigidbody){
@@ -182,7 +182,7 @@ public class MainCar4 : WheelCar
 			
 			GameObject shellInstantiate2 = PoolingScript.current.GetShellObject();
 			if (shellInstantiate2 == null) { return; }
-			shellInstantiate2.transform.position =shellDirectionRight.position;
+			shellInstantiate2.transform.position =shellDirectionMid.position;
 			shellInstantiate2.transform.rotation = Random.rotation;
 			shellInstantiate2.SetActive(true);
 			if(shellInstantiate2.rigidbody){
@@ -198,7 +198,7 @@ public class MainCar4 : WheelCar
 		firedBullet.transform.position = muzzleFlashRight.transform.position;
 		// The random offsets tilt each bullet by up to 1 degree on x and 2 degrees on y, giving a
 		// slight spread around the aim.
-		firedBullet.transform.eulerAngles = new Vector3(mainBulletMiniGun.transform.eulerAngles.x + Random.Range(-1, 0), mainBulletMiniGun.transform.eulerAngles.y + Random.Range(-2, 0), mainBulletMiniGun.transform.eulerAngles.z);
+		firedBullet.transform.eulerAngles = new Vector3(mainBulletMiniGun.transform.eulerAngles.x + Random.Range(-1f, 0f), mainBulletMiniGun.transform.eulerAngles.y + Random.Range(-2f, 0f), mainBulletMiniGun.transform.eulerAngles.z);
 		firedBullet.GetComponent<Bullet>().ShootBullet();
 		firedBullet.SetActive(true);
 		muzzleFlashRight.SetActive(true);
@@ -211,7 +211,7 @@ public class MainCar4 : WheelCar
 		firedBullet1 = PoolingScript.current.GetBulletObject();
 		if (firedBullet1 == null) { return; }
 		firedBullet1.transform.position = muzzleFlashCenter.transform.position;
-		firedBullet1.transform.eulerAngles = new Vector3(mainBulletMiniGun.transform.eulerAngles.x + Random.Range(-1, 0), mainBulletMiniGun.transform.eulerAngles.y + Random.Range(-2, 0), mainBulletMiniGun.transform.eulerAngles.z);
+		firedBullet1.transform.eulerAngles = new Vector3(mainBulletMiniGun.transform.eulerAngles.x + Random.Range(-1f, 0f), mainBulletMiniGun.transform.eulerAngles.y + Random.Range(-2f, 0f), mainBulletMiniGun.transform.eulerAngles.z);
 		firedBullet1.GetComponent<Bullet>().ShootBullet();
 		firedBullet1.SetActive(true);
 		muzzleFlashCenter.SetActive(true);
@@ -223,7 +223,7 @@ public class MainCar4 : WheelCar
 		firedBullet2 = PoolingScript.current.GetBulletObject();
 		if (firedBullet2 == null) { return; }
 		firedBullet2.transform.position = muzzleFlashLeft.transform.position;
-		firedBullet2.transform.eulerAngles = new Vector3(mainBulletMiniGun.transform.eulerAngles.x + Random.Range(-1, 0), mainBulletMiniGun.transform.eulerAngles.y + Random.Range(-2, 0), mainBulletMiniGun.transform.eulerAngles.z);
+		firedBullet2.transform.eulerAngles = new Vector3(mainBulletMiniGun.transform.eulerAngles.x + Random.Range(-1f, 0f), mainBulletMiniGun.transform.eulerAngles.y + Random.Range(-2f, 0f), mainBulletMiniGun.transform.eulerAngles.z);
 		firedBullet2.GetComponent<Bullet>().ShootBullet();
 		muzzleFlashLeft.SetActive(true);
 		firedBullet2.SetActive(true);
@@ -383,7 +383,7 @@ public class MainCar4 : WheelCar
 				x = Mathf.LerpAngle(x, turretUpDownMinAngle, Time.deltaTime * lerpTurretSpeed);
 			}
 			else
-			if(diff1 < turretUpDownMaxAngle && diff1 > 180)
+			if(diff1 < turretUpDownMaxAngle || (diff1 > 180 && diff1 < 360 + turretUpDownMaxAngle))
 			{
 				x = Mathf.LerpAngle(x, turretUpDownMaxAngle, Time.deltaTime * lerpTurretSpeed);
 			}
@@ -392,8 +392,8 @@ public class MainCar4 : WheelCar
 				x = Mathf.LerpAngle(x, diff1, Time.deltaTime * lerpTurretSpeed);
 			}
 			// Each frame eases the turret by deltaTime * 15 of the remaining angle, so it turns
-			// smoothly and does not snap.
-			z = Mathf.LerpAngle(z, -90+zRotation, Time.deltaTime * lerpTurretSpeed);
+			// smoothly and does not snap. The car's heading is taken off, as the base turns with it.
+			z = Mathf.LerpAngle(z, -90+zRotation-transform.eulerAngles.y, Time.deltaTime * lerpTurretSpeed);
 			
 			turretBaseZ.transform.localEulerAngles = new Vector3(turretBaseZ.transform.localEulerAngles.x,z,turretBaseZ.transform.localEulerAngles.z);
 			turretArmX.transform.localEulerAngles = new Vector3(x,initialPositionTurretArmX.y,initialPositionTurretArmX.z);
@@ -436,8 +436,8 @@ public class MainCar4 : WheelCar
 		float z = turretBaseZ.transform.localEulerAngles.y;
 
 		// Homing uses half the aiming speed.
-		x = Mathf.LerpAngle(x, initialPositionTurretArmX.y, Time.deltaTime * lerpTurretSpeed/2);
-		z = Mathf.LerpAngle(z,  initialPositionTurretBaseZ.z, Time.deltaTime * lerpTurretSpeed/2);
+		x = Mathf.LerpAngle(x, initialPositionTurretArmX.x, Time.deltaTime * lerpTurretSpeed/2);
+		z = Mathf.LerpAngle(z,  initialPositionTurretBaseZ.y, Time.deltaTime * lerpTurretSpeed/2);
 
 		turretArmX.transform.localEulerAngles = new Vector3(x ,initialPositionTurretArmX.y, initialPositionTurretArmX.z);
 		turretBaseZ.transform.localEulerAngles = new Vector3(turretBaseZ.transform.localEulerAngles.x, z,turretBaseZ.transform.localEulerAngles.z);

@@ -213,9 +213,8 @@ public class MainCar5 : WheelCar
 		}
 
 		firedBullet.transform.position = muzzleFlashMiniGun1.transform.position;
-		// Spread is a whole-degree offset: x gets -1 and y gets -2 or -1, because the int overload
-		// of Random.Range excludes its max.
-		firedBullet.transform.eulerAngles = new Vector3 (mainBulletMiniGun.transform.eulerAngles.x + Random.Range (-1, 0), mainBulletMiniGun.transform.eulerAngles.y + Random.Range (-2,0), mainBulletMiniGun.transform.eulerAngles.z);
+		// Spread is up to 1 degree on x and 2 degrees on y, from the float overload of Random.Range.
+		firedBullet.transform.eulerAngles = new Vector3 (mainBulletMiniGun.transform.eulerAngles.x + Random.Range (-1f, 0f), mainBulletMiniGun.transform.eulerAngles.y + Random.Range (-2f,0f), mainBulletMiniGun.transform.eulerAngles.z);
 		firedBullet.GetComponent<Bullet> ().ShootBullet ();
 		
 		firedBullet.SetActive (true);
@@ -236,7 +235,7 @@ public class MainCar5 : WheelCar
 		}
 
 		firedBullet1.transform.position = muzzleFlashMiniGun2.transform.position;
-		firedBullet1.transform.eulerAngles = new Vector3 (mainBulletMiniGun.transform.eulerAngles.x + Random.Range (-1, 0), mainBulletMiniGun.transform.eulerAngles.y + Random.Range (-2,0), mainBulletMiniGun.transform.eulerAngles.z);
+		firedBullet1.transform.eulerAngles = new Vector3 (mainBulletMiniGun.transform.eulerAngles.x + Random.Range (-1f, 0f), mainBulletMiniGun.transform.eulerAngles.y + Random.Range (-2f,0f), mainBulletMiniGun.transform.eulerAngles.z);
 		firedBullet1.GetComponent<Bullet> ().ShootBullet ();
 		
 		firedBullet1.SetActive (true);
@@ -434,14 +433,15 @@ public class MainCar5 : WheelCar
 			
 			if((tempTurretX > turretUpDownMinAngle && tempTurretX < 180)){
 				newPositionTurretArmX = Mathf.LerpAngle(newPositionTurretArmX, turretUpDownMinAngle, Time.deltaTime * lerpTurretSpeed);
-			}else if(tempTurretX< turretUpDownMaxAngle && tempTurretX > 180){
+			}else if(tempTurretX< turretUpDownMaxAngle || (tempTurretX > 180 && tempTurretX < 360 + turretUpDownMaxAngle)){
 				newPositionTurretArmX = Mathf.LerpAngle(newPositionTurretArmX, turretUpDownMaxAngle, Time.deltaTime * lerpTurretSpeed);
 			}else{
 				newPositionTurretArmX = Mathf.LerpAngle(newPositionTurretArmX, tempTurretX, Time.deltaTime * lerpTurretSpeed);
 			}
 
-			// Yaw is offset by 90 to match the turret model's rest orientation.
-			newPositionTurretBaseZ = Mathf.LerpAngle(newPositionTurretBaseZ, 90 + lookAtZ, Time.deltaTime * lerpTurretSpeed);
+			// Yaw is offset by 90 to match the turret model's rest orientation, and the car's heading
+			// is taken off, as the base turns with the car.
+			newPositionTurretBaseZ = Mathf.LerpAngle(newPositionTurretBaseZ, 90 + lookAtZ - transform.eulerAngles.y, Time.deltaTime * lerpTurretSpeed);
 			turretBaseZ.transform.localEulerAngles = new Vector3(turretBaseZ.transform.localEulerAngles.x, newPositionTurretBaseZ,turretBaseZ.transform.localEulerAngles.z);
 			turretArmX.transform.localEulerAngles = new Vector3(newPositionTurretArmX, initialPositionTurretArmX.y, initialPositionTurretArmX.z);
 			
@@ -478,8 +478,8 @@ public class MainCar5 : WheelCar
 		float newPositionTurretBaseZ = turretBaseZ.transform.localEulerAngles.y;
 		
 		// Homing runs at half the tracking speed.
-		newPositionTurretArmX = Mathf.LerpAngle(newPositionTurretArmX, initialPositionTurretArmX.y, Time.deltaTime * lerpTurretSpeed/2);
-		newPositionTurretBaseZ = Mathf.LerpAngle(newPositionTurretBaseZ, initialPositionTurretBaseZ.z, Time.deltaTime * lerpTurretSpeed/2);
+		newPositionTurretArmX = Mathf.LerpAngle(newPositionTurretArmX, initialPositionTurretArmX.x, Time.deltaTime * lerpTurretSpeed/2);
+		newPositionTurretBaseZ = Mathf.LerpAngle(newPositionTurretBaseZ, initialPositionTurretBaseZ.y, Time.deltaTime * lerpTurretSpeed/2);
 		
 		turretArmX.transform.localEulerAngles = new Vector3(newPositionTurretArmX, initialPositionTurretArmX.y, initialPositionTurretArmX.z);
 		turretBaseZ.transform.localEulerAngles = new Vector3(turretBaseZ.transform.localEulerAngles.x,newPositionTurretBaseZ, turretBaseZ.transform.localEulerAngles.z);
