@@ -49,6 +49,16 @@ public static class Harness
         return Boot(seconds, flags);
     }
 
+    /// <summary>Runs the given steps and returns what they printed.</summary>
+    public static string Log(Action run)
+    {
+        var log = new StringWriter();
+        TextWriter console = Console.Out;
+        Console.SetOut(log);
+        try { run(); } finally { Console.SetOut(console); }
+        return log.ToString();
+    }
+
     /// <summary>Reads a private or protected field of a script, or a static field when the target is a Type.</summary>
     public static T Get<T>(object target, string field)
     {

@@ -418,11 +418,7 @@ public class LevelTests
     [Fact]
     public void TheGunFiresBulletsThatKillZombiesForCoinsAndBreakProps()
     {
-        var log = new System.IO.StringWriter();
-        System.IO.TextWriter console = Console.Out;
-        Console.SetOut(log);
-        try { Level.Play(gs => gs.savedProperties.currentWeapon[0] = 1); } finally { Console.SetOut(console); }
-        Assert.DoesNotContain("Exception", log.ToString());
+        Assert.DoesNotContain("Exception", Harness.Log(() => Level.Play(gs => gs.savedProperties.currentWeapon[0] = 1)));
         GameObject zombie = GameObject.Find("Slim0"), barrel = GameObject.Find("Barrel");
 
         Level.Tap("FireButton_InGameInterface", 0.2f);

@@ -354,12 +354,7 @@ public class ScreenTests
     public void MapPlaysTheLastMissionDoneWithNoNextMissionToStart()
     {
         LevelController.levelComplete = LevelController.levelCompleteNew = true;
-        var log = new System.IO.StringWriter();
-        System.IO.TextWriter console = Console.Out;
-        Console.SetOut(log);
-        try { BootToMap(s => { s.levelsDone = 4; s.currentLevel = 4; }); } finally { Console.SetOut(console); }
-
-        Assert.DoesNotContain("Exception", log.ToString());
+        Assert.DoesNotContain("Exception", Harness.Log(() => BootToMap(s => { s.levelsDone = 4; s.currentLevel = 4; })));
         Assert.True(Mission(4).GetBool("missionActive"));
         Assert.True(Mission(3).GetBool("missionDone"));
     }
