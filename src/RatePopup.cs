@@ -40,10 +40,10 @@ public class RatePopup : GenericPopup
         {
             if (selectedTransform.gameObject.activeInHierarchy)
             {
-                Animator getSelectedScript = selectedTransform.GetComponent<Animator>();
-                if (getSelectedScript != null)
+                Animator animator = selectedTransform.GetComponent<Animator>();
+                if (animator != null)
                 {
-                    objectForWork.Add(getSelectedScript);
+                    objectForWork.Add(animator);
                 }
 
                 if (selectedTransform.childCount > 0)
