@@ -172,9 +172,9 @@ public class AssetsLoaderManager : MonoBehaviour, ILoader
         lastInterface.GetComponent<Interactable>().Disable();
         GameObject p = Instantiate(Resources.Load("Popups/" + popUp)) as GameObject;
         p.name = popUp.ToString();
-        Transform tCanvas2 = GameManager.Instance.GetCanvas().transform;
+        Transform canvasTransform = GameManager.Instance.GetCanvas().transform;
         p.GetComponent<GenericPopup>().SetLastInterf(lastInterface);
-        p.transform.SetParent(tCanvas2);
+        p.transform.SetParent(canvasTransform);
     }
 
     public void LoadPopupWithoutCanvas(PopupNames popUp, GameObject lastInterface, bool load)
