@@ -113,22 +113,22 @@ public class SettingsPopup : GenericPopup
         // Reads savedProperties again because a reset replaces the saved object.
         savedProperties = GameManager.Instance.GetGameStatus().savedProperties;
         bool quality = savedProperties.qualityHigh;
-        string array = quality ? textManager.GetText("qualityH") : textManager.GetText("qualityL");
-        labels[0].text = array;
+        string labelText = quality ? textManager.GetText("qualityH") : textManager.GetText("qualityL");
+        labels[0].text = labelText;
 
         bool music = savedProperties.musicOn;
-        array = music ? textManager.GetText("musicOn") : textManager.GetText("musicOff");
-        labels[1].text = array;
+        labelText = music ? textManager.GetText("musicOn") : textManager.GetText("musicOff");
+        labels[1].text = labelText;
 
         bool sound = savedProperties.soundOn;
-        array = sound ? textManager.GetText("soundOn") : textManager.GetText("soundOff");
-        labels[2].text = array;
+        labelText = sound ? textManager.GetText("soundOn") : textManager.GetText("soundOff");
+        labels[2].text = labelText;
         labels[3].text = textManager.GetText("language") + " " + TextManager.currentLanguage.ToString();
         labels[4].text = textManager.GetText("reset");
 
         bool vibration = savedProperties.vibrationOn;
-        array = vibration ? textManager.GetText("vibrationOn") : textManager.GetText("vibrationOff");
-        labels[5].text = array;
+        labelText = vibration ? textManager.GetText("vibrationOn") : textManager.GetText("vibrationOff");
+        labels[5].text = labelText;
 
         GameManager.Instance.GetGameStatus().SaveGameStatus();
     }
