@@ -1185,23 +1185,23 @@ public class EndLevelPopUp : GenericPopupWithoutCanvas
             {
                 if (bigPrizeNumber-1 == 0)
                 {
-                    int tempRandomFirstSetOne = UnityEngine.Random.Range(0, firstSet.Count);
-                    prizesForBox[1] = firstSet[tempRandomFirstSetOne];
-                    firstSet.RemoveAt(tempRandomFirstSetOne);
+                    int randomIndex = UnityEngine.Random.Range(0, firstSet.Count);
+                    prizesForBox[1] = firstSet[randomIndex];
+                    firstSet.RemoveAt(randomIndex);
                     prizesForBox[2] = firstSet[UnityEngine.Random.Range(0, firstSet.Count)];
                 }
                 else if (bigPrizeNumber-1 == 1)
                 {
-                    int tempRandomFirstSetOne = UnityEngine.Random.Range(0, firstSet.Count);
-                    prizesForBox[0] = firstSet[tempRandomFirstSetOne];
-                    firstSet.RemoveAt(tempRandomFirstSetOne);
+                    int randomIndex = UnityEngine.Random.Range(0, firstSet.Count);
+                    prizesForBox[0] = firstSet[randomIndex];
+                    firstSet.RemoveAt(randomIndex);
                     prizesForBox[2] = firstSet[UnityEngine.Random.Range(0, firstSet.Count)];
                 }
                 else
                 {
-                    int tempRandomFirstSetOne = UnityEngine.Random.Range(0, firstSet.Count);
-                    prizesForBox[0] = firstSet[tempRandomFirstSetOne];
-                    firstSet.RemoveAt(tempRandomFirstSetOne);
+                    int randomIndex = UnityEngine.Random.Range(0, firstSet.Count);
+                    prizesForBox[0] = firstSet[randomIndex];
+                    firstSet.RemoveAt(randomIndex);
                     prizesForBox[1] = firstSet[UnityEngine.Random.Range(0, firstSet.Count)];
                 }
             }
@@ -1209,23 +1209,23 @@ public class EndLevelPopUp : GenericPopupWithoutCanvas
             {
                 if (bigPrizeNumber-1 == 0)
                 {
-                    int tempRandomFirstSetOne = UnityEngine.Random.Range(0, secondSet.Count);
-                    prizesForBox[1] = secondSet[tempRandomFirstSetOne];
-                    secondSet.RemoveAt(tempRandomFirstSetOne);
+                    int randomIndex = UnityEngine.Random.Range(0, secondSet.Count);
+                    prizesForBox[1] = secondSet[randomIndex];
+                    secondSet.RemoveAt(randomIndex);
                     prizesForBox[2] = secondSet[UnityEngine.Random.Range(0, secondSet.Count)];
                 }
                 else if (bigPrizeNumber-1 == 1)
                 {
-                    int tempRandomFirstSetOne = UnityEngine.Random.Range(0, secondSet.Count);
-                    prizesForBox[0] = secondSet[tempRandomFirstSetOne];
-                    secondSet.RemoveAt(tempRandomFirstSetOne);
+                    int randomIndex = UnityEngine.Random.Range(0, secondSet.Count);
+                    prizesForBox[0] = secondSet[randomIndex];
+                    secondSet.RemoveAt(randomIndex);
                     prizesForBox[2] = secondSet[UnityEngine.Random.Range(0, secondSet.Count)];
                 }
                 else
                 {
-                    int tempRandomFirstSetOne = UnityEngine.Random.Range(0, secondSet.Count);
-                    prizesForBox[0] = secondSet[tempRandomFirstSetOne];
-                    secondSet.RemoveAt(tempRandomFirstSetOne);
+                    int randomIndex = UnityEngine.Random.Range(0, secondSet.Count);
+                    prizesForBox[0] = secondSet[randomIndex];
+                    secondSet.RemoveAt(randomIndex);
                     prizesForBox[1] = secondSet[UnityEngine.Random.Range(0, secondSet.Count)];
                 }
             }
@@ -1233,23 +1233,23 @@ public class EndLevelPopUp : GenericPopupWithoutCanvas
             {
                 if (bigPrizeNumber-1 == 0)
                 {
-                    int tempRandomFirstSetOne = UnityEngine.Random.Range(0, thirdSet.Count);
-                    prizesForBox[1] = thirdSet[tempRandomFirstSetOne];
-                    thirdSet.RemoveAt(tempRandomFirstSetOne);
+                    int randomIndex = UnityEngine.Random.Range(0, thirdSet.Count);
+                    prizesForBox[1] = thirdSet[randomIndex];
+                    thirdSet.RemoveAt(randomIndex);
                     prizesForBox[2] = thirdSet[UnityEngine.Random.Range(0, thirdSet.Count)];
                 }
                 else if (bigPrizeNumber-1 == 1)
                 {
-                    int tempRandomFirstSetOne = UnityEngine.Random.Range(0, thirdSet.Count);
-                    prizesForBox[0] = thirdSet[tempRandomFirstSetOne];
-                    thirdSet.RemoveAt(tempRandomFirstSetOne);
+                    int randomIndex = UnityEngine.Random.Range(0, thirdSet.Count);
+                    prizesForBox[0] = thirdSet[randomIndex];
+                    thirdSet.RemoveAt(randomIndex);
                     prizesForBox[2] = thirdSet[UnityEngine.Random.Range(0, thirdSet.Count)];
                 }
                 else
                 {
-                    int tempRandomFirstSetOne = UnityEngine.Random.Range(0, thirdSet.Count);
-                    prizesForBox[0] = thirdSet[tempRandomFirstSetOne];
-                    thirdSet.RemoveAt(tempRandomFirstSetOne);
+                    int randomIndex = UnityEngine.Random.Range(0, thirdSet.Count);
+                    prizesForBox[0] = thirdSet[randomIndex];
+                    thirdSet.RemoveAt(randomIndex);
                     prizesForBox[1] = thirdSet[UnityEngine.Random.Range(0, thirdSet.Count)];
                 }
             }
@@ -1260,9 +1260,9 @@ public class EndLevelPopUp : GenericPopupWithoutCanvas
             {
                 for (int i = 0; i < prizesForBox.Length; i++)
                 {
-                    int tempRandomFirstSetOne = UnityEngine.Random.Range(0, firstSet.Count);
-                    prizesForBox[i] = firstSet[tempRandomFirstSetOne];
-                    firstSet.RemoveAt(tempRandomFirstSetOne);
+                    int randomIndex = UnityEngine.Random.Range(0, firstSet.Count);
+                    prizesForBox[i] = firstSet[randomIndex];
+                    firstSet.RemoveAt(randomIndex);
                 }            
             }
            
@@ -1270,9 +1270,9 @@ public class EndLevelPopUp : GenericPopupWithoutCanvas
             {
                 for (int i = 0; i < prizesForBox.Length; i++)
                 {
-                    int tempRandomFirstSetOne = UnityEngine.Random.Range(0, secondSet.Count);
-                    prizesForBox[i] = secondSet[tempRandomFirstSetOne];
-                    secondSet.RemoveAt(tempRandomFirstSetOne);
+                    int randomIndex = UnityEngine.Random.Range(0, secondSet.Count);
+                    prizesForBox[i] = secondSet[randomIndex];
+                    secondSet.RemoveAt(randomIndex);
                 }
             }
            
@@ -1280,9 +1280,9 @@ public class EndLevelPopUp : GenericPopupWithoutCanvas
             {
                 for (int i = 0; i < prizesForBox.Length; i++)
                 {
-                    int tempRandomFirstSetOne = UnityEngine.Random.Range(0, thirdSet.Count);
-                    prizesForBox[i] = thirdSet[tempRandomFirstSetOne];
-                    thirdSet.RemoveAt(tempRandomFirstSetOne);
+                    int randomIndex = UnityEngine.Random.Range(0, thirdSet.Count);
+                    prizesForBox[i] = thirdSet[randomIndex];
+                    thirdSet.RemoveAt(randomIndex);
                 }
             }
            
