@@ -377,12 +377,12 @@ public class EndLevelPopUp : GenericPopupWithoutCanvas
         setOfBoxesInstantiate += 1;
         if (instantiateBoolNew)
         {
-            GameObject selectedBox1 = Instantiate(boxHolderPrefab) as GameObject;
-            selectedBox1.transform.parent = boxInterface.transform;
-            selectedBox1.transform.localPosition = new Vector3(20f, -0.48f, 24f);
-            selectedBox1.transform.localEulerAngles = Vector3.zero;
-            tween.MakeTween(MoveTween.MoveTo, selectedBox1.gameObject, 0f, -0.48f,24f, 0.5f, iTween.EaseType.linear, true, string.Empty, this.gameObject, 0, string.Empty, true);
-            boxHolder = selectedBox1.transform;
+            GameObject newBoxHolder = Instantiate(boxHolderPrefab) as GameObject;
+            newBoxHolder.transform.parent = boxInterface.transform;
+            newBoxHolder.transform.localPosition = new Vector3(20f, -0.48f, 24f);
+            newBoxHolder.transform.localEulerAngles = Vector3.zero;
+            tween.MakeTween(MoveTween.MoveTo, newBoxHolder.gameObject, 0f, -0.48f,24f, 0.5f, iTween.EaseType.linear, true, string.Empty, this.gameObject, 0, string.Empty, true);
+            boxHolder = newBoxHolder.transform;
         }
         else
         {
