@@ -332,8 +332,8 @@ public class GarageController : GenericInterfaceController {
         gameStatus.SaveGameStatus();
         // Random.Range with ints excludes the upper bound, so the +1 makes the max inclusive.
         // Example: min 2, max 4 gives 2, 3 or 4.
-        int x = UnityEngine.Random.Range(gameStatus.minRestartsToShowInterstitial, gameStatus.maxRestartsToShowInterstitial + 1);
-        if (HZInterstitialAd.IsAvailable() && x <= savedProperties.showAdsNumber)
+        int randomShowInterstitial = UnityEngine.Random.Range(gameStatus.minRestartsToShowInterstitial, gameStatus.maxRestartsToShowInterstitial + 1);
+        if (HZInterstitialAd.IsAvailable() && randomShowInterstitial <= savedProperties.showAdsNumber)
         {
             // The counter resets only when an ad is actually shown, so chances keep adding up
             // while none is available.
