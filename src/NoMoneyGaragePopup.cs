@@ -35,10 +35,10 @@ public class NoMoneyGaragePopup : GenericPopup {
         {
             if (selectedTransform.gameObject.activeInHierarchy)
             {
-                Animator getSelectedScript = selectedTransform.GetComponent<Animator>();
-                if (getSelectedScript != null)
+                Animator anim = selectedTransform.GetComponent<Animator>();
+                if (anim != null)
                 {
-                    objectForWork.Add(getSelectedScript);
+                    objectForWork.Add(anim);
                 }
 
                 if (selectedTransform.childCount > 0)

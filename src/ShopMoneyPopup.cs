@@ -33,10 +33,10 @@ public class ShopMoneyPopup : GenericPopup
         {
             if (child.gameObject.activeInHierarchy == true)
             {
-                UnityEngine.Animator obj = child.GetComponent<UnityEngine.Animator>();
-                if (obj != null)
+                UnityEngine.Animator anim = child.GetComponent<UnityEngine.Animator>();
+                if (anim != null)
                 {
-                    objectForWork.Add(obj);
+                    objectForWork.Add(anim);
                 }
 
                 if (child.childCount > 0)
