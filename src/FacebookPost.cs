@@ -79,8 +79,7 @@ public class FacebookPost : MonoBehaviour {
 		System.DateTime currentTime;
 		currentTime = System.DateTime.Now;
 
-		long temp = System.Convert.ToInt64(oldTimeString);
-		System.DateTime oldTime = System.DateTime.FromBinary(temp);
+		System.DateTime oldTime = System.DateTime.FromBinary(System.Convert.ToInt64(oldTimeString));
 
 		System.TimeSpan difference = currentTime.Subtract(oldTime);
 		if (difference.Days > 0) {

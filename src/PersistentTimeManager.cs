@@ -44,8 +44,7 @@ public class PersistentTimeManager {
             // the elapsed time comes out large.
             return new DateTime(DateTime.Now.Year -1, 1, 1);
 		}
-		long temp = Convert.ToInt64(PlayerPrefs.GetString(saveName));
-		return DateTime.FromBinary(temp);
+		return DateTime.FromBinary(Convert.ToInt64(PlayerPrefs.GetString(saveName)));
 	}
 
     /// <summary>
