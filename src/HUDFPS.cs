@@ -48,7 +48,7 @@ public class HUDFPS : MonoBehaviour
         // Interval ended - update displayed text and start new interval
         if (timeleft <= 0.0)
         {
-            FPS = (float)(accum / frames);
+            FPS = accum / frames;
             displayFPS = System.String.Format("{0:F2} FPS", FPS);
             timeleft = updateInterval;
             accum = 0.0f;

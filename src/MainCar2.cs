@@ -64,7 +64,7 @@ public class MainCar2 : WheelCar
 
 		// Acceleration runs from 10 with no engine upgrades to 40 at the maximum engine level; for
 		// example, level 2 of 4 gives 10 + 30/4*2 = 25.
-		float acceleration = 10f + 30f / gameStatus.maxUpgradeForEngine[gameStatus.savedProperties.currentCar]*(float)gameStatus.currentEngine;
+		float acceleration = 10f + 30f / gameStatus.maxUpgradeForEngine[gameStatus.savedProperties.currentCar]*gameStatus.currentEngine;
 		// Top speed starts at 17, and transmission adds up to 9 and engine up to 4.5, so a fully
 		// upgraded car reaches 30.5.
 		float topSpeed =  17f + 9f / gameStatus.maxUpgradeForTransmission[gameStatus.savedProperties.currentCar] * gameStatus.currentTransmission +4.5f/ gameStatus.maxUpgradeForEngine[gameStatus.savedProperties.currentCar]*gameStatus.currentEngine;
@@ -74,11 +74,11 @@ public class MainCar2 : WheelCar
 			readyToShoot = true;
 			// The meter holds 1 second of firing with no weapon upgrades and up to 3.5 seconds at
 			// the maximum weapon level.
-			coolDownMax = 1f+2.5f/ gameStatus.maxUpgradeForWeapon[gameStatus.savedProperties.currentCar]*(float)gameStatus.currentWeapon;
+			coolDownMax = 1f+2.5f/ gameStatus.maxUpgradeForWeapon[gameStatus.savedProperties.currentCar]*gameStatus.currentWeapon;
 			// A full refill takes 15 seconds at the lowest weapon level and 10 seconds at the
 			// maximum, because StopShooting and StopShootingCorutine add coolDownMax/reloadTimeMax
 			// per second.
-			reloadTimeMax = 15f-5f/ gameStatus.maxUpgradeForWeapon[gameStatus.savedProperties.currentCar]*(float)gameStatus.currentWeapon;
+			reloadTimeMax = 15f-5f/ gameStatus.maxUpgradeForWeapon[gameStatus.savedProperties.currentCar]*gameStatus.currentWeapon;
 			coolDown= coolDownMax;
 			mainBulletMiniGun = Resources.Load("Bullet/BulletPositionMiniGun") as GameObject;
 			mainBulletMiniGun =  Instantiate(mainBulletMiniGun)as GameObject;

@@ -75,11 +75,11 @@ public class MainCar3 : WheelCar
         // Each upgrade step adds an equal share of 30, so acceleration runs from 10 at no engine
         // upgrades to 40 at the maximum; with a maximum of 5 and level 2 it is 10 + 6 * 2 = 22. A
         // maximum of zero for this car would divide by zero.
-        acceleration = 10f + 30f / (gameStatus.maxUpgradeForEngine[(int)gameStatus.savedProperties.currentCar]) * (gameStatus.currentEngine);
+        acceleration = 10f + 30f / (gameStatus.maxUpgradeForEngine[gameStatus.savedProperties.currentCar]) * (gameStatus.currentEngine);
         // Transmission adds up to 9 and engine up to 4.5 on a base of 20, so top speed spans 20 to
         // 33.5; with both maxima at 5 and both levels at 2 it is 20 + 3.6 + 1.8 = 25.4.
-        topSpeed = 20f + 9f/ (gameStatus.maxUpgradeForTransmission[(int)gameStatus.savedProperties.currentCar]) * (gameStatus.currentTransmission) + 
-             4.5f/ (gameStatus.maxUpgradeForEngine[(int)gameStatus.savedProperties.currentCar])*(gameStatus.currentEngine); 
+        topSpeed = 20f + 9f/ (gameStatus.maxUpgradeForTransmission[gameStatus.savedProperties.currentCar]) * (gameStatus.currentTransmission) + 
+             4.5f/ (gameStatus.maxUpgradeForEngine[gameStatus.savedProperties.currentCar])*(gameStatus.currentEngine); 
 
         engine = new WheelCarProperties(acceleration, 40f, topSpeed, 200f);
 
@@ -89,10 +89,10 @@ public class MainCar3 : WheelCar
 
             // Magazine size in seconds of fire grows from 1 to 3.5 with weapon upgrades; a maximum
             // of 4 at level 2 gives 2.25 seconds.
-            coolDownMax = 1f + 2.5f / (gameStatus.maxUpgradeForWeapon[(int)gameStatus.savedProperties.currentCar]) * (gameStatus.currentWeapon);
+            coolDownMax = 1f + 2.5f / (gameStatus.maxUpgradeForWeapon[gameStatus.savedProperties.currentCar]) * (gameStatus.currentWeapon);
             // Full refill time shrinks from 15 to 10 seconds as the weapon is upgraded; a maximum
             // of 4 at level 2 gives 12.5 seconds.
-            reloadTimeMax = 15f - 5f / (gameStatus.maxUpgradeForWeapon[(int)gameStatus.savedProperties.currentCar]) * (gameStatus.currentWeapon);
+            reloadTimeMax = 15f - 5f / (gameStatus.maxUpgradeForWeapon[gameStatus.savedProperties.currentCar]) * (gameStatus.currentWeapon);
             coolDown = coolDownMax;
 
             mainBulletMiniGun = Resources.Load("Bullet/BulletPositionMiniGun") as GameObject;

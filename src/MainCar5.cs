@@ -74,10 +74,10 @@ public class MainCar5 : WheelCar
 		
 		// Engine upgrade scales acceleration linearly from 10 to 40; with a max of 5 and level 2
 		// this gives 10 + 6 * 2 = 22. A max upgrade of zero would divide by zero.
-		float acceleration = 10.0f + (30.0f / gameStatus.maxUpgradeForEngine [gameStatus.savedProperties.currentCar]) * (float)gameStatus.currentEngine;
+		float acceleration = 10.0f + (30.0f / gameStatus.maxUpgradeForEngine [gameStatus.savedProperties.currentCar]) * gameStatus.currentEngine;
 		// Top speed runs from 20 up to 33.5 at full transmission and engine upgrades (20 + 9 +
 		// 4.5).
-		float topSpeed = 20.0f + (9.0f / gameStatus.maxUpgradeForTransmission [gameStatus.savedProperties.currentCar]) * (float)gameStatus.currentTransmission + (4.5f / gameStatus.maxUpgradeForEngine [gameStatus.savedProperties.currentCar]) * (float)gameStatus.currentEngine;
+		float topSpeed = 20.0f + (9.0f / gameStatus.maxUpgradeForTransmission [gameStatus.savedProperties.currentCar]) * gameStatus.currentTransmission + (4.5f / gameStatus.maxUpgradeForEngine [gameStatus.savedProperties.currentCar]) * gameStatus.currentEngine;
 		engine = new WheelCarProperties (acceleration, 40.0f, topSpeed, 200.0f);
 
 		// Weapon level 0 means no gun: the bullet holder and gun sounds are never created, so
@@ -86,7 +86,7 @@ public class MainCar5 : WheelCar
 			readyToShoot = true;
 			// Firing time per full charge grows from 1 to 3.5 seconds with weapon upgrades, and
 			// reload time shrinks from 15 to 10 seconds.
-			coolDownMax = 1.0f + (2.5f / gameStatus.maxUpgradeForWeapon [gameStatus.savedProperties.currentCar]) * (float)gameStatus.currentWeapon;
+			coolDownMax = 1.0f + (2.5f / gameStatus.maxUpgradeForWeapon [gameStatus.savedProperties.currentCar]) * gameStatus.currentWeapon;
 			reloadTimeMax = 15.0f - (5.0f / gameStatus.maxUpgradeForWeapon [gameStatus.savedProperties.currentCar]) * gameStatus.currentWeapon;
 			coolDown = coolDownMax;
 			
