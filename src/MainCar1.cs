@@ -196,29 +196,24 @@ public class MainCar1 : WheelCar
             InstantiateBulletMiniGunLeft();
             fireTimeMiniGun = 0;
 
-            Transform turret = transform;
-            Transform turret1 = transform;
-            turret = ShellOuterRight;
-            turret1 = ShellOuterLeft;
-
             GameObject shellO = PoolingScript.current.GetShellObject();
             if (shellO == null) return;
-            shellO.transform.position = turret.position;
+            shellO.transform.position = ShellOuterRight.position;
             shellO.transform.rotation = Random.rotation;
             shellO.SetActive(true);
             if (shellO.rigidbody)
             {
-                shellO.rigidbody.AddForce(turret.forward * ShellOutForce);
+                shellO.rigidbody.AddForce(ShellOuterRight.forward * ShellOutForce);
             }
 
             GameObject shellR = PoolingScript.current.GetShellObject();
             if (shellR == null) return;
-            shellR.transform.position = turret1.position;
+            shellR.transform.position = ShellOuterLeft.position;
             shellR.transform.rotation = Random.rotation;
             shellR.SetActive(true);
             if (shellR.rigidbody)
             {
-                shellR.rigidbody.AddForce(turret1.forward * ShellOutForce);
+                shellR.rigidbody.AddForce(ShellOuterLeft.forward * ShellOutForce);
             }
         }
     }

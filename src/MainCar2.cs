@@ -148,47 +148,41 @@ public class MainCar2 : WheelCar
 			InstantiateBulletMiniGunLeft();
 
 			fireTimeMiniGun = 0f;
-			Transform spawnRight = ShellOuterRight;
-			Transform spawnLeft =  ShellOuterLeft	;
-			Transform spawnCenter =ShellOuterCenter;
-			spawnRight = ShellOuterRight;
-			spawnLeft =ShellOuterLeft;
-			spawnCenter =ShellOuterCenter;
 			GameObject cartridge = PoolingScript.current.GetShellObject();
 			// If the shell pool is empty the rest of the ejection is skipped, but the bullets of
 			// this volley have already been fired.
 			if(cartridge == null){
 				return;
 			}
-			cartridge.transform.position = spawnRight.position;
+			cartridge.transform.position = ShellOuterRight.position;
 			cartridge.transform.rotation = UnityEngine.Random.rotation;
 			cartridge.SetActive(true);
 			if (cartridge.rigidbody)
 			{
-				cartridge.rigidbody.AddForce(spawnRight.forward * ShellOutForce);
+				cartridge.rigidbody.AddForce(ShellOuterRight.forward * ShellOutForce);
 			}
 			GameObject cartridge1 = PoolingScript.current.GetShellObject();
 			if(cartridge1 == null){
 				return;
 			}
-			cartridge1.transform.position = spawnLeft.position;
+			cartridge1.transform.position = ShellOuterLeft.position;
 			
 			cartridge1.transform.rotation = UnityEngine.Random.rotation;
 			cartridge1.SetActive(true);
 			if (cartridge1.rigidbody)
 			{
-				cartridge1.rigidbody.AddForce(spawnLeft.forward * ShellOutForce);
+				cartridge1.rigidbody.AddForce(ShellOuterLeft.forward * ShellOutForce);
 			}
 			GameObject cartridge3 =PoolingScript.current.GetShellObject();
 			if(cartridge3 == null){
 				return;
 			}
-			cartridge3.transform.position = spawnCenter.position;
+			cartridge3.transform.position = ShellOuterCenter.position;
 			cartridge3.transform.rotation = UnityEngine.Random.rotation;
 			cartridge3.SetActive(true);
 			if (cartridge3.rigidbody)
 			{
-				cartridge3.rigidbody.AddForce(spawnCenter.forward * ShellOutForce);
+				cartridge3.rigidbody.AddForce(ShellOuterCenter.forward * ShellOutForce);
 			}
 		}
 	}

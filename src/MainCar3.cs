@@ -168,37 +168,31 @@ public class MainCar3 : WheelCar
             // Reset to zero rather than carrying the excess, so the real rate can fall slightly
             // below the nominal one.
             fireTimeMiniGun = 0;
-            Transform shellOutFire = transform;
-
-            shellOutFire = shellOuterRight;
-            Transform shellOutFire1 = transform;
-
-            shellOutFire1 = shellOuterLeft;
            
             GameObject go = PoolingScript.current.GetShellObject();
             // An empty shell pool ends the volley early; both bullets have already been fired by
             // then.
             if (go == null)
                 return;
-            go.transform.position = shellOutFire.position;
+            go.transform.position = shellOuterRight.position;
             go.transform.rotation = Random.rotation;
             go.SetActive(true);
 
             if (go.rigidbody)
             {
-                go.rigidbody.AddForce(shellOutFire.forward * shellOutForce);
+                go.rigidbody.AddForce(shellOuterRight.forward * shellOutForce);
             }           
 
             GameObject go1 = PoolingScript.current.GetShellObject();
             if (go1 == null)
                 return;
-            go1.transform.position = shellOutFire1.position;
+            go1.transform.position = shellOuterLeft.position;
             go1.transform.rotation = Random.rotation;
             go1.SetActive(true);
 
             if (go1.rigidbody)
             {
-                go1.rigidbody.AddForce(shellOutFire1.forward * shellOutForce);
+                go1.rigidbody.AddForce(shellOuterLeft.forward * shellOutForce);
             }
         }
     }

@@ -150,43 +150,34 @@ public class MainCar4 : WheelCar
 			InstantiateBulletMiniGunCenter ();
 			InstantiateBulletMiniGunLeft ();
 			fireTimeMiniGun = 0;
-
-
-			Transform shellDirectionLeft = this.transform;
-			Transform shellDirectionRight = this.transform;
-			Transform shellDirectionMid = this.transform;
-			shellDirectionRight = ShellOuterRight;
-			shellDirectionLeft =  ShellOuterLeft;
-			shellDirectionMid = ShellOuterCenter;
-
 			
 			GameObject   shellInstantiate = PoolingScript.current.GetShellObject();
 			// An exhausted shell pool ends the volley's shell ejection early. The bullets have
 			// already been fired at this point.
 			if (shellInstantiate == null) { return; }
-			shellInstantiate.transform.position = shellDirectionRight.position;
+			shellInstantiate.transform.position = ShellOuterRight.position;
 			shellInstantiate.transform.rotation = Random.rotation;
 			shellInstantiate.SetActive(true);
 			if(shellInstantiate.rigidbody){
-				shellInstantiate.rigidbody.AddForce(shellDirectionRight.forward * ShellOutForce);
+				shellInstantiate.rigidbody.AddForce(ShellOuterRight.forward * ShellOutForce);
 			}
 
 			GameObject shellInstantiate1 = PoolingScript.current.GetShellObject();
 			if (shellInstantiate1 == null) { return; }
-			shellInstantiate1.transform.position = shellDirectionLeft.position;
+			shellInstantiate1.transform.position = ShellOuterLeft.position;
 			shellInstantiate1.transform.rotation = Random.rotation;
 			shellInstantiate1.SetActive(true);
 			if(shellInstantiate1.rigidbody){
-				shellInstantiate1.rigidbody.AddForce(shellDirectionLeft.forward * ShellOutForce);
+				shellInstantiate1.rigidbody.AddForce(ShellOuterLeft.forward * ShellOutForce);
 			}
 			
 			GameObject shellInstantiate2 = PoolingScript.current.GetShellObject();
 			if (shellInstantiate2 == null) { return; }
-			shellInstantiate2.transform.position =shellDirectionMid.position;
+			shellInstantiate2.transform.position =ShellOuterCenter.position;
 			shellInstantiate2.transform.rotation = Random.rotation;
 			shellInstantiate2.SetActive(true);
 			if(shellInstantiate2.rigidbody){
-				shellInstantiate2.rigidbody.AddForce(shellDirectionMid.forward * ShellOutForce);
+				shellInstantiate2.rigidbody.AddForce(ShellOuterCenter.forward * ShellOutForce);
 			}
 		}
 		

@@ -166,24 +166,18 @@ public class MainCar5 : WheelCar
 			
 			fireTimeMiniGun = 0.0f;
 
-			Transform shellRotationRight = this.transform;
-			Transform shellRotationLeft = this.transform;
-
-			shellRotationRight = ShellOuterRight;
-			shellRotationLeft = ShellOuterLeft;
-			
 			var shellFromPool = PoolingScript.current.GetShellObject ();
 			
 			if (shellFromPool == null) {
 				return;
 			}
 			
-			shellFromPool.transform.position = shellRotationRight.position;
+			shellFromPool.transform.position = ShellOuterRight.position;
 			shellFromPool.transform.rotation = Random.rotation;
 			shellFromPool.SetActive (true);
 			
 			if (shellFromPool.rigidbody) {
-				shellFromPool.rigidbody.AddForce (shellRotationRight.forward * ShellOutForce);
+				shellFromPool.rigidbody.AddForce (ShellOuterRight.forward * ShellOutForce);
 			}
 			
 			var shellFromPool2 = PoolingScript.current.GetShellObject ();
@@ -192,12 +186,12 @@ public class MainCar5 : WheelCar
 				return;
 			}
 			
-			shellFromPool2.transform.position = shellRotationLeft.position;
+			shellFromPool2.transform.position = ShellOuterLeft.position;
 			shellFromPool2.transform.rotation = Random.rotation;
 			shellFromPool2.SetActive (true);
 			
 			if (shellFromPool2.rigidbody) {
-				shellFromPool2.rigidbody.AddForce (shellRotationLeft.forward * ShellOutForce);
+				shellFromPool2.rigidbody.AddForce (ShellOuterLeft.forward * ShellOutForce);
 			}
 
 		}
