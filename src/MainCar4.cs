@@ -350,13 +350,13 @@ public class MainCar4 : WheelCar
 			float xDifference1 = objectForHit.position.z - turretBaseZ.transform.position.z;
 			float zDifference1 = turretBaseZ.transform.position.x - objectForHit.position.x;
 			float atanZ = Mathf.Atan2(xDifference1,zDifference1);
-			float zRotation = atanZ * 180/ 3.141592653f;
+			float zRotation = atanZ * 180/ Mathf.PI;
 			
 			
 			float xDifference = objectForHit.position.z - turretArmX.transform.position.z;
 			float yDifference = objectForHit.position.y - turretArmX.transform.position.y;
 			float atanX = Mathf.Atan2(xDifference, yDifference);
-			float xRotation = atanX * 180/ 3.141592653f;
+			float xRotation = atanX * 180/ Mathf.PI;
 			
 			float x = turretArmX.transform.localEulerAngles.x;
 			float z = turretBaseZ.transform.localEulerAngles.y;

@@ -409,8 +409,8 @@ public class MainCar5 : WheelCar
 		if(objectFound && objectForHit != null){
 			// Yaw angle in degrees, measured in the world XZ plane from the turret base toward the
 			// target.
-			float lookAtZ =  Mathf.Atan2(turretBaseZ.transform.position.z - objectForHit.position.z, objectForHit.position.x - turretBaseZ.transform.position.x) * 180 / 3.1415927f;
-			float lookAtX = Mathf.Atan2(objectForHit.position.z - turretArmX.transform.position.z, objectForHit.position.y - turretArmX.transform.position.y) * 180/3.1415927f;
+			float lookAtZ =  Mathf.Atan2(turretBaseZ.transform.position.z - objectForHit.position.z, objectForHit.position.x - turretBaseZ.transform.position.x) * 180 / Mathf.PI;
+			float lookAtX = Mathf.Atan2(objectForHit.position.z - turretArmX.transform.position.z, objectForHit.position.y - turretArmX.transform.position.y) * 180/Mathf.PI;
 			float newPositionTurretArmX = turretArmX.transform.localEulerAngles.x;
 			float newPositionTurretBaseZ = turretBaseZ.transform.localEulerAngles.y;
 			// The -95 offset and the car's own pitch turn the raw angle into the arm's local
