@@ -33,8 +33,8 @@ public class InGameInterfaceController : GenericInterfaceController
 
 	float tempCarProgress;
     float tempCarProgressLastDay;
-	float index;
-    float index1;
+	float bulletReloadElapsed;
+    float nitroReloadElapsed;
 	float timeToReloadBar;
 	float timeToShoot;
 	float timeToReloadBarNitro;
@@ -428,7 +428,7 @@ public class InGameInterfaceController : GenericInterfaceController
 	}
 
 	/// <summary>
-	/// Every reload event starts a new coroutine; they all share index1.
+	/// Every reload event starts a new coroutine; they all share nitroReloadElapsed.
 	/// </summary>
 	void ChangeBoostIndicatorReload(){
 		StartCoroutine(ReloadNitroBar());
@@ -436,12 +436,12 @@ public class InGameInterfaceController : GenericInterfaceController
 
 	IEnumerator ReloadNitroBar()
 	{
-        index1 = 0;
+        nitroReloadElapsed = 0;
         
-        while (index1 < timeToReloadBarNitro)
+        while (nitroReloadElapsed < timeToReloadBarNitro)
         {
-            index1 += Time.deltaTime;
-            boostIndicator.fillAmount = index1 / timeToReloadBarNitro;
+            nitroReloadElapsed += Time.deltaTime;
+            boostIndicator.fillAmount = nitroReloadElapsed / timeToReloadBarNitro;
             yield return null;
         }
 
@@ -461,13 +461,13 @@ public class InGameInterfaceController : GenericInterfaceController
 
 	IEnumerator ReloadBulletBar()
 	{
-		index = 0;
+		bulletReloadElapsed = 0;
 		if(shootIndicator.fillAmount != 1)
 		{
-			while(index < timeToReloadBar)
+			while(bulletReloadElapsed < timeToReloadBar)
 			{
-				index += Time.deltaTime;
-				shootIndicator.fillAmount = index/timeToReloadBar;
+				bulletReloadElapsed += Time.deltaTime;
+				shootIndicator.fillAmount = bulletReloadElapsed/timeToReloadBar;
 				yield return null;
 			}
 		}
