@@ -196,24 +196,24 @@ public class MainCar1 : WheelCar
             InstantiateBulletMiniGunLeft();
             fireTimeMiniGun = 0;
 
-            GameObject shellO = PoolingScript.current.GetShellObject();
-            if (shellO == null) return;
-            shellO.transform.position = ShellOuterRight.position;
-            shellO.transform.rotation = Random.rotation;
-            shellO.SetActive(true);
-            if (shellO.rigidbody)
+            GameObject shellRight = PoolingScript.current.GetShellObject();
+            if (shellRight == null) return;
+            shellRight.transform.position = ShellOuterRight.position;
+            shellRight.transform.rotation = Random.rotation;
+            shellRight.SetActive(true);
+            if (shellRight.rigidbody)
             {
-                shellO.rigidbody.AddForce(ShellOuterRight.forward * ShellOutForce);
+                shellRight.rigidbody.AddForce(ShellOuterRight.forward * ShellOutForce);
             }
 
-            GameObject shellR = PoolingScript.current.GetShellObject();
-            if (shellR == null) return;
-            shellR.transform.position = ShellOuterLeft.position;
-            shellR.transform.rotation = Random.rotation;
-            shellR.SetActive(true);
-            if (shellR.rigidbody)
+            GameObject shellLeft = PoolingScript.current.GetShellObject();
+            if (shellLeft == null) return;
+            shellLeft.transform.position = ShellOuterLeft.position;
+            shellLeft.transform.rotation = Random.rotation;
+            shellLeft.SetActive(true);
+            if (shellLeft.rigidbody)
             {
-                shellR.rigidbody.AddForce(ShellOuterLeft.forward * ShellOutForce);
+                shellLeft.rigidbody.AddForce(ShellOuterLeft.forward * ShellOutForce);
             }
         }
     }

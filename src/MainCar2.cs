@@ -148,41 +148,41 @@ public class MainCar2 : WheelCar
 			InstantiateBulletMiniGunLeft();
 
 			fireTimeMiniGun = 0f;
-			GameObject cartridge = PoolingScript.current.GetShellObject();
+			GameObject cartridgeRight = PoolingScript.current.GetShellObject();
 			// If the shell pool is empty the rest of the ejection is skipped, but the bullets of
 			// this volley have already been fired.
-			if(cartridge == null){
+			if(cartridgeRight == null){
 				return;
 			}
-			cartridge.transform.position = ShellOuterRight.position;
-			cartridge.transform.rotation = UnityEngine.Random.rotation;
-			cartridge.SetActive(true);
-			if (cartridge.rigidbody)
+			cartridgeRight.transform.position = ShellOuterRight.position;
+			cartridgeRight.transform.rotation = UnityEngine.Random.rotation;
+			cartridgeRight.SetActive(true);
+			if (cartridgeRight.rigidbody)
 			{
-				cartridge.rigidbody.AddForce(ShellOuterRight.forward * ShellOutForce);
+				cartridgeRight.rigidbody.AddForce(ShellOuterRight.forward * ShellOutForce);
 			}
-			GameObject cartridge1 = PoolingScript.current.GetShellObject();
-			if(cartridge1 == null){
+			GameObject cartridgeLeft = PoolingScript.current.GetShellObject();
+			if(cartridgeLeft == null){
 				return;
 			}
-			cartridge1.transform.position = ShellOuterLeft.position;
+			cartridgeLeft.transform.position = ShellOuterLeft.position;
 			
-			cartridge1.transform.rotation = UnityEngine.Random.rotation;
-			cartridge1.SetActive(true);
-			if (cartridge1.rigidbody)
+			cartridgeLeft.transform.rotation = UnityEngine.Random.rotation;
+			cartridgeLeft.SetActive(true);
+			if (cartridgeLeft.rigidbody)
 			{
-				cartridge1.rigidbody.AddForce(ShellOuterLeft.forward * ShellOutForce);
+				cartridgeLeft.rigidbody.AddForce(ShellOuterLeft.forward * ShellOutForce);
 			}
-			GameObject cartridge3 =PoolingScript.current.GetShellObject();
-			if(cartridge3 == null){
+			GameObject cartridgeCenter =PoolingScript.current.GetShellObject();
+			if(cartridgeCenter == null){
 				return;
 			}
-			cartridge3.transform.position = ShellOuterCenter.position;
-			cartridge3.transform.rotation = UnityEngine.Random.rotation;
-			cartridge3.SetActive(true);
-			if (cartridge3.rigidbody)
+			cartridgeCenter.transform.position = ShellOuterCenter.position;
+			cartridgeCenter.transform.rotation = UnityEngine.Random.rotation;
+			cartridgeCenter.SetActive(true);
+			if (cartridgeCenter.rigidbody)
 			{
-				cartridge3.rigidbody.AddForce(ShellOuterCenter.forward * ShellOutForce);
+				cartridgeCenter.rigidbody.AddForce(ShellOuterCenter.forward * ShellOutForce);
 			}
 		}
 	}

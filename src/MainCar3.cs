@@ -169,30 +169,30 @@ public class MainCar3 : WheelCar
             // below the nominal one.
             fireTimeMiniGun = 0;
            
-            GameObject go = PoolingScript.current.GetShellObject();
+            GameObject shellRight = PoolingScript.current.GetShellObject();
             // An empty shell pool ends the volley early; both bullets have already been fired by
             // then.
-            if (go == null)
+            if (shellRight == null)
                 return;
-            go.transform.position = shellOuterRight.position;
-            go.transform.rotation = Random.rotation;
-            go.SetActive(true);
+            shellRight.transform.position = shellOuterRight.position;
+            shellRight.transform.rotation = Random.rotation;
+            shellRight.SetActive(true);
 
-            if (go.rigidbody)
+            if (shellRight.rigidbody)
             {
-                go.rigidbody.AddForce(shellOuterRight.forward * shellOutForce);
+                shellRight.rigidbody.AddForce(shellOuterRight.forward * shellOutForce);
             }           
 
-            GameObject go1 = PoolingScript.current.GetShellObject();
-            if (go1 == null)
+            GameObject shellLeft = PoolingScript.current.GetShellObject();
+            if (shellLeft == null)
                 return;
-            go1.transform.position = shellOuterLeft.position;
-            go1.transform.rotation = Random.rotation;
-            go1.SetActive(true);
+            shellLeft.transform.position = shellOuterLeft.position;
+            shellLeft.transform.rotation = Random.rotation;
+            shellLeft.SetActive(true);
 
-            if (go1.rigidbody)
+            if (shellLeft.rigidbody)
             {
-                go1.rigidbody.AddForce(shellOuterLeft.forward * shellOutForce);
+                shellLeft.rigidbody.AddForce(shellOuterLeft.forward * shellOutForce);
             }
         }
     }
@@ -245,12 +245,12 @@ public class MainCar3 : WheelCar
     {
         if (engineSound.audioSource != null)
         {
-			float temp = GameManager.Instance.GetSoundManager().GetFxVolume();
+			float fxVolume = GameManager.Instance.GetSoundManager().GetFxVolume();
 			
 			if(gameStatus.savedProperties.soundOn)
 			{
 				// The volume rises above the effects volume by at most 0.1 at maximum revs.
-				engineSound.audioSource.volume = temp + Mathf.Abs(0.1f/engine.engineMaxRPM * engine.RPM);
+				engineSound.audioSource.volume = fxVolume + Mathf.Abs(0.1f/engine.engineMaxRPM * engine.RPM);
 				// The pitch goes from 0.6 at idle to 1.0 at maximum revs and is capped at 1 above
 				// that.
 				if ( 0.6f + Mathf.Abs(0.4f/engine.engineMaxRPM * engine.RPM) <= 1)
