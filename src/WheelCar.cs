@@ -1426,9 +1426,9 @@ public abstract class WheelCar : GenericCar
                 other.tag = "Untagged";
                 other.enabled = false;
                 keyObject = other.gameObject.transform.parent.FindChild("Cheie");
-                GameObject temp = Instantiate(keyObject.GetComponent<KeyRotationIdle>().keyEffect) as GameObject;
-                temp.transform.position = keyObject.transform.position;
-                temp.transform.eulerAngles = Vector3.zero;
+                GameObject keyEffect = Instantiate(keyObject.GetComponent<KeyRotationIdle>().keyEffect) as GameObject;
+                keyEffect.transform.position = keyObject.transform.position;
+                keyEffect.transform.eulerAngles = Vector3.zero;
 
                 // The checkpoint number is only the last character of the parent's name, so it
                 // works for checkpoints 1 to 9. It is 1-based and indexes checkpointPosition as
