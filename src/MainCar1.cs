@@ -196,29 +196,24 @@ public class MainCar1 : WheelCar
             InstantiateBulletMiniGunLeft();
             fireTimeMiniGun = 0;
 
-            Transform turret = transform;
-            Transform turret1 = transform;
-            turret = ShellOuterRight;
-            turret1 = ShellOuterLeft;
-
-            GameObject shellO = PoolingScript.current.GetShellObject();
-            if (shellO == null) return;
-            shellO.transform.position = turret.position;
-            shellO.transform.rotation = Random.rotation;
-            shellO.SetActive(true);
-            if (shellO.rigidbody)
+            GameObject shellRight = PoolingScript.current.GetShellObject();
+            if (shellRight == null) return;
+            shellRight.transform.position = ShellOuterRight.position;
+            shellRight.transform.rotation = Random.rotation;
+            shellRight.SetActive(true);
+            if (shellRight.rigidbody)
             {
-                shellO.rigidbody.AddForce(turret.forward * ShellOutForce);
+                shellRight.rigidbody.AddForce(ShellOuterRight.forward * ShellOutForce);
             }
 
-            GameObject shellR = PoolingScript.current.GetShellObject();
-            if (shellR == null) return;
-            shellR.transform.position = turret1.position;
-            shellR.transform.rotation = Random.rotation;
-            shellR.SetActive(true);
-            if (shellR.rigidbody)
+            GameObject shellLeft = PoolingScript.current.GetShellObject();
+            if (shellLeft == null) return;
+            shellLeft.transform.position = ShellOuterLeft.position;
+            shellLeft.transform.rotation = Random.rotation;
+            shellLeft.SetActive(true);
+            if (shellLeft.rigidbody)
             {
-                shellR.rigidbody.AddForce(turret1.forward * ShellOutForce);
+                shellLeft.rigidbody.AddForce(ShellOuterLeft.forward * ShellOutForce);
             }
         }
     }

@@ -64,7 +64,7 @@ public class MainCar2 : WheelCar
 
 		// Acceleration runs from 10 with no engine upgrades to 40 at the maximum engine level; for
 		// example, level 2 of 4 gives 10 + 30/4*2 = 25.
-		float acceleration = 10f + 30f / gameStatus.maxUpgradeForEngine[gameStatus.savedProperties.currentCar]*(float)gameStatus.currentEngine;
+		float acceleration = 10f + 30f / gameStatus.maxUpgradeForEngine[gameStatus.savedProperties.currentCar]*gameStatus.currentEngine;
 		// Top speed starts at 17, and transmission adds up to 9 and engine up to 4.5, so a fully
 		// upgraded car reaches 30.5.
 		float topSpeed =  17f + 9f / gameStatus.maxUpgradeForTransmission[gameStatus.savedProperties.currentCar] * gameStatus.currentTransmission +4.5f/ gameStatus.maxUpgradeForEngine[gameStatus.savedProperties.currentCar]*gameStatus.currentEngine;
@@ -74,11 +74,11 @@ public class MainCar2 : WheelCar
 			readyToShoot = true;
 			// The meter holds 1 second of firing with no weapon upgrades and up to 3.5 seconds at
 			// the maximum weapon level.
-			coolDownMax = 1f+2.5f/ gameStatus.maxUpgradeForWeapon[gameStatus.savedProperties.currentCar]*(float)gameStatus.currentWeapon;
+			coolDownMax = 1f+2.5f/ gameStatus.maxUpgradeForWeapon[gameStatus.savedProperties.currentCar]*gameStatus.currentWeapon;
 			// A full refill takes 15 seconds at the lowest weapon level and 10 seconds at the
 			// maximum, because StopShooting and StopShootingCorutine add coolDownMax/reloadTimeMax
 			// per second.
-			reloadTimeMax = 15f-5f/ gameStatus.maxUpgradeForWeapon[gameStatus.savedProperties.currentCar]*(float)gameStatus.currentWeapon;
+			reloadTimeMax = 15f-5f/ gameStatus.maxUpgradeForWeapon[gameStatus.savedProperties.currentCar]*gameStatus.currentWeapon;
 			coolDown= coolDownMax;
 			mainBulletMiniGun = Resources.Load("Bullet/BulletPositionMiniGun") as GameObject;
 			mainBulletMiniGun =  Instantiate(mainBulletMiniGun)as GameObject;
@@ -148,47 +148,41 @@ public class MainCar2 : WheelCar
 			InstantiateBulletMiniGunLeft();
 
 			fireTimeMiniGun = 0f;
-			Transform spawnRight = ShellOuterRight;
-			Transform spawnLeft =  ShellOuterLeft	;
-			Transform spawnCenter =ShellOuterCenter;
-			spawnRight = ShellOuterRight;
-			spawnLeft =ShellOuterLeft;
-			spawnCenter =ShellOuterCenter;
-			GameObject cartridge = PoolingScript.current.GetShellObject();
+			GameObject cartridgeRight = PoolingScript.current.GetShellObject();
 			// If the shell pool is empty the rest of the ejection is skipped, but the bullets of
 			// this volley have already been fired.
-			if(cartridge == null){
+			if(cartridgeRight == null){
 				return;
 			}
-			cartridge.transform.position = spawnRight.position;
-			cartridge.transform.rotation = UnityEngine.Random.rotation;
-			cartridge.SetActive(true);
-			if (cartridge.rigidbody)
+			cartridgeRight.transform.position = ShellOuterRight.position;
+			cartridgeRight.transform.rotation = UnityEngine.Random.rotation;
+			cartridgeRight.SetActive(true);
+			if (cartridgeRight.rigidbody)
 			{
-				cartridge.rigidbody.AddForce(spawnRight.forward * ShellOutForce);
+				cartridgeRight.rigidbody.AddForce(ShellOuterRight.forward * ShellOutForce);
 			}
-			GameObject cartridge1 = PoolingScript.current.GetShellObject();
-			if(cartridge1 == null){
+			GameObject cartridgeLeft = PoolingScript.current.GetShellObject();
+			if(cartridgeLeft == null){
 				return;
 			}
-			cartridge1.transform.position = spawnLeft.position;
+			cartridgeLeft.transform.position = ShellOuterLeft.position;
 			
-			cartridge1.transform.rotation = UnityEngine.Random.rotation;
-			cartridge1.SetActive(true);
-			if (cartridge1.rigidbody)
+			cartridgeLeft.transform.rotation = UnityEngine.Random.rotation;
+			cartridgeLeft.SetActive(true);
+			if (cartridgeLeft.rigidbody)
 			{
-				cartridge1.rigidbody.AddForce(spawnLeft.forward * ShellOutForce);
+				cartridgeLeft.rigidbody.AddForce(ShellOuterLeft.forward * ShellOutForce);
 			}
-			GameObject cartridge3 =PoolingScript.current.GetShellObject();
-			if(cartridge3 == null){
+			GameObject cartridgeCenter =PoolingScript.current.GetShellObject();
+			if(cartridgeCenter == null){
 				return;
 			}
-			cartridge3.transform.position = spawnCenter.position;
-			cartridge3.transform.rotation = UnityEngine.Random.rotation;
-			cartridge3.SetActive(true);
-			if (cartridge3.rigidbody)
+			cartridgeCenter.transform.position = ShellOuterCenter.position;
+			cartridgeCenter.transform.rotation = UnityEngine.Random.rotation;
+			cartridgeCenter.SetActive(true);
+			if (cartridgeCenter.rigidbody)
 			{
-				cartridge3.rigidbody.AddForce(spawnCenter.forward * ShellOutForce);
+				cartridgeCenter.rigidbody.AddForce(ShellOuterCenter.forward * ShellOutForce);
 			}
 		}
 	}

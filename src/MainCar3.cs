@@ -75,11 +75,11 @@ public class MainCar3 : WheelCar
         // Each upgrade step adds an equal share of 30, so acceleration runs from 10 at no engine
         // upgrades to 40 at the maximum; with a maximum of 5 and level 2 it is 10 + 6 * 2 = 22. A
         // maximum of zero for this car would divide by zero.
-        acceleration = 10f + 30f / (gameStatus.maxUpgradeForEngine[(int)gameStatus.savedProperties.currentCar]) * (gameStatus.currentEngine);
+        acceleration = 10f + 30f / (gameStatus.maxUpgradeForEngine[gameStatus.savedProperties.currentCar]) * (gameStatus.currentEngine);
         // Transmission adds up to 9 and engine up to 4.5 on a base of 20, so top speed spans 20 to
         // 33.5; with both maxima at 5 and both levels at 2 it is 20 + 3.6 + 1.8 = 25.4.
-        topSpeed = 20f + 9f/ (gameStatus.maxUpgradeForTransmission[(int)gameStatus.savedProperties.currentCar]) * (gameStatus.currentTransmission) + 
-             4.5f/ (gameStatus.maxUpgradeForEngine[(int)gameStatus.savedProperties.currentCar])*(gameStatus.currentEngine); 
+        topSpeed = 20f + 9f/ (gameStatus.maxUpgradeForTransmission[gameStatus.savedProperties.currentCar]) * (gameStatus.currentTransmission) + 
+             4.5f/ (gameStatus.maxUpgradeForEngine[gameStatus.savedProperties.currentCar])*(gameStatus.currentEngine); 
 
         engine = new WheelCarProperties(acceleration, 40f, topSpeed, 200f);
 
@@ -89,10 +89,10 @@ public class MainCar3 : WheelCar
 
             // Magazine size in seconds of fire grows from 1 to 3.5 with weapon upgrades; a maximum
             // of 4 at level 2 gives 2.25 seconds.
-            coolDownMax = 1f + 2.5f / (gameStatus.maxUpgradeForWeapon[(int)gameStatus.savedProperties.currentCar]) * (gameStatus.currentWeapon);
+            coolDownMax = 1f + 2.5f / (gameStatus.maxUpgradeForWeapon[gameStatus.savedProperties.currentCar]) * (gameStatus.currentWeapon);
             // Full refill time shrinks from 15 to 10 seconds as the weapon is upgraded; a maximum
             // of 4 at level 2 gives 12.5 seconds.
-            reloadTimeMax = 15f - 5f / (gameStatus.maxUpgradeForWeapon[(int)gameStatus.savedProperties.currentCar]) * (gameStatus.currentWeapon);
+            reloadTimeMax = 15f - 5f / (gameStatus.maxUpgradeForWeapon[gameStatus.savedProperties.currentCar]) * (gameStatus.currentWeapon);
             coolDown = coolDownMax;
 
             mainBulletMiniGun = Resources.Load("Bullet/BulletPositionMiniGun") as GameObject;
@@ -168,37 +168,31 @@ public class MainCar3 : WheelCar
             // Reset to zero rather than carrying the excess, so the real rate can fall slightly
             // below the nominal one.
             fireTimeMiniGun = 0;
-            Transform shellOutFire = transform;
-
-            shellOutFire = shellOuterRight;
-            Transform shellOutFire1 = transform;
-
-            shellOutFire1 = shellOuterLeft;
            
-            GameObject go = PoolingScript.current.GetShellObject();
+            GameObject shellRight = PoolingScript.current.GetShellObject();
             // An empty shell pool ends the volley early; both bullets have already been fired by
             // then.
-            if (go == null)
+            if (shellRight == null)
                 return;
-            go.transform.position = shellOutFire.position;
-            go.transform.rotation = Random.rotation;
-            go.SetActive(true);
+            shellRight.transform.position = shellOuterRight.position;
+            shellRight.transform.rotation = Random.rotation;
+            shellRight.SetActive(true);
 
-            if (go.rigidbody)
+            if (shellRight.rigidbody)
             {
-                go.rigidbody.AddForce(shellOutFire.forward * shellOutForce);
+                shellRight.rigidbody.AddForce(shellOuterRight.forward * shellOutForce);
             }           
 
-            GameObject go1 = PoolingScript.current.GetShellObject();
-            if (go1 == null)
+            GameObject shellLeft = PoolingScript.current.GetShellObject();
+            if (shellLeft == null)
                 return;
-            go1.transform.position = shellOutFire1.position;
-            go1.transform.rotation = Random.rotation;
-            go1.SetActive(true);
+            shellLeft.transform.position = shellOuterLeft.position;
+            shellLeft.transform.rotation = Random.rotation;
+            shellLeft.SetActive(true);
 
-            if (go1.rigidbody)
+            if (shellLeft.rigidbody)
             {
-                go1.rigidbody.AddForce(shellOutFire1.forward * shellOutForce);
+                shellLeft.rigidbody.AddForce(shellOuterLeft.forward * shellOutForce);
             }
         }
     }
@@ -251,12 +245,12 @@ public class MainCar3 : WheelCar
     {
         if (engineSound.audioSource != null)
         {
-			float temp = GameManager.Instance.GetSoundManager().GetFxVolume();
+			float fxVolume = GameManager.Instance.GetSoundManager().GetFxVolume();
 			
 			if(gameStatus.savedProperties.soundOn)
 			{
 				// The volume rises above the effects volume by at most 0.1 at maximum revs.
-				engineSound.audioSource.volume = temp + Mathf.Abs(0.1f/engine.engineMaxRPM * engine.RPM);
+				engineSound.audioSource.volume = fxVolume + Mathf.Abs(0.1f/engine.engineMaxRPM * engine.RPM);
 				// The pitch goes from 0.6 at idle to 1.0 at maximum revs and is capped at 1 above
 				// that.
 				if ( 0.6f + Mathf.Abs(0.4f/engine.engineMaxRPM * engine.RPM) <= 1)
