@@ -164,12 +164,12 @@ public class TriggerData : MonoBehaviour
     }
 
     //Activate rigidbody
-    void ActivatePhysics(string type, GameObject container, bool allPhysics)
+    void ActivatePhysics(string type, GameObject container, bool notAllPhysics)
     {
         objectForWork = new List<GameObject>();
         // When NotAllPhysics is false, the whole hierarchy is collected. When it is true, only
         // direct children are collected.
-        if (allPhysics == false)
+        if (notAllPhysics == false)
             GetChildsWithComponent(type, container.transform);
         else
             GetChilds(type, container.transform);
