@@ -12,7 +12,6 @@ public class TriggerData : MonoBehaviour
     private bool running;
     public List<TriggerStruct> listOfSettings = new List<TriggerStruct>();
     private List<GameObject> objectForWork = new List<GameObject>();
-    private static Dictionary<string,int> kh;
 
     private void Awake()
     {
