@@ -124,8 +124,6 @@ public class TimeManager : MonoBehaviour, ITimer
         
 
         // Minutes omit hours, so 3725 seconds shows as "02:05"; negative spans show a minus sign.
-        string answer = string.Format("{0:D2}:{1:D2}",t.Minutes,t.Seconds);
-
-        return answer;
+        return string.Format("{0:D2}:{1:D2}",t.Minutes,t.Seconds);
     }
 }
