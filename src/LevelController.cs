@@ -131,10 +131,10 @@ public class LevelController : MonoBehaviour, ILevelController
 		}
 	}
 	
-	public static void TriggerSpecialZombieComboHitEvent (int zombieActive)
+	public static void TriggerSpecialZombieComboHitEvent (int zombieNumber)
 	{
 		if (onSpecialZombieComboHit != null) {
-			onSpecialZombieComboHit (zombieActive);
+			onSpecialZombieComboHit (zombieNumber);
 		}
 	}
 	
