@@ -560,9 +560,9 @@ public class LevelController : MonoBehaviour, ILevelController
 		if(!cameraAnimFinish && tutorialNO){
 			
 			// Hides the DynamicObjects layer while the intro camera plays; Update turns it back
-			// on. The "& 31" keeps the shift within 0..31, so a missing layer (NameToLayer returns
-			// -1) becomes layer 31 rather than an invalid shift.
-			cameraAnimator.gameObject.camera.cullingMask &= ~(1 << (LayerMask.NameToLayer("DynamicObjects") & 31)); 
+			// on. C# takes the shift count modulo 32, so a missing layer (NameToLayer returns -1)
+			// becomes layer 31 rather than an invalid shift.
+			cameraAnimator.gameObject.camera.cullingMask &= ~(1 << LayerMask.NameToLayer("DynamicObjects")); 
 			
 		}else{
 			
@@ -714,7 +714,7 @@ public class LevelController : MonoBehaviour, ILevelController
 				if(!isTutorial || !tutorialNO)
 					GenericCar.autoAccelerate= true;
 				
-				cameraAnimator.gameObject.camera.cullingMask|= (1 << (LayerMask.NameToLayer("DynamicObjects") & 31)); 
+				cameraAnimator.gameObject.camera.cullingMask|= (1 << LayerMask.NameToLayer("DynamicObjects")); 
 				
 				
 				zombiesForIntro.SetActive(false);
