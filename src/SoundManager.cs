@@ -36,7 +36,7 @@ public class SoundManager : MonoBehaviour, ISound
     /// Holds the clip most recently loaded; StartLoopSound plays whatever is here, so a later load
     /// replaces the loop that is queued after a fade.
     /// </summary>
-    private UnityEngine.Object soundName;
+    private UnityEngine.Object loadedSound;
 
     private bool fadeOutComplete;
     private bool startNewLoop = false;
@@ -252,7 +252,7 @@ public class SoundManager : MonoBehaviour, ISound
 
     public void AddSpecialSound(GameObject _cameraRef, SpecialSounds sound)
     {
-        soundName = LoadSoundByName(sound.name, "Sounds");
+        loadedSound = LoadSoundByName(sound.name, "Sounds");
         // The source is registered only once; calling again with a sound that already has a source
         // just restarts it with the new clip.
         if (sound.audioSource == null)
@@ -265,7 +265,7 @@ public class SoundManager : MonoBehaviour, ISound
         // idle Update that sees volumeChanged set gives it the FX volume.
         sound.audioSource.volume = 0;
 
-        sound.audioSource.clip = (AudioClip)soundName;
+        sound.audioSource.clip = (AudioClip)loadedSound;
         sound.audioSource.loop = true;
         sound.audioSource.playOnAwake = true;
         sound.audioSource.Play();
@@ -276,7 +276,7 @@ public class SoundManager : MonoBehaviour, ISound
     {
         try
         {
-            soundName = LoadSoundByName(sound, "Sounds");
+            loadedSound = LoadSoundByName(sound, "Sounds");
             if (loopAudioSource == null)
             {
                 loopAudioSource = _cameraRef.AddComponent<AudioSource>() as AudioSource;
@@ -361,7 +361,7 @@ public class SoundManager : MonoBehaviour, ISound
 
     private void StartLoopSound(bool loop = true)
     {
-        loopAudioSource.clip = (AudioClip)soundName;
+        loopAudioSource.clip = (AudioClip)loadedSound;
         loopAudioSource.loop = loop;
         loopAudioSource.playOnAwake = true;
         loopAudioSource.Play();
