@@ -228,7 +228,7 @@ public class SoundManager : MonoBehaviour, ISound
         {
             try
             {
-                soundResource = (UnityEngine.Object)Resources.Load(soundName, typeof(AudioClip));
+                soundResource = Resources.Load(soundName, typeof(AudioClip));
             }
             catch
             {
@@ -239,7 +239,7 @@ public class SoundManager : MonoBehaviour, ISound
         {
             try
             {
-                soundResource = (UnityEngine.Object)Resources.Load(folderName + "/" + soundName, typeof(AudioClip));
+                soundResource = Resources.Load(folderName + "/" + soundName, typeof(AudioClip));
             }
             catch
             {
@@ -257,7 +257,7 @@ public class SoundManager : MonoBehaviour, ISound
         // just restarts it with the new clip.
         if (sound.audioSource == null)
         {
-            sound.audioSource = _cameraRef.AddComponent<AudioSource>() as AudioSource;
+            sound.audioSource = _cameraRef.AddComponent<AudioSource>();
             specialSounds.Add(sound);
         }
 
@@ -279,7 +279,7 @@ public class SoundManager : MonoBehaviour, ISound
             loadedSound = LoadSoundByName(sound, "Sounds");
             if (loopAudioSource == null)
             {
-                loopAudioSource = _cameraRef.AddComponent<AudioSource>() as AudioSource;
+                loopAudioSource = _cameraRef.AddComponent<AudioSource>();
             }
             if (!stopAllSounds && !_fadeIn)
             {
@@ -330,7 +330,7 @@ public class SoundManager : MonoBehaviour, ISound
             {
                 if (fxAudioSource == null)
                 {
-                    fxAudioSource = _cameraRef.AddComponent<AudioSource>() as AudioSource;
+                    fxAudioSource = _cameraRef.AddComponent<AudioSource>();
                 }
                 if (!stopAllSounds)
                 {

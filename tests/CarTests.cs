@@ -121,7 +121,7 @@ public class CarTests
     static GameObject Rewire<T>(GameObject prefab, string[] parts, params string[] points) where T : WheelCar
     {
         prefab.SetActive(false);
-        var copy = (GameObject)UnityEngine.Object.Instantiate(prefab);
+        var copy = UnityEngine.Object.Instantiate(prefab);
         copy.name = prefab.name;
         WheelCar old = copy.GetComponent<WheelCar>();
         T car = copy.AddComponent<T>();
