@@ -357,8 +357,8 @@ public class ReadFromServerConfigManager : MonoBehaviour {
     {
 
         gameStatus = GameManager.Instance.GetGameStatus();
-        var x = JSON.Parse(configText.ToString());
-        gameProperties.packValues = new int[x["shop"].Count];
+        var config = JSON.Parse(configText.ToString());
+        gameProperties.packValues = new int[config["shop"].Count];
 
         // A fresh SavedProperties is used only for its default arrays, which are sized for the
         // current car count. Old saved values are copied into them.
@@ -615,16 +615,16 @@ public class ReadFromServerConfigManager : MonoBehaviour {
         // check returns early.
         gameStatus.SaveGameStatus();
 
-        if (x["shop"].Count > 0)
+        if (config["shop"].Count > 0)
         {
-            for (int i = 0; i < x["shop"].Count; i++)
+            for (int i = 0; i < config["shop"].Count; i++)
             {
                 // Pack values must be strictly positive. A zero or missing entry aborts the rest
                 // of the load.
-                if (x["shop"][i].AsInt > 0)
+                if (config["shop"][i].AsInt > 0)
                 {
 
-                    gameProperties.packValues[i] = x["shop"][i].AsInt;
+                    gameProperties.packValues[i] = config["shop"][i].AsInt;
                 }
                 else
                 {
@@ -644,23 +644,23 @@ public class ReadFromServerConfigManager : MonoBehaviour {
 
         // All per-level coin arrays are sized from the number of "moneyInLevels" entries and
         // indexed by position in that list.
-        gameProperties.regularZombieCoins = new int[x["moneyInLevels"].Count];
-        gameProperties.fatZombieCoins = new int[x["moneyInLevels"].Count];
-        gameProperties.footballZombieCoins = new int[x["moneyInLevels"].Count];
-        gameProperties.bossZombieCoins = new int[x["moneyInLevels"].Count];
-        gameProperties.bossRhinoZombieCoins = new int[x["moneyInLevels"].Count];
-        gameProperties.distanceCoins = new float[x["moneyInLevels"].Count];
-        gameProperties.specialComboShortCoins = new int[x["moneyInLevels"].Count];
-        gameProperties.specialComboLongCoins = new int[x["moneyInLevels"].Count];
+        gameProperties.regularZombieCoins = new int[config["moneyInLevels"].Count];
+        gameProperties.fatZombieCoins = new int[config["moneyInLevels"].Count];
+        gameProperties.footballZombieCoins = new int[config["moneyInLevels"].Count];
+        gameProperties.bossZombieCoins = new int[config["moneyInLevels"].Count];
+        gameProperties.bossRhinoZombieCoins = new int[config["moneyInLevels"].Count];
+        gameProperties.distanceCoins = new float[config["moneyInLevels"].Count];
+        gameProperties.specialComboShortCoins = new int[config["moneyInLevels"].Count];
+        gameProperties.specialComboLongCoins = new int[config["moneyInLevels"].Count];
 
-        for (int i = 0; i < x["moneyInLevels"].Count; i++)
+        for (int i = 0; i < config["moneyInLevels"].Count; i++)
         {
 
             // A missing key reads as 0 and passes this check, so absent coin fields load as zero
             // instead of aborting.
-            if (x["moneyInLevels"][i]["coins/Distance"].AsFloat >= 0)
+            if (config["moneyInLevels"][i]["coins/Distance"].AsFloat >= 0)
             {
-                gameProperties.distanceCoins[i] = x["moneyInLevels"][i]["coins/Distance"].AsFloat;
+                gameProperties.distanceCoins[i] = config["moneyInLevels"][i]["coins/Distance"].AsFloat;
 
             }
             else
@@ -669,9 +669,9 @@ public class ReadFromServerConfigManager : MonoBehaviour {
                 return;
             }
 
-            if (x["moneyInLevels"][i]["coins/SpecialComboShort"].AsInt >= 0)
+            if (config["moneyInLevels"][i]["coins/SpecialComboShort"].AsInt >= 0)
             {
-                gameProperties.specialComboShortCoins[i] = x["moneyInLevels"][i]["coins/SpecialComboShort"].AsInt;
+                gameProperties.specialComboShortCoins[i] = config["moneyInLevels"][i]["coins/SpecialComboShort"].AsInt;
                 print("DISTANCE COINS PER LEVEL " + gameProperties.specialComboShortCoins[i]);
             }
             else
@@ -680,9 +680,9 @@ public class ReadFromServerConfigManager : MonoBehaviour {
                 return;
             }
 
-            if (x["moneyInLevels"][i]["coins/SpecialComboLong"].AsInt >= 0)
+            if (config["moneyInLevels"][i]["coins/SpecialComboLong"].AsInt >= 0)
             {
-                gameProperties.specialComboLongCoins[i] = x["moneyInLevels"][i]["coins/SpecialComboLong"].AsInt;
+                gameProperties.specialComboLongCoins[i] = config["moneyInLevels"][i]["coins/SpecialComboLong"].AsInt;
                 print("DISTANCE COINS PER LEVEL " + gameProperties.specialComboLongCoins[i]);
             }
             else
@@ -691,9 +691,9 @@ public class ReadFromServerConfigManager : MonoBehaviour {
                 return;
             }
 
-            if (x["moneyInLevels"][i]["coins/Zombie"]["regularZombie"].AsInt >= 0)
+            if (config["moneyInLevels"][i]["coins/Zombie"]["regularZombie"].AsInt >= 0)
             {
-                gameProperties.regularZombieCoins[i] = x["moneyInLevels"][i]["coins/Zombie"]["regularZombie"].AsInt;
+                gameProperties.regularZombieCoins[i] = config["moneyInLevels"][i]["coins/Zombie"]["regularZombie"].AsInt;
             }
             else
             {
@@ -701,9 +701,9 @@ public class ReadFromServerConfigManager : MonoBehaviour {
                 return;
             }
 
-            if (x["moneyInLevels"][i]["coins/Zombie"]["fatZombie"].AsInt >= 0)
+            if (config["moneyInLevels"][i]["coins/Zombie"]["fatZombie"].AsInt >= 0)
             {
-                gameProperties.fatZombieCoins[i] = x["moneyInLevels"][i]["coins/Zombie"]["fatZombie"].AsInt;
+                gameProperties.fatZombieCoins[i] = config["moneyInLevels"][i]["coins/Zombie"]["fatZombie"].AsInt;
 
             }
             else
@@ -712,9 +712,9 @@ public class ReadFromServerConfigManager : MonoBehaviour {
                 return;
             }
 
-            if (x["moneyInLevels"][i]["coins/Zombie"]["footballZombie"].AsInt >= 0)
+            if (config["moneyInLevels"][i]["coins/Zombie"]["footballZombie"].AsInt >= 0)
             {
-                gameProperties.footballZombieCoins[i] = x["moneyInLevels"][i]["coins/Zombie"]["footballZombie"].AsInt;
+                gameProperties.footballZombieCoins[i] = config["moneyInLevels"][i]["coins/Zombie"]["footballZombie"].AsInt;
 
             }
             else
@@ -722,9 +722,9 @@ public class ReadFromServerConfigManager : MonoBehaviour {
                 GameManager.Instance.GetEnergyManager().InitializeEnergyManager();
                 return;
             }
-            if (x["moneyInLevels"][i]["coins/Zombie"]["bossZombie"].AsInt >= 0)
+            if (config["moneyInLevels"][i]["coins/Zombie"]["bossZombie"].AsInt >= 0)
             {
-                gameProperties.bossZombieCoins[i] = x["moneyInLevels"][i]["coins/Zombie"]["bossZombie"].AsInt;
+                gameProperties.bossZombieCoins[i] = config["moneyInLevels"][i]["coins/Zombie"]["bossZombie"].AsInt;
             }
             else
             {
@@ -732,9 +732,9 @@ public class ReadFromServerConfigManager : MonoBehaviour {
                 return;
             }
 
-            if (x["moneyInLevels"][i]["coins/Zombie"]["bossRhinoZombie"].AsInt >= 0)
+            if (config["moneyInLevels"][i]["coins/Zombie"]["bossRhinoZombie"].AsInt >= 0)
             {
-                gameProperties.bossRhinoZombieCoins[i] = x["moneyInLevels"][i]["coins/Zombie"]["bossRhinoZombie"].AsInt;
+                gameProperties.bossRhinoZombieCoins[i] = config["moneyInLevels"][i]["coins/Zombie"]["bossRhinoZombie"].AsInt;
             }
             else
             {
@@ -745,37 +745,18 @@ public class ReadFromServerConfigManager : MonoBehaviour {
 
         }
 
-        if (x["rechargeEnergy"][0].AsInt >= 0)
+        if (config["rechargeEnergy"][0].AsInt >= 0)
         {
-            gameProperties.rechargeEnergyMinutes = x["rechargeEnergy"][0].AsInt;
+            gameProperties.rechargeEnergyMinutes = config["rechargeEnergy"][0].AsInt;
         }
         else
         {
             GameManager.Instance.GetEnergyManager().InitializeEnergyManager();
             return;
         }
-        if (x["energyReward"][0].AsInt >= 0)
+        if (config["energyReward"][0].AsInt >= 0)
         {
-            gameProperties.rewardEnergy = x["energyReward"][0].AsInt;
-        }
-        else
-        {
-            GameManager.Instance.GetEnergyManager().InitializeEnergyManager();
-            return;
-        }
-
-        if (x["rechargeVideoRewardForFreeEnergy"][0].AsInt >= 0)
-        {
-            gameProperties.rechargeVideoRewardForFreeEnergy = x["rechargeVideoRewardForFreeEnergy"][0].AsInt;
-        }
-        else
-        {
-            GameManager.Instance.GetEnergyManager().InitializeEnergyManager();
-            return;
-        }
-        if (x["rechargeVideoRewardForDoubleCoinsAndKeyBonus"][0].AsInt >= 0)
-        {
-            gameProperties.rechargeVideoRewardForDoubleCoinsAndKeyBonus = x["rechargeVideoRewardForDoubleCoinsAndKeyBonus"][0].AsInt;
+            gameProperties.rewardEnergy = config["energyReward"][0].AsInt;
         }
         else
         {
@@ -783,9 +764,28 @@ public class ReadFromServerConfigManager : MonoBehaviour {
             return;
         }
 
-		if (x["keyReward"][0].AsInt >= 0)
+        if (config["rechargeVideoRewardForFreeEnergy"][0].AsInt >= 0)
+        {
+            gameProperties.rechargeVideoRewardForFreeEnergy = config["rechargeVideoRewardForFreeEnergy"][0].AsInt;
+        }
+        else
+        {
+            GameManager.Instance.GetEnergyManager().InitializeEnergyManager();
+            return;
+        }
+        if (config["rechargeVideoRewardForDoubleCoinsAndKeyBonus"][0].AsInt >= 0)
+        {
+            gameProperties.rechargeVideoRewardForDoubleCoinsAndKeyBonus = config["rechargeVideoRewardForDoubleCoinsAndKeyBonus"][0].AsInt;
+        }
+        else
+        {
+            GameManager.Instance.GetEnergyManager().InitializeEnergyManager();
+            return;
+        }
+
+		if (config["keyReward"][0].AsInt >= 0)
 		{
-			gameProperties.rewardKey = x["keyReward"][0].AsInt;
+			gameProperties.rewardKey = config["keyReward"][0].AsInt;
 		}
 		else
 		{
@@ -794,25 +794,25 @@ public class ReadFromServerConfigManager : MonoBehaviour {
 		}
         // Upgrade price tables are fixed at 10 columns, so a car with more than 10 entries in a
         // list would overflow. The fuel table width comes from "car1" alone.
-        int arrayNumber = x["cars"].Count;
+        int arrayNumber = config["cars"].Count;
         gameProperties.carPrices = new int[arrayNumber];
         gameProperties.enginePrices = new int[arrayNumber, 10];
         gameProperties.transmissonPrices = new int[arrayNumber, 10];
         gameProperties.wheelPrices = new int[arrayNumber, 10];
         gameProperties.zombieKitPrices = new int[arrayNumber, 10];
         gameProperties.weaponPrices = new int[arrayNumber, 10];
-        gameProperties.fuelPrices = new int[arrayNumber, x["cars"]["car1"]["fuel"].Count];
+        gameProperties.fuelPrices = new int[arrayNumber, config["cars"]["car1"]["fuel"].Count];
 
         for (int i = 0; i < arrayNumber; i++)
         {
 
-            if (x["cars"][i]["price"].AsInt >= 0)
+            if (config["cars"][i]["price"].AsInt >= 0)
             {
             	// The config price is used only where the migrated saved price is above zero. A
             	// saved zero keeps the price at 0.
             	if (gameStatus.savedProperties.carPrices[i] > 0)
             	{
-                	gameProperties.carPrices[i] = x["cars"][i]["price"].AsInt;
+                	gameProperties.carPrices[i] = config["cars"][i]["price"].AsInt;
                 }
                 else
                 {
@@ -826,12 +826,12 @@ public class ReadFromServerConfigManager : MonoBehaviour {
             }
 
 
-            for (int j = 0; j < x["cars"][i]["engine"].Count; j++)
+            for (int j = 0; j < config["cars"][i]["engine"].Count; j++)
             {
-                if (x["cars"][i]["engine"][j].AsInt >= 0)
+                if (config["cars"][i]["engine"][j].AsInt >= 0)
                 {
 
-                    gameProperties.enginePrices[i, j] = x["cars"][i]["engine"][j].AsInt;
+                    gameProperties.enginePrices[i, j] = config["cars"][i]["engine"][j].AsInt;
 
                 }
                 else
@@ -840,12 +840,12 @@ public class ReadFromServerConfigManager : MonoBehaviour {
                     return;
                 }
             }
-            for (int j = 0; j < x["cars"][i]["transmission"].Count; j++)
+            for (int j = 0; j < config["cars"][i]["transmission"].Count; j++)
             {
-                if (x["cars"][i]["transmission"][j].AsInt >= 0)
+                if (config["cars"][i]["transmission"][j].AsInt >= 0)
                 {
 
-                    gameProperties.transmissonPrices[i, j] = x["cars"][i]["transmission"][j].AsInt;
+                    gameProperties.transmissonPrices[i, j] = config["cars"][i]["transmission"][j].AsInt;
 
                 }
                 else
@@ -854,12 +854,12 @@ public class ReadFromServerConfigManager : MonoBehaviour {
                     return;
                 }
             }
-            for (int j = 0; j < x["cars"][i]["wheels"].Count; j++)
+            for (int j = 0; j < config["cars"][i]["wheels"].Count; j++)
             {
-                if (x["cars"][i]["wheels"][j].AsInt >= 0)
+                if (config["cars"][i]["wheels"][j].AsInt >= 0)
                 {
 
-                    gameProperties.wheelPrices[i, j] = x["cars"][i]["wheels"][j].AsInt;
+                    gameProperties.wheelPrices[i, j] = config["cars"][i]["wheels"][j].AsInt;
 
                 }
                 else
@@ -869,12 +869,12 @@ public class ReadFromServerConfigManager : MonoBehaviour {
                 }
             }
 
-            for (int j = 0; j < x["cars"][i]["zombie kit"].Count; j++)
+            for (int j = 0; j < config["cars"][i]["zombie kit"].Count; j++)
             {
-                if (x["cars"][i]["zombie kit"][j].AsInt >= 0)
+                if (config["cars"][i]["zombie kit"][j].AsInt >= 0)
                 {
 
-                    gameProperties.zombieKitPrices[i, j] = x["cars"][i]["zombie kit"][j].AsInt;
+                    gameProperties.zombieKitPrices[i, j] = config["cars"][i]["zombie kit"][j].AsInt;
 
                 }
                 else
@@ -885,13 +885,13 @@ public class ReadFromServerConfigManager : MonoBehaviour {
 
             }
 
-            for (int j = 0; j < x["cars"][i]["weapon"].Count; j++)
+            for (int j = 0; j < config["cars"][i]["weapon"].Count; j++)
             {
 
 
-                if (x["cars"][i]["weapon"][j].AsInt >= 0)
+                if (config["cars"][i]["weapon"][j].AsInt >= 0)
                 {
-                    gameProperties.weaponPrices[i, j] = x["cars"][i]["weapon"][j].AsInt;
+                    gameProperties.weaponPrices[i, j] = config["cars"][i]["weapon"][j].AsInt;
 
                 }
                 else
@@ -903,13 +903,13 @@ public class ReadFromServerConfigManager : MonoBehaviour {
 
             }
 
-            for (int j = 0; j < x["cars"][i]["fuel"].Count; j++)
+            for (int j = 0; j < config["cars"][i]["fuel"].Count; j++)
             {
 
 
-                if (x["cars"][i]["fuel"][j].AsInt >= 0)
+                if (config["cars"][i]["fuel"][j].AsInt >= 0)
                 {
-                    gameProperties.fuelPrices[i, j] = x["cars"][i]["fuel"][j].AsInt;
+                    gameProperties.fuelPrices[i, j] = config["cars"][i]["fuel"][j].AsInt;
 
                 }
                 else
@@ -926,9 +926,9 @@ public class ReadFromServerConfigManager : MonoBehaviour {
 
 
 
-        if (x["comboMultiplier"]["percentFor3Zombies"].AsInt >= 0)
+        if (config["comboMultiplier"]["percentFor3Zombies"].AsInt >= 0)
         {
-            gameStatus.percentFor3Zombies = x["comboMultiplier"]["percentFor3Zombies"].AsInt;
+            gameStatus.percentFor3Zombies = config["comboMultiplier"]["percentFor3Zombies"].AsInt;
 
         }
         else
@@ -937,9 +937,9 @@ public class ReadFromServerConfigManager : MonoBehaviour {
             return;
         }
 
-        if (x["comboMultiplier"]["percentFor4Zombies"].AsInt >= 0)
+        if (config["comboMultiplier"]["percentFor4Zombies"].AsInt >= 0)
         {
-            gameStatus.percentFor4Zombies = x["comboMultiplier"]["percentFor4Zombies"].AsInt;
+            gameStatus.percentFor4Zombies = config["comboMultiplier"]["percentFor4Zombies"].AsInt;
 
         }
         else
@@ -948,9 +948,9 @@ public class ReadFromServerConfigManager : MonoBehaviour {
             return;
         }
 
-        if (x["comboMultiplier"]["percentFor5OrMoreZombies"].AsInt >= 0)
+        if (config["comboMultiplier"]["percentFor5OrMoreZombies"].AsInt >= 0)
         {
-            gameStatus.percentFor5OrMoreZombies = x["comboMultiplier"]["percentFor5OrMoreZombies"].AsInt;
+            gameStatus.percentFor5OrMoreZombies = config["comboMultiplier"]["percentFor5OrMoreZombies"].AsInt;
 
         }
         else
@@ -959,9 +959,9 @@ public class ReadFromServerConfigManager : MonoBehaviour {
             return;
         }
 
-        if (x["comboTime"]["delayBetweeCombos"].AsFloat >= 0)
+        if (config["comboTime"]["delayBetweeCombos"].AsFloat >= 0)
         {
-            gameStatus.delayBetweenCombos = x["comboTime"]["delayBetweeCombos"].AsFloat;
+            gameStatus.delayBetweenCombos = config["comboTime"]["delayBetweeCombos"].AsFloat;
         }
         else
         {
@@ -969,9 +969,9 @@ public class ReadFromServerConfigManager : MonoBehaviour {
             return;
         }
 
-        if (x["comboTime"]["timeForCombos"].AsFloat >= 0)
+        if (config["comboTime"]["timeForCombos"].AsFloat >= 0)
         {
-            gameStatus.timeForCombo = x["comboTime"]["timeForCombos"].AsFloat;
+            gameStatus.timeForCombo = config["comboTime"]["timeForCombos"].AsFloat;
 
         }
         else
@@ -983,21 +983,21 @@ public class ReadFromServerConfigManager : MonoBehaviour {
 
         // Box table widths come from "level1". Other levels are filled by their own counts, so
         // their lists must not be longer than level1's.
-        gameProperties.firstSetOfBoxes = new int[x["moneyInLevels"].Count, x["moneyInLevels"]["level1"]["boxes"]["firstSetOfBoxes"].Count];
-        gameProperties.secondSetOfBoxes = new int[x["moneyInLevels"].Count, x["moneyInLevels"]["level1"]["boxes"]["secondSetOfBoxes"].Count];
-        gameProperties.thirdSetOfBoxes = new int[x["moneyInLevels"].Count, x["moneyInLevels"]["level1"]["boxes"]["thirdSetOfBoxes"].Count];
-        gameProperties.bigPrizeForFirstSetOfBoxes = new int[x["moneyInLevels"].Count, x["moneyInLevels"]["level1"]["boxes"]["bigPrizeForFirstSetOfBoxes"].Count];
-        gameProperties.bigPrizeForSecondSetOfBoxes = new int[x["moneyInLevels"].Count, x["moneyInLevels"]["level1"]["boxes"]["bigPrizeForSecondSetOfBoxes"].Count];
-        gameProperties.bigPrizeForThirdSetOfBoxes = new int[x["moneyInLevels"].Count, x["moneyInLevels"]["level1"]["boxes"]["bigPrizeForThirdSetOfBoxes"].Count];
+        gameProperties.firstSetOfBoxes = new int[config["moneyInLevels"].Count, config["moneyInLevels"]["level1"]["boxes"]["firstSetOfBoxes"].Count];
+        gameProperties.secondSetOfBoxes = new int[config["moneyInLevels"].Count, config["moneyInLevels"]["level1"]["boxes"]["secondSetOfBoxes"].Count];
+        gameProperties.thirdSetOfBoxes = new int[config["moneyInLevels"].Count, config["moneyInLevels"]["level1"]["boxes"]["thirdSetOfBoxes"].Count];
+        gameProperties.bigPrizeForFirstSetOfBoxes = new int[config["moneyInLevels"].Count, config["moneyInLevels"]["level1"]["boxes"]["bigPrizeForFirstSetOfBoxes"].Count];
+        gameProperties.bigPrizeForSecondSetOfBoxes = new int[config["moneyInLevels"].Count, config["moneyInLevels"]["level1"]["boxes"]["bigPrizeForSecondSetOfBoxes"].Count];
+        gameProperties.bigPrizeForThirdSetOfBoxes = new int[config["moneyInLevels"].Count, config["moneyInLevels"]["level1"]["boxes"]["bigPrizeForThirdSetOfBoxes"].Count];
 
-        for (int i = 0; i < x["moneyInLevels"].Count; i++)
+        for (int i = 0; i < config["moneyInLevels"].Count; i++)
         {
-            for (int j = 0; j < x["moneyInLevels"][i]["boxes"]["firstSetOfBoxes"].Count; j++)
+            for (int j = 0; j < config["moneyInLevels"][i]["boxes"]["firstSetOfBoxes"].Count; j++)
             {
-                if (x["moneyInLevels"][i]["boxes"]["firstSetOfBoxes"][j].AsInt >= 0)
+                if (config["moneyInLevels"][i]["boxes"]["firstSetOfBoxes"][j].AsInt >= 0)
                 {
 
-                    gameProperties.firstSetOfBoxes[i, j] = x["moneyInLevels"][i]["boxes"]["firstSetOfBoxes"][j].AsInt;
+                    gameProperties.firstSetOfBoxes[i, j] = config["moneyInLevels"][i]["boxes"]["firstSetOfBoxes"][j].AsInt;
 
                 }
                 else
@@ -1007,11 +1007,11 @@ public class ReadFromServerConfigManager : MonoBehaviour {
                 }
             }
 
-            for (int j = 0; j < x["moneyInLevels"][i]["boxes"]["secondSetOfBoxes"].Count; j++)
+            for (int j = 0; j < config["moneyInLevels"][i]["boxes"]["secondSetOfBoxes"].Count; j++)
             {
-                if (x["moneyInLevels"][i]["boxes"]["secondSetOfBoxes"][j].AsInt >= 0)
+                if (config["moneyInLevels"][i]["boxes"]["secondSetOfBoxes"][j].AsInt >= 0)
                 {
-                    gameProperties.secondSetOfBoxes[i, j] = x["moneyInLevels"][i]["boxes"]["secondSetOfBoxes"][j].AsInt;
+                    gameProperties.secondSetOfBoxes[i, j] = config["moneyInLevels"][i]["boxes"]["secondSetOfBoxes"][j].AsInt;
 
                 }
                 else
@@ -1021,12 +1021,12 @@ public class ReadFromServerConfigManager : MonoBehaviour {
                 }
             }
 
-            for (int j = 0; j < x["moneyInLevels"][i]["boxes"]["thirdSetOfBoxes"].Count; j++)
+            for (int j = 0; j < config["moneyInLevels"][i]["boxes"]["thirdSetOfBoxes"].Count; j++)
             {
-                if (x["moneyInLevels"][i]["boxes"]["thirdSetOfBoxes"][j].AsInt >= 0)
+                if (config["moneyInLevels"][i]["boxes"]["thirdSetOfBoxes"][j].AsInt >= 0)
                 {
 
-                    gameProperties.thirdSetOfBoxes[i, j] = x["moneyInLevels"][i]["boxes"]["thirdSetOfBoxes"][j].AsInt;
+                    gameProperties.thirdSetOfBoxes[i, j] = config["moneyInLevels"][i]["boxes"]["thirdSetOfBoxes"][j].AsInt;
                 }
                 else
                 {
@@ -1036,12 +1036,12 @@ public class ReadFromServerConfigManager : MonoBehaviour {
 
             }
 
-            for (int j = 0; j < x["moneyInLevels"][i]["boxes"]["bigPrizeForFirstSetOfBoxes"].Count; j++)
+            for (int j = 0; j < config["moneyInLevels"][i]["boxes"]["bigPrizeForFirstSetOfBoxes"].Count; j++)
             {
-                if (x["moneyInLevels"][i]["boxes"]["bigPrizeForFirstSetOfBoxes"][j].AsInt >= 0)
+                if (config["moneyInLevels"][i]["boxes"]["bigPrizeForFirstSetOfBoxes"][j].AsInt >= 0)
                 {
 
-                    gameProperties.bigPrizeForFirstSetOfBoxes[i, j] = x["moneyInLevels"][i]["boxes"]["bigPrizeForFirstSetOfBoxes"][j].AsInt;
+                    gameProperties.bigPrizeForFirstSetOfBoxes[i, j] = config["moneyInLevels"][i]["boxes"]["bigPrizeForFirstSetOfBoxes"][j].AsInt;
 
 
                 }
@@ -1053,12 +1053,12 @@ public class ReadFromServerConfigManager : MonoBehaviour {
 
             }
 
-            for (int j = 0; j < x["moneyInLevels"][i]["boxes"]["bigPrizeForSecondSetOfBoxes"].Count; j++)
+            for (int j = 0; j < config["moneyInLevels"][i]["boxes"]["bigPrizeForSecondSetOfBoxes"].Count; j++)
             {
 
-                if (x["moneyInLevels"][i]["boxes"]["bigPrizeForSecondSetOfBoxes"][j].AsInt >= 0)
+                if (config["moneyInLevels"][i]["boxes"]["bigPrizeForSecondSetOfBoxes"][j].AsInt >= 0)
                 {
-                    gameProperties.bigPrizeForSecondSetOfBoxes[i, j] = x["moneyInLevels"][i]["boxes"]["bigPrizeForSecondSetOfBoxes"][j].AsInt;
+                    gameProperties.bigPrizeForSecondSetOfBoxes[i, j] = config["moneyInLevels"][i]["boxes"]["bigPrizeForSecondSetOfBoxes"][j].AsInt;
 
                 }
                 else
@@ -1068,12 +1068,12 @@ public class ReadFromServerConfigManager : MonoBehaviour {
                 }
             }
 
-            for (int j = 0; j < x["moneyInLevels"][i]["boxes"]["bigPrizeForThirdSetOfBoxes"].Count; j++)
+            for (int j = 0; j < config["moneyInLevels"][i]["boxes"]["bigPrizeForThirdSetOfBoxes"].Count; j++)
             {
 
-                if (x["moneyInLevels"][i]["boxes"]["bigPrizeForThirdSetOfBoxes"][j].AsInt >= 0)
+                if (config["moneyInLevels"][i]["boxes"]["bigPrizeForThirdSetOfBoxes"][j].AsInt >= 0)
                 {
-                    gameProperties.bigPrizeForThirdSetOfBoxes[i, j] = x["moneyInLevels"][i]["boxes"]["bigPrizeForThirdSetOfBoxes"][j].AsInt;
+                    gameProperties.bigPrizeForThirdSetOfBoxes[i, j] = config["moneyInLevels"][i]["boxes"]["bigPrizeForThirdSetOfBoxes"][j].AsInt;
                 }
                 else
                 {
@@ -1085,15 +1085,15 @@ public class ReadFromServerConfigManager : MonoBehaviour {
 
         // The ad-frequency and penalty values are copied without the non-negative check that other
         // fields get.
-        gameStatus.minRestartsToShowInterstitial = x["interstitialAdFrequency"][0].AsInt;
+        gameStatus.minRestartsToShowInterstitial = config["interstitialAdFrequency"][0].AsInt;
 
-        gameStatus.maxRestartsToShowInterstitial = x["interstitialAdFrequency"][1].AsInt;
+        gameStatus.maxRestartsToShowInterstitial = config["interstitialAdFrequency"][1].AsInt;
 
-        gameStatus.moneyPenaltyPercent = x["coinsPenalty"][0].AsInt;
+        gameStatus.moneyPenaltyPercent = config["coinsPenalty"][0].AsInt;
 
-        if (x["bonusForHighScore"][0].AsInt >= 0)
+        if (config["bonusForHighScore"][0].AsInt >= 0)
         {
-            gameStatus.bonusForHighScore = x["bonusForHighScore"][0].AsInt;
+            gameStatus.bonusForHighScore = config["bonusForHighScore"][0].AsInt;
 
         }
         else
@@ -1103,17 +1103,17 @@ public class ReadFromServerConfigManager : MonoBehaviour {
         }
 
 
-        if (x["videoRewardPercentMoney"].Count > 0)
+        if (config["videoRewardPercentMoney"].Count > 0)
         {
-            for (int i = 0; i < x["videoRewardPercentMoney"].Count; i++)
+            for (int i = 0; i < config["videoRewardPercentMoney"].Count; i++)
             {
                 // Video reward percentages must be strictly positive.
                 // gameStatus.videoRewardMoneyPercentage must already hold at least as many slots
                 // as the JSON list.
-                if (x["videoRewardPercentMoney"][i].AsInt > 0)
+                if (config["videoRewardPercentMoney"][i].AsInt > 0)
                 {
 
-                    gameStatus.videoRewardMoneyPercentage[i] = x["videoRewardPercentMoney"][i].AsInt;
+                    gameStatus.videoRewardMoneyPercentage[i] = config["videoRewardPercentMoney"][i].AsInt;
                     print("PERCENT VALUES "+i+"   " + gameStatus.videoRewardMoneyPercentage[i]);
 
                 }
