@@ -52,7 +52,7 @@ public class ReadFromServerConfigManager : MonoBehaviour {
 
     //Private attributes.
     string urlSave;
-    string urlLocal;
+    string localText;
     int carNumber; //Variable to improve readability.
     string upgradeName; //Variable to improve readability.
     string stringWithoutEmptyLine;
@@ -127,10 +127,10 @@ public class ReadFromServerConfigManager : MonoBehaviour {
         // The bundled copy is always parsed, even when versions match, because both the merge and
         // the fresh-install paths need it.
         TextAsset textAsset = Resources.Load("TestFile/DriveDieRepeat") as TextAsset;
-        urlLocal = textAsset.text;
-        versionLocal = JSON.Parse(urlLocal)["version"].AsInt;
+        localText = textAsset.text;
+        versionLocal = JSON.Parse(localText)["version"].AsInt;
 
-        jsonTextLocal = JSONObject.Parse(urlLocal);
+        jsonTextLocal = JSONObject.Parse(localText);
 
         // When the versions match, the saved values are loaded back and the file is not
         // rewritten here.
@@ -374,19 +374,19 @@ public class ReadFromServerConfigManager : MonoBehaviour {
             }
         }
         gameStatus.savedProperties.carPrices = tempArray;
-        int versionNumber = 0;
+        int freeCarCount = 0;
         // Finds the highest index that holds a zero price and zeroes every entry below it. For
-        // example, [0,500,0,900] gives versionNumber 3 and becomes [0,0,0,900].
+        // example, [0,500,0,900] gives freeCarCount 3 and becomes [0,0,0,900].
         for (int i = 0; i < gameStatus.savedProperties.carPrices.Length; i++)
         {
 
             if (gameStatus.savedProperties.carPrices[i] == 0)
             {
-                versionNumber = i + 1;
+                freeCarCount = i + 1;
             }
         }
 
-        for (int i = 0; i < versionNumber; i++)
+        for (int i = 0; i < freeCarCount; i++)
         {
             gameStatus.savedProperties.carPrices[i] = 0;
         }
@@ -794,16 +794,16 @@ public class ReadFromServerConfigManager : MonoBehaviour {
 		}
         // Upgrade price tables are fixed at 10 columns, so a car with more than 10 entries in a
         // list would overflow. The fuel table width comes from "car1" alone.
-        int arrayNumber = config["cars"].Count;
-        gameProperties.carPrices = new int[arrayNumber];
-        gameProperties.enginePrices = new int[arrayNumber, 10];
-        gameProperties.transmissonPrices = new int[arrayNumber, 10];
-        gameProperties.wheelPrices = new int[arrayNumber, 10];
-        gameProperties.zombieKitPrices = new int[arrayNumber, 10];
-        gameProperties.weaponPrices = new int[arrayNumber, 10];
-        gameProperties.fuelPrices = new int[arrayNumber, config["cars"]["car1"]["fuel"].Count];
+        int carCount = config["cars"].Count;
+        gameProperties.carPrices = new int[carCount];
+        gameProperties.enginePrices = new int[carCount, 10];
+        gameProperties.transmissonPrices = new int[carCount, 10];
+        gameProperties.wheelPrices = new int[carCount, 10];
+        gameProperties.zombieKitPrices = new int[carCount, 10];
+        gameProperties.weaponPrices = new int[carCount, 10];
+        gameProperties.fuelPrices = new int[carCount, config["cars"]["car1"]["fuel"].Count];
 
-        for (int i = 0; i < arrayNumber; i++)
+        for (int i = 0; i < carCount; i++)
         {
 
             if (config["cars"][i]["price"].AsInt >= 0)
