@@ -193,12 +193,12 @@ public class DeviceChecking : MonoBehaviour
             grade -= 6;
         }
         //****Graphics device version
-        int ShaderLevel = GetNumberFromString(SystemInfo.graphicsDeviceVersion);
-        if (ShaderLevel >= 3)
+        int GraphicsVersion = GetNumberFromString(SystemInfo.graphicsDeviceVersion);
+        if (GraphicsVersion >= 3)
         {
             grade += 2;
         }
-        if (ShaderLevel == 1)
+        if (GraphicsVersion == 1)
         {
             grade -= 2;
         }
