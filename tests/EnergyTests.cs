@@ -4,7 +4,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-/// <summary>Job 4: repairs (energy) recharging on wall-clock time, spent per level, shown in slots; video cooldowns.</summary>
+/// <summary>Repairs (energy) recharging on wall-clock time, spent per level, shown in slots; video cooldowns.</summary>
 public class EnergyTests
 {
     [Theory]

@@ -5,7 +5,7 @@ using UnityEngine.EventSystems;
 using UnityEngine.UI;
 using Xunit;
 
-/// <summary>Job 16, the garage: the "Junkyard" scene's objects GarageController looks up, built in
+/// <summary>The garage: the "Junkyard" scene's objects GarageController looks up, built in
 /// code, reached from a booted game through the loader as the map reaches it.</summary>
 public class GarageTests
 {

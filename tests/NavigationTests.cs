@@ -5,7 +5,7 @@ using UnityEngine.UI;
 using Xunit;
 
 /// <summary>Scene loads behind the curtain, popups over their opener, the Shop scene's way back
-/// (job 7), and on-screen buttons reaching the input manager (job 8).</summary>
+/// and on-screen buttons reaching the input manager.</summary>
 public class NavigationTests
 {
     static bool Interactable(string screen) { return GameObject.Find(screen).GetComponent<CanvasGroup>().interactable; }

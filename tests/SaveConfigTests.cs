@@ -6,7 +6,7 @@ using System.Text.Json.Nodes;
 using UnityEngine;
 using Xunit;
 
-/// <summary>Jobs 2 and 3: the save across starts, and the game config (bundled file, save JSON, remote config).</summary>
+/// <summary>The save across starts, and the game config (bundled file, save JSON, remote config).</summary>
 public class SaveConfigTests
 {
     static string SaveJsonPath { get { return Path.Combine(Application.persistentDataPath, "DriveDieRepeat.json"); } }

@@ -13,7 +13,7 @@ class TestCheatsPopup : GenericPopup { }
 /// <summary>An object that counts the tween ends sent to it.</summary>
 class TweenEnds : MonoBehaviour { public int count; void OnCompleteTween() { count++; } }
 
-/// <summary>Splash, preloader, title, settings, map and story screens (jobs 9, 10, 12-15). The
+/// <summary>Splash, preloader, title, settings, map and story screens. The
 /// scene and prefab builders here are shared with NavigationTests and SoundTests.</summary>
 public class ScreenTests
 {

@@ -6,7 +6,7 @@ using UnityEngine.UI;
 using Xunit;
 using static GarageTests;
 
-/// <summary>Jobs 17-20: the garage's money and energy shops buying through the billing stand-in,
+/// <summary>The garage's money and energy shops buying through the billing stand-in,
 /// the Shop scene's free rewards, and purchases restored at start.</summary>
 public class ShopTests
 {

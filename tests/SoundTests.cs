@@ -3,7 +3,7 @@ using System.Threading.Tasks;
 using UnityEngine;
 using Xunit;
 
-/// <summary>Menu music and effects through the SoundManager GameManager creates (job 6).</summary>
+/// <summary>Menu music and effects through the SoundManager GameManager creates.</summary>
 public class SoundTests
 {
     static SoundManager Sound(GameManager game) { return (SoundManager)game.GetSoundManager(); }

@@ -4,7 +4,7 @@ using Area730.Notifications;
 using UnityEngine;
 using Xunit;
 
-/// <summary>Jobs 1, 5, 11, 25-27 and the cloud fallback: what GameManager starts besides the save and the energy.</summary>
+/// <summary>What GameManager starts besides the save and the energy, and the cloud fallback.</summary>
 public class StartupTests
 {
     [Fact]
