@@ -41,7 +41,7 @@ public class TitleScreenManager : MonoBehaviour
             yield return null;
         }
 
-        GameObject carInstantiate = Instantiate(Cars[0].gameObject);
+        GameObject carInstantiate = (GameObject)Instantiate(Cars[0].gameObject);
         carInstantiate.transform.position = new Vector3(0f,0f, 40f);
         carInstantiate.transform.eulerAngles = Vector3.zero;
         carInstantiate.name = "MainCar";
