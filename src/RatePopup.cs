@@ -40,10 +40,10 @@ public class RatePopup : GenericPopup
         {
             if (selectedTransform.gameObject.activeInHierarchy)
             {
-                Animator animator = selectedTransform.GetComponent<Animator>();
-                if (animator != null)
+                Animator anim = selectedTransform.GetComponent<Animator>();
+                if (anim != null)
                 {
-                    objectForWork.Add(animator);
+                    objectForWork.Add(anim);
                 }
 
                 if (selectedTransform.childCount > 0)
