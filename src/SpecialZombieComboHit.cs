@@ -1,4 +1,4 @@
 /// <summary>
-/// Receives an int named zombieActive.
+/// Receives the number of the special combo zombie that was hit.
 /// </summary>
-public delegate void SpecialZombieComboHit(int zombieActive);
+public delegate void SpecialZombieComboHit(int zombieNumber);
